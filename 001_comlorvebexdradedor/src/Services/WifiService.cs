@@ -1,0 +1,104 @@
+using System;
+using System.Threading.Tasks;
+
+using Android.App;
+using Android.Content;
+using Android.Net;
+using Android.Net.Wifi;
+using Android.OS;
+
+using Java.Util;
+
+using LormeBex.Core.Service;
+using LormeBex.Core.Utils.Delegates;
+
+namespace com.lorvebex.dradedor.Services
+{
+  /// <summary>
+  /// Joins or leaves a device's Wi-Fi network, and picks the platform API by SDK level: 29 and
+  /// above on one path, below that on the other.
+  /// </summary>
+  public class WifiService : IWifiService
+  {
+    public Task<bool> ConnectToSsid(string ssid, string password)
+    {
+      TaskCompletionSource<bool> taskCompletion = new TaskCompletionSource<bool>();
+
+      // From API 29 the network is requested through a specifier. The task finishes later, when
+      // WifiConnectivityCallback completes it.
+      if ((int)Build.VERSION.SdkInt >= 29)
+      {
+        // Only a WPA2 passphrase is set, so this request describes WPA2-secured networks.
+        var wifiNetworkSpecifier = new WifiNetworkSpecifier.Builder().SetSsid(ssid).SetWpa2Passphrase(password).Build();
+
+        var builder = new NetworkRequest.Builder().AddTransportType(TransportType.Wifi).SetNetworkSpecifier(wifiNetworkSpecifier);
+        var request = builder.Build();
+
+        var connectivityManager = (ConnectivityManager)Application.Context.GetSystemService(Context.ConnectivityService);
+
+        var networkCallback = new WifiConnectivityCallback(taskCompletion);
+
+        connectivityManager.RequestNetwork(request, networkCallback);
+      }
+      else
+      {
+        WifiManager wifiManager = (WifiManager)Application.Context.GetSystemService(Context.WifiService);
+        var wifiConnectionInfo = wifiManager.ConnectionInfo;
+
+        // The legacy WifiConfiguration API needs the SSID and key wrapped in double quotes. For
+        // example, MyNet becomes "MyNet".
+        var wifiConfig = new WifiConfiguration()
+        {
+          Ssid = "\"" + ssid + "\"",
+          PreSharedKey = "\"" + password + "\"",
+          AllowedKeyManagement = new BitSet(1)
+        };
+
+        var networkId = wifiManager.AddNetwork(wifiConfig);
+        // Passing true asks the system to disable the other configured networks, so the device
+        // attaches to this one.
+        wifiManager.EnableNetwork(networkId, true);
+        wifiManager.Reconnect();
+        var isSuccess = wifiConnectionInfo.SSID.Equals(ssid);
+
+        // On this path the task is already complete when it is returned.
+        taskCompletion.SetResult(isSuccess);
+      }
+
+      return taskCompletion.Task;
+    }
+
+    public void DisconnectFromSsid(string ssid)
+    {
+      // Any exception from either path is swallowed, so the caller gets no failure signal.
+      try
+      {
+        if ((int)Build.VERSION.SdkInt >= 29)
+        {
+          var wifiManager = (WifiManager)Application.Context.GetSystemService(Context.WifiService);
+
+          var wifiNetworkSpecifier = new WifiNetworkSpecifier.Builder().SetSsid(ssid).Build();
+
+          var builder = new NetworkRequest.Builder().AddTransportType(TransportType.Wifi).SetNetworkSpecifier(wifiNetworkSpecifier);
+          var request = builder.Build();
+
+          var connectivityManager = (ConnectivityManager)Application.Context.GetSystemService(Context.ConnectivityService);
+
+          connectivityManager.UnregisterNetworkCallback(new ConnectivityManager.NetworkCallback());
+
+          var networkCallback = new ConnectivityManager.NetworkCallback();
+
+          connectivityManager.RequestNetwork(request, networkCallback);
+        }
+        else
+        {
+          WifiManager wifiManager = (WifiManager)Application.Context.GetSystemService(Context.WifiService);
+          // This disables whatever network is connected now, whatever ssid was passed.
+          wifiManager.DisableNetwork(wifiManager.ConnectionInfo.NetworkId);
+          wifiManager.Disconnect();
+        }
+      }
+      catch (Exception) { }
+    }
+  }
+}

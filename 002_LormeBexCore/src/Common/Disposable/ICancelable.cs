@@ -1,0 +1,10 @@
+namespace LormeBex.Core.Common.Disposable
+{
+    /// <summary>
+    /// Lets callers check whether Dispose has already run.
+    /// </summary>
+    public interface ICancelable : System.IDisposable
+    {
+        bool IsDisposed { get; }
+    }
+}

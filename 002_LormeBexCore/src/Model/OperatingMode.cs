@@ -1,0 +1,11 @@
+namespace LormeBex.Core.Model
+{
+    public enum OperatingMode
+    {
+        REDUCED,
+        /// <summary>
+        /// REDUCED is 0, so default(OperatingMode) is REDUCED, not NORMAL.
+        /// </summary>
+        NORMAL
+    }
+}
