@@ -116,7 +116,7 @@ namespace LormeBex.Core
         {
         }
 
-        public void TrackError(List<FluentResults.Error> errors)
+        public void TrackError(IEnumerable<FluentResults.IError> errors)
         {
             // If any error carries an exception, only those exceptional errors are reported, each
             // separately; plain errors in the same list are then dropped from reporting.

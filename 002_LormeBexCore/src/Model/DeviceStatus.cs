@@ -8,6 +8,7 @@ namespace LormeBex.Core.Model
         Ok,
         Error,
         TimerActive,
-        Warning
+        Warning,
+        Default
     }
 }

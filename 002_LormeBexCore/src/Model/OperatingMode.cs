@@ -6,6 +6,9 @@ namespace LormeBex.Core.Model
         /// <summary>
         /// REDUCED is 0, so default(OperatingMode) is REDUCED, not NORMAL.
         /// </summary>
-        NORMAL
+        NORMAL,
+        AWAY,
+        OFF,
+        unknown
     }
 }

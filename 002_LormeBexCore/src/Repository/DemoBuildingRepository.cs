@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using LormeBex.Core.Service;
-using Type = LormeBex.Core.Service.Api.Response.Type;
 
 namespace LormeBex.Core.Repository
 {
@@ -32,6 +31,7 @@ namespace LormeBex.Core.Repository
                         // in, Heaters or HeatingLoops.
                         ConfigKey = "heater",
                         InstanceName = "Home Heater",
+                        Id = 50,
                         UniqueId = "50",
                         SensorTypeId = 0,
                         LatestDataPoints = new LatestDatapointList()
@@ -47,6 +47,7 @@ namespace LormeBex.Core.Repository
                         },
                         ConfigKey = "heatingLoop",
                         InstanceName = Localization.Strings.HeatingLoop + " #1",
+                        Id = 51,
                         UniqueId = "51",
                         SensorTypeId = 0
                     },
@@ -61,6 +62,7 @@ namespace LormeBex.Core.Repository
                         },
                         ConfigKey = "heatingLoop",
                         InstanceName = Localization.Strings.HeatingLoop + " #2",
+                        Id = 52,
                         UniqueId = "52",
                         SensorTypeId = 0
                     }
@@ -79,6 +81,7 @@ namespace LormeBex.Core.Repository
                         LatestDataPoints = new LatestDatapointList(),
                         ConfigKey = "heater",
                         InstanceName = "Vacation Heater",
+                        Id = 60,
                         UniqueId = "60",
                         SensorTypeId = 0
                     },
@@ -93,6 +96,7 @@ namespace LormeBex.Core.Repository
                         },
                         ConfigKey = "heatingLoop",
                         InstanceName = Localization.Strings.HeatingLoop + " #1",
+                        Id = 61,
                         UniqueId = "61",
                         SensorTypeId = 0
                     }

@@ -18,7 +18,7 @@ namespace LormeBex.Core.Repository
         /// </summary>
         Task<Result<List<LogData>>> GetLogData(int buildingId, LogType type = LogType.All, int daysInPast = -60, int pageSize = 100);
         Task<Result<List<BuildingEnergyResponse>>> GetEnergy(long buildingId, ChartInterval interval);
-        Task<Result<List<SitesAndBuildings>>> GetSitesAndBuildingsAsync(CancellationToken cancellationToken);
+        Task<Result<List<SitesAndBuildings>>> GetSitesAndBuildingsAsync(CancellationToken cancellationToken = default);
         /// <summary>
         /// With the default pageSize of 1, only one entry comes back; buildingIds is a params array
         /// of any length.
@@ -47,10 +47,10 @@ namespace LormeBex.Core.Repository
         /// The four period methods share a signature, differing only in span; sensorIds is a params
         /// array.
         /// </summary>
-        Task<Result<Dictionary<string, List<Datapoint>>>> GetDatapointsForAYear(BuildingRepository.DatapointType dataPointType, params string[] sensorIds);
-        Task<Result< Dictionary<string, List<Datapoint>>>> GetDatapointsForAMonth(BuildingRepository.DatapointType dataPointType, params string[] sensorIds);
-        Task<Result< Dictionary<string, List<Datapoint>>>> GetDatapointsForAWeek(BuildingRepository.DatapointType dataPointType, params string[] sensorIds);
-        Task<Result<Dictionary<string, List<Datapoint>>>> GetDatapointsForADay(BuildingRepository.DatapointType dataPointType, params string[] sensorIds);
+        Task<Result<Dictionary<string, List<Datapoint>>>> GetDatapointsForAYear(BuildingRepository.DatapointType datapointType, params string[] sensorIds);
+        Task<Result< Dictionary<string, List<Datapoint>>>> GetDatapointsForAMonth(BuildingRepository.DatapointType datapointType, params string[] sensorIds);
+        Task<Result< Dictionary<string, List<Datapoint>>>> GetDatapointsForAWeek(BuildingRepository.DatapointType datapointType, params string[] sensorIds);
+        Task<Result<Dictionary<string, List<Datapoint>>>> GetDatapointsForADay(BuildingRepository.DatapointType datapointType, params string[] sensorIds);
         Task<Result<List<SensorInstance>>> GetAssignedDevicesForBuilding(int buildingId);
         Task<Result<List<SensorInstance>>> GetAssignedRoomDevicesForBuilding(int buildingId);
     }

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Threading.Tasks;
 using FluentResults;
 using LormeBex.Core.Localization;
 
@@ -22,7 +24,7 @@ namespace LormeBex.Core.Service
 		/// Exceptional errors take priority. When any are present, only their messages are shown
 		/// and every other error is dropped.
 		/// </summary>
-		public static void ShowError(this IHudService self, System.Collections.Generic.List<Error> errors)
+		public static void ShowError(this IHudService self, System.Collections.Generic.IEnumerable<IError> errors)
 		{
 			var customErrors = errors.OfType<ExceptionalError>();
 			if (customErrors.Any())
@@ -36,6 +38,26 @@ namespace LormeBex.Core.Service
 
 			string desc = string.Join("\n----------------\n", errors.Select(err => err.Message));
 			self.ShowError(desc, Strings.Error, Strings.Ok, null);
+		}
+
+		public static Task ShowError(this IHudService self, string message, string title, string buttonText = null)
+		{
+			return self.ShowError(message, title, buttonText ?? Strings.Ok, null);
+		}
+
+		public static Task ShowError(this IHudService self, Exception error, string title, string buttonText)
+		{
+			return self.ShowError(error, title, buttonText, null);
+		}
+
+		public static Task ShowMessage(this IHudService self, string message, string title, string buttonText)
+		{
+			return self.ShowMessage(message, title, buttonText, null);
+		}
+
+		public static Task<bool> ShowMessage(this IHudService self, string message, string title, string buttonConfirmText, string buttonCancelText)
+		{
+			return self.ShowMessage(message, title, buttonConfirmText, buttonCancelText, null);
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace LormeBex.Core.Service
         void ShowLoading(string title);
         void HideLoading();
         void ShowGenericError(string generalDataErrorTitle, string generalDataErrorMessage, string retryButtonText, Action retryButtonAction);
-        void HideGenericError(bool retry);
+        void HideGenericError(bool retry = false);
         Task<PromptDialogResult> PromptAsync(string message, string title, string okText, string cancelText, string text);
         void ShowSuccess();
         void ShowToast(string text);

@@ -15,7 +15,7 @@ namespace LormeBex.Core.Service
             SignInPolicy = "B2C_1A_si_EndUserPhone";
             SignUpPolicy = "B2C_1A_SignUp_EndUserPhone";
             Tenant = "exampleenduserb2c";
-            ApiUrl = "https://api.smartsolutions.example";
+            ApiUrl = Environment.GetEnvironmentVariable("LORMEBEX_API_URL") ?? "https://api.smartsolutions.example";
             ClientId = "<end-user-client-id>";
             SignInPolicy = "B2C_1A_SI_ENDUSERPHONE";
             SignUpPolicy = "B2C_1A_SIGNUP_ENDUSERPHONE";

@@ -4,7 +4,7 @@ using System.Linq;
 using GalaSoft.MvvmLight;
 using LormeBex.Core.Common;
 using LormeBex.Core.Model;
-using LormeBex.Core.Service.Api.Response.Device;
+using static LormeBex.Core.Service.Api.Response.Device;
 using L = LormeBex.Core.Localization.Strings;
 
 namespace LormeBex.Core.UI

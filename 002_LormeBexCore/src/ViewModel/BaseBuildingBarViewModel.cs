@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Collections.Generic;
 using LormeBex.Core.Service;
+using LormeBex.Core.Model;
 using LormeBex.Core.Service.Api.Response;
 
 namespace LormeBex.Core.ViewModel

@@ -83,7 +83,9 @@ namespace LormeBex.Core.ViewModel
         
         public Task<Result> AddBuilding(string gdi)
         {
-            throw new NotImplementedException();
+            // A building is added by assigning its gdi, as HomeViewModel does after a QR scan; in
+            // demo mode the demo building repository answers.
+            return Resolver.Resolve<IBuildingRepository>().AssignMeToBuildingAsync(gdi);
         }
 
         public async Task<List<object>> LoadData(bool clearCache, CancellationToken cancellationToken)
@@ -102,9 +104,34 @@ namespace LormeBex.Core.ViewModel
             return HomeData;   
         }
 
-        public Task<Result> SetHolidayPlanDates(BuildingDataItem building, BuildingDataItem pairedBuilding, string startDate, string endDate)
+        public async Task<Result> SetHolidayPlanDates(BuildingDataItem building, BuildingDataItem pairedBuilding, string startDate, string endDate)
         {
-            throw new NotImplementedException();
+            // As in HomeDataFacade: the clicked building's loops go to REDUCED and the paired
+            // building's to NORMAL, then with dates the clicked building keeps the paired
+            // building's Id as its description and the paired one is blanked.
+            foreach (var loop in building.HeatingLoops)
+            {
+                await SendOperatingModeAction(building.Id, loop, OperatingMode.REDUCED, startDate, endDate);
+            }
+
+            foreach (var loop in pairedBuilding.HeatingLoops)
+            {
+                await SendOperatingModeAction(pairedBuilding.Id, loop, OperatingMode.NORMAL, startDate, endDate);
+            }
+
+            if (!(string.IsNullOrEmpty(startDate) && string.IsNullOrEmpty(endDate)))
+            {
+                var buildingRepository = Resolver.Resolve<IBuildingRepository>();
+                string pairedBuildingDescription = pairedBuilding.Id.ToString();
+
+                await buildingRepository.ChangeBuildingDescriptionAsync(pairedBuilding.Id, " ");
+                await buildingRepository.ChangeBuildingDescriptionAsync(building.Id, pairedBuildingDescription);
+
+                pairedBuilding.Description = string.Empty;
+                building.Description = pairedBuildingDescription;
+            }
+
+            return Result.Ok();
         }
 
         public Task SendOperatingModeAction(int buildingId, BuildingDataItem.HeatingLoopItem loop, OperatingMode operatingMode, string startDate, string endDate)

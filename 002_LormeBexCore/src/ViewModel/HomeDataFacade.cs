@@ -497,7 +497,7 @@ namespace LormeBex.Core.ViewModel
             return Result.Ok();
         }
 
-        private void HandleError(List<Error> errors)
+        private void HandleError(IEnumerable<IError> errors)
         {
             App.Instance.TrackError(errors);
         }

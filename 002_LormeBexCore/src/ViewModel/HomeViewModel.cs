@@ -16,16 +16,15 @@ using LormeBex.Core.Model;
 using LormeBex.Core.Repository;
 using LormeBex.Core.Service;
 using LormeBex.Core.Service.Api.Response;
-using LormeBex.Core.Service.Api.Response.Device;
+using static LormeBex.Core.Service.Api.Response.Device;
 using LormeBex.Core.UI;
 using LormeBex.Core.ViewModel.Energy;
 using LormeBex.Core.ViewModel.Landing.Home;
 using LormeBex.Core.ViewModel.Landing.InviteUsers;
-using LormeBex.Core.ViewModel.Landing.Parings;
 using LormeBex.Core.ViewModel.Messages;
 using Xamarin.Essentials;
 using CalendarViewModel = LormeBex.Core.ViewModel.Landing.Home.CalendarViewModel;
-using Location = LormeBex.Core.Model.Location;
+using ViewModelLocator = LormeBex.Core.Service.IMTNavigationKeys;
 
 namespace LormeBex.Core.ViewModel
 {
@@ -226,7 +225,7 @@ namespace LormeBex.Core.ViewModel
             }
         }
 
-        public async Task LoadData(bool showLoading, bool clearCache)
+        public async Task LoadData(bool showLoading, bool clearCache = false)
         {
             // A new token source replaces the old one on every call without cancelling it, so
             // CancelLoad only reaches the most recent load.

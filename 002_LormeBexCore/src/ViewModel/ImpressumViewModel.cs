@@ -1,5 +1,4 @@
 using System;
-using LormeBex.Core.Hud.Errors;
 using LormeBex.Core.Localization;
 using LormeBex.Core.Service;
 

@@ -1,5 +1,4 @@
 using Contentful.Core.Models;
-using LormeBex.Core.Extensions;
 using LormeBex.Core.Localization;
 using LormeBex.Core.Service;
 using Xamarin.Essentials;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using FluentResults;
 using GalaSoft.MvvmLight;
-using LormeBex.Core.Exceptions;
 using LormeBex.Core.IOC;
 using LormeBex.Core.Localization;
 using LormeBex.Core.Logging;

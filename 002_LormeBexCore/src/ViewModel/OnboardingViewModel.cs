@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Command;
 using LormeBex.Core.Demo;
-using LormeBex.Core.Hud.Errors;
 using LormeBex.Core.Repository;
 using LormeBex.Core.Service;
 using LormeBex.Core.UI;

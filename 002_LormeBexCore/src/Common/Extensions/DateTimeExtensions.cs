@@ -82,7 +82,7 @@ namespace LormeBex.Core.Common.Extensions
         /// The epoch has an unspecified kind, so ToLocalTime treats it as UTC; 0 gives midnight 1
         /// January 1970 UTC, shown in local time.
         /// </summary>
-        public static DateTime ParseUnixTimestamp(Int64 timestamp)
+        public static DateTime ParseUnixTimestamp(this Int64 timestamp)
         {
             DateTime dateTime = new DateTime(1970, 1, 1);
             dateTime = dateTime.AddSeconds(timestamp);

@@ -30,7 +30,7 @@ namespace LormeBex.Core.Service.Api
         /// <summary>
         /// Both endpoint interfaces share one client with this base address.
         /// </summary>
-        private const string _smartComEndpointUrl = "http://192.168.8.1";
+        private static readonly string _smartComEndpointUrl = Environment.GetEnvironmentVariable("LORMEBEX_DEVICE_URL") ?? "http://192.168.8.1";
 
         #region Logger
 

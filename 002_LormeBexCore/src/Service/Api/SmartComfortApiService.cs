@@ -26,10 +26,10 @@ namespace LormeBex.Core.Service.Api
         private readonly AsyncRetryPolicy _asyncRetryPolicy;
 
         /// <summary>
-        /// Fixed local address, so calls only reach the device while the phone is on the device's
-        /// own network.
+        /// The device's local address (LORMEBEX_DEVICE_URL when set), so calls only reach the device
+        /// while the phone is on the device's own network.
         /// </summary>
-        private const string BaseUri = "http://192.168.8.1";
+        private static readonly string BaseUri = Environment.GetEnvironmentVariable("LORMEBEX_DEVICE_URL") ?? "http://192.168.8.1";
         private readonly ILogger Logger = Log.Logger.ForSource<SmartComfortApiService>();
 
         public SmartComfortApiService()

@@ -13,7 +13,6 @@ using LormeBex.Core.Service;
 using LormeBex.Core.Service.Api;
 using LormeBex.Core.Service.Api.Request;
 using LormeBex.Core.Service.Api.Response;
-using LormeBex.Core.Service.Messages;
 using Refit;
 using Xamarin.Essentials;
 

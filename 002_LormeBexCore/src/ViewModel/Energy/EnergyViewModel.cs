@@ -3,8 +3,6 @@ using GalaSoft.MvvmLight;
 using LormeBex.Core.Repository;
 using LormeBex.Core.Service;
 using LormeBex.Core.Service.Api.Response;
-using LormeBex.Core.Service.Messages;
-using LormeBex.Core.ViewModel.BuildingBar;
 using Xamarin.Essentials;
 
 namespace LormeBex.Core.ViewModel.Energy

@@ -10,7 +10,6 @@ using LormeBex.Core.Localization;
 using LormeBex.Core.Repository;
 using LormeBex.Core.Service;
 using LormeBex.Core.Service.Api.Response;
-using LormeBex.Core.ViewModel.Facades;
 using Xamarin.Essentials;
 
 namespace LormeBex.Core.ViewModel.Messages

@@ -1,6 +1,5 @@
 using LormeBex.Core.Service;
 using LormeBex.Core.Service.Api.Response;
-using LormeBex.Core.ViewModel.Facades;
 
 namespace LormeBex.Core.ViewModel.Rooms
 {

@@ -3,7 +3,6 @@ using System.Net.NetworkInformation;
 using LormeBex.Core.IOC;
 using LormeBex.Core.Service;
 using LormeBex.Core.Service.Api.Response;
-using LormeBex.Core.ViewModel.Facades;
 using LormeBex.Core.ViewModel.Landing.Rooms;
 
 namespace LormeBex.Core.ViewModel.Rooms

@@ -63,7 +63,8 @@ namespace LormeBex.Core.Service.Api.Response
             Auto = 0,
             Cooling = 1,
             Heating = 2,
-            StandBy = 3
+            StandBy = 3,
+            Unknown = 4
         }
 
         /// <summary>

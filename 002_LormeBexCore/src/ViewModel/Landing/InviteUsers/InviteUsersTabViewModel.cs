@@ -17,7 +17,6 @@ using System.Linq;
 using System.Net.Mail;
 using LormeBex.Core.IOC;
 using LormeBex.Core.ViewModel.Messages;
-using LormeBex.Core.Service.Api.Exceptions;
 using GalaSoft.MvvmLight;
 
 namespace LormeBex.Core.ViewModel.Landing.InviteUsers

@@ -4,7 +4,7 @@ using LormeBex.Core.Localization;
 using LormeBex.Core.Repository;
 using LormeBex.Core.Service;
 using LormeBex.Core.Service.Api.Response;
-using LormeBex.Core.Service.Constants;
+using static LormeBex.Core.Service.Constants;
 using LormeBex.Core.ViewModel.Landing.Home;
 using LormeBex.Core.ViewModel.Landing.TimeProgram;
 using LormeBex.Core.ViewModel.Rooms;

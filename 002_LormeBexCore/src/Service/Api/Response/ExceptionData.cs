@@ -1,0 +1,9 @@
+namespace LormeBex.Core.Service.Api.Response
+{
+    /// <summary>
+    /// Part of the SensorException response that the app passes on without reading.
+    /// </summary>
+    public class ExceptionData
+    {
+    }
+}
