@@ -15,8 +15,6 @@ using Com.Jakewharton.Threetenabp;
 using Firebase;
 using Java.Interop;
 using Java.Security;
-using LormeBex.Core.Extensions;
-using LormeBex.Core.Helpers;
 using LormeBex.Core.Logging;
 using Serilog;
 using Xamarin.Essentials;

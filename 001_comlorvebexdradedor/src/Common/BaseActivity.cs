@@ -142,7 +142,7 @@ namespace com.lorvebex.dradedor.Common
 
 			if (initOnlyOnLoad == false)
 			{
-				ViewModel.Initialize();
+				ViewModel.Initialize(null);
 			}
 		}
 
@@ -161,7 +161,7 @@ namespace com.lorvebex.dradedor.Common
 			ViewModel = Resolver.Resolve<TViewModel>();
 			if (initOnlyOnLoad == true)
 			{
-				ViewModel.Initialize();
+				ViewModel.Initialize(null);
 			}
 			SetupBindings();
 		}

@@ -29,7 +29,6 @@ using LormeBex.Core.Logging;
 using LormeBex.Core.UI;
 using LormeBex.Core.ViewModel;
 using LormeBex.Core.ViewModel.Landing.TimeProgram;
-using LormeBex.Core.ViewModel.Stats;
 
 using Debug = System.Diagnostics.Debug;
 

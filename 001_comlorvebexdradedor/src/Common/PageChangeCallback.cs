@@ -14,7 +14,7 @@ namespace com.lorvebex.dradedor.Common
 		readonly WeakAction<int> onSelected;
 		readonly WeakAction<int> onScrolled;
 
-		public PageChangeCallback(Action<int> onSelected, Action<int> onScrolled)
+		public PageChangeCallback(Action<int> onSelected, Action<int> onScrolled = null)
 		{
 			if (onSelected != null) this.onSelected = new WeakAction<int>(onSelected);
 			if (onScrolled != null) this.onScrolled = new WeakAction<int>(onScrolled);

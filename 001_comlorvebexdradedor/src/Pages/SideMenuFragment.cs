@@ -34,7 +34,7 @@ namespace com.lorvebex.dradedor.Pages
       versionText.Text = ViewModel.VersionString;
       rvSideMenu.SetLayoutManager(new LinearLayoutManager(RequireContext()));
       rvSideMenu.HasFixedSize = true;
-      // The view type decides which holder is created: CheckBox items get the switch row and every
+      // The view type decides which holder is created: NOTIFICATIONS items get the switch row and every
       // other type gets the plain row.
       var recyclerAdapter = ViewModel.MenuItems.GetRecyclerAdapter(BindViewHolder, CreateViewHolderDelegate, itemViewTypeDelegate: GetItemViewType);
       rvSideMenu.SetAdapter(recyclerAdapter);
@@ -77,7 +77,7 @@ namespace com.lorvebex.dradedor.Pages
 
     SideMenuItemViewHolder CreateViewHolderDelegate(ViewGroup parent, int viewType)
     {
-      if (viewType == (int)SideMenuItemType.CheckBox)
+      if (viewType == (int)SideMenuItemType.NOTIFICATIONS)
         return new SideMenuSwitchItemViewHolder(parent.Inflate(Resource.Layout.lay_side_menu_switch_item)) { ClickCallback = OnMenuItemClick };
       return new SideMenuItemViewHolder(parent.Inflate(Resource.Layout.lay_side_menu_item)) { ClickCallback = OnMenuItemClick };
     }

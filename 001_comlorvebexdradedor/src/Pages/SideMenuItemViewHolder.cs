@@ -22,20 +22,16 @@ namespace com.lorvebex.dradedor.Pages
   public class SideMenuItemViewHolder : BaseViewHolder<SideMenuItemBase>
   {
     /// <summary>
-    /// Unknown reuses the logout icon. Types missing from this map get no icon.
+    /// UNDEFINED reuses the logout icon. Types missing from this map get no icon.
     /// </summary>
     protected static readonly Dictionary<SideMenuItemType, int> iconsDictionary = new Dictionary<SideMenuItemType, int>()
     {
-      {SideMenuItemType.MyPlants, Resource.Drawable.ic_my_plants },
-      {SideMenuItemType.QRCode, Resource.Drawable.ic_qr_code },
-      {SideMenuItemType.News, Resource.Drawable.ic_news },
-      {SideMenuItemType.Articles, Resource.Drawable.ic_articles },
-      {SideMenuItemType.App, Resource.Drawable.ic_info },
-      {SideMenuItemType.Notifications, Resource.Drawable.ic_notifications },
-      {SideMenuItemType.Logout, Resource.Drawable.ic_logout },
-      {SideMenuItemType.Faq, Resource.Drawable.ic_faq },
-      {SideMenuItemType.CrpPolicy, Resource.Drawable.ic_lis },
-      {SideMenuItemType.Unknown, Resource.Drawable.ic_logout }
+      {SideMenuItemType.HOME, Resource.Drawable.ic_my_plants },
+      {SideMenuItemType.ADD_BUILDING, Resource.Drawable.ic_qr_code },
+      {SideMenuItemType.IMPRESSUM, Resource.Drawable.ic_info },
+      {SideMenuItemType.NOTIFICATIONS, Resource.Drawable.ic_notifications },
+      {SideMenuItemType.SIGN_OUT, Resource.Drawable.ic_logout },
+      {SideMenuItemType.UNDEFINED, Resource.Drawable.ic_logout }
     };
 
     public override void Bind(SideMenuItemBase viewModel)

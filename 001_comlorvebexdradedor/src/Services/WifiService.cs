@@ -10,7 +10,6 @@ using Android.OS;
 using Java.Util;
 
 using LormeBex.Core.Service;
-using LormeBex.Core.Utils.Delegates;
 
 namespace com.lorvebex.dradedor.Services
 {

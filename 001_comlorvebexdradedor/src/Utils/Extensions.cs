@@ -14,6 +14,8 @@ using Org.Threeten.BP;
 
 namespace com.lorvebex.dradedor.Utils
 {
+    public delegate WindowInsetsCompat ApplyWindowInsetsHandler(View view, WindowInsetsCompat insets);
+
     public static class Extensions
     {
         public static bool IsVisible(this View view)
@@ -111,19 +113,16 @@ namespace com.lorvebex.dradedor.Utils
                     return Resource.Drawable.ic_room_type_bathroom;
                 case Room.RoomTypes.Bedroom:
                     return Resource.Drawable.ic_room_type_bedroom;
-                case Room.RoomTypes.Cellar:
+                case Room.RoomTypes.WineCellar:
                     return Resource.Drawable.ic_room_type_cellar;
-                case Room.RoomTypes.Hallway:
-                    return Resource.Drawable.ic_room_type_hallway;
-                case Room.RoomTypes.DiningRoom:
-                    return Resource.Drawable.ic_room_type_dining;
-                case Room.RoomTypes.Kitchen:
-                    return Resource.Drawable.ic_room_type_kitchen;
                 case Room.RoomTypes.LivingRoom:
                     return Resource.Drawable.ic_room_type_living;
-                case Room.RoomTypes.Other:
+                case Room.RoomTypes.Garage:
+                case Room.RoomTypes.HobbyRoom:
+                case Room.RoomTypes.Library:
+                case Room.RoomTypes.WashRoom:
                     return Resource.Drawable.ic_room_type_other;
-                case Room.RoomTypes.Office:
+                case Room.RoomTypes.Work:
                     return Resource.Drawable.ic_room_type_office;
                 default:
                     // 0 means no icon for room types not listed here.
@@ -135,10 +134,6 @@ namespace com.lorvebex.dradedor.Utils
         {
             switch (room.Status)
             {
-                case Room.RoomStatus.Alert:
-                    return Resource.Drawable.ic_room_state_alert;
-                case Room.RoomStatus.Ok:
-                    return Resource.Drawable.ic_room_state_ok;
                 case Room.RoomStatus.Unknown:
                     return Resource.Drawable.ic_room_state_ok;
                 default:

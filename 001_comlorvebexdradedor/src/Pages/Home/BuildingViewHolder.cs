@@ -13,9 +13,6 @@ using LormeBex.Core.Localization;
 using LormeBex.Core.Model;
 using LormeBex.Core.Service;
 using LormeBex.Core.UI;
-using LormeBex.Core.Model.LegacyRest;
-using TemperatureValue = LormeBex.Core.Model.TemperatureValue;
-using HeatingLoop = LormeBex.Core.Model.LegacyRest.HeatingLoop;
 
 namespace com.lorvebex.dradedor.Pages.Home
 {
@@ -71,7 +68,7 @@ namespace com.lorvebex.dradedor.Pages.Home
             var position = AbsoluteAdapterPosition;
             if (position != RecyclerView.NoPosition)
             {
-                _operatingModeCallback?.Execute((position, OperatingMode.OperatingModeOn));
+                _operatingModeCallback?.Execute((position, OperatingMode.NORMAL));
             }
         }
 
@@ -98,7 +95,7 @@ namespace com.lorvebex.dradedor.Pages.Home
             var position = AbsoluteAdapterPosition;
             if (position != RecyclerView.NoPosition)
             {
-                _operatingModeCallback?.Execute((position, OperatingMode.OperatingModeOff));
+                _operatingModeCallback?.Execute((position, OperatingMode.AWAY));
             }
         }
 

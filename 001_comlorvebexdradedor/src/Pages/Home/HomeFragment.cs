@@ -23,7 +23,6 @@ using LormeBex.Core.Localization;
 using LormeBex.Core.Model;
 using LormeBex.Core.Service;
 using LormeBex.Core.UI;
-using LormeBex.Core.Version;
 using LormeBex.Core.ViewModel;
 using Xamarin.Essentials;
 using Exception = System.Exception;
@@ -123,7 +122,7 @@ namespace com.lorvebex.dradedor.Pages.Home
                     // and non-empty, and is what toggles tabs 1 to 3 of the bottom navigation.
                     dataObserver = new EmptyDataObserver(this.recyclerView, this.emptyView, (isEmpty) =>
                     {
-                        var navBar = RequireActivity().FindViewById<BottomNavigationView>(Resource.Id.bottomNavigation);
+                        var navBar = RequireActivity().FindViewById<BottomNavigationView>(Resource.Id.nav_view);
                         var drawerLayout = RequireActivity().FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
 
                         var activity = (RequireActivity() as LandingActivity);

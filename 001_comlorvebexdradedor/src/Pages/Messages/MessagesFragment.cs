@@ -3,6 +3,7 @@ using AndroidX.Fragment.App;
 using GalaSoft.MvvmLight.Helpers;
 using LormeBex.Core.ViewModel.Messages;
 using Xamarin.Essentials;
+using com.lorvebex.dradedor.Utils;
 
 namespace com.lorvebex.dradedor.Pages.Messages
 {

@@ -9,6 +9,7 @@ using GalaSoft.MvvmLight.Helpers;
 using Java.Lang;
 using LormeBex.Core.ViewModel.Messages;
 using Xamarin.Essentials;
+using com.lorvebex.dradedor.Utils;
 
 namespace com.lorvebex.dradedor.Pages.Messages
 {
@@ -87,9 +88,9 @@ namespace com.lorvebex.dradedor.Pages.Messages
             
             text_date.Text = message.DateString;
             img_status.SetImageResource(GetStatusImage(message));
-            if (message.Status == MessageStatus.Resolved)
+            if (message.Status == MessageStatus.Information)
             {
-                // A single state with an empty spec matches every view state, so resolved messages
+                // A single state with an empty spec matches every view state, so information messages
                 // always get this tint; other statuses reset it to null so a reused holder does
                 // not keep it.
                 img_status.ImageTintList = new ColorStateList(new[] { new int[] { } },
@@ -117,9 +118,9 @@ namespace com.lorvebex.dradedor.Pages.Messages
             {
                 case MessageStatus.Error: return Resource.Drawable.ic_error;
                 case MessageStatus.Warning: return Resource.Drawable.ic_alert_circle;
-                case MessageStatus.Resolved: return Resource.Drawable.ic_success;
+                case MessageStatus.Information: return Resource.Drawable.ic_success;
             }
-            // Any status other than Error, Warning or Resolved shows no image.
+            // Any status other than Error, Warning or Information shows no image.
             return 0;
         }
 

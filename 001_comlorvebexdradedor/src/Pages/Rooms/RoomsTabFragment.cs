@@ -9,13 +9,12 @@ using Android.Webkit;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using com.lorvebex.dradedor.Utils;
+using LormeBex.Core.Common;
 using LormeBex.Core.Common.Extensions;
 using LormeBex.Core.Localization;
-using LormeBex.Core.ViewModel.InformationSystem;
 using LormeBex.Core.ViewModel.Rooms;
 using GalaSoft.MvvmLight.Helpers;
 using Xamarin.Essentials;
-using Extensions = LormeBex.Core.ViewModel.Rooms.Extensions;
 using Color = System.Drawing.Color;
 namespace com.lorvebex.dradedor.Pages.Rooms
 {

@@ -10,9 +10,10 @@ using LormeBex.Core.Localization;
 using LormeBex.Core.ViewModel.Landing.Rooms;
 using LormeBex.Core.ViewModel.Rooms;
 using Xamarin.Essentials;
-using static LormeBex.Core.ViewModel.Landing.Rooms.RoomsViewModel;
+using static LormeBex.Core.ViewModel.Rooms.RoomsViewModel;
 using Color = Android.Graphics.Color;
 using Extensions = com.lorvebex.dradedor.Utils.Extensions;
+using com.lorvebex.dradedor.Utils;
 
 namespace com.lorvebex.dradedor.Pages.Rooms
 {
@@ -184,50 +185,50 @@ namespace com.lorvebex.dradedor.Pages.Rooms
         /// </summary>
         private int GetImageView(Room.RoomTypes roomType) => roomType switch
         {
-            Room.RoomTypes.Wohnen => Resource.Id.type1,
-            Room.RoomTypes.Essen => Resource.Id.type2,
-            Room.RoomTypes.Kueche => Resource.Id.type3,
-            Room.RoomTypes.Buero => Resource.Id.type4,
-            Room.RoomTypes.Gaestezimmer => Resource.Id.type5,
-            Room.RoomTypes.Badezimmer => Resource.Id.type6,
-            Room.RoomTypes.Schlafzimmer => Resource.Id.type7,
+            Room.RoomTypes.LivingRoom => Resource.Id.type1,
+            Room.RoomTypes.WineCellar => Resource.Id.type2,
+            Room.RoomTypes.WashRoom => Resource.Id.type3,
+            Room.RoomTypes.Work => Resource.Id.type4,
+            Room.RoomTypes.Library => Resource.Id.type5,
+            Room.RoomTypes.Bathroom => Resource.Id.type6,
+            Room.RoomTypes.Bedroom => Resource.Id.type7,
             Room.RoomTypes.Garage => Resource.Id.type8,
-            Room.RoomTypes.Kinderzimmer => Resource.Id.type9,
+            Room.RoomTypes.HobbyRoom => Resource.Id.type9,
             _ => 0
         };
 
         /// <summary>
-        /// Maps a picker image id back to a room type; any id outside type1 to type9 gives Default.
+        /// Maps a picker image id back to a room type; any id outside type1 to type9 gives Unknown.
         /// </summary>
         private Room.RoomTypes GetRoomIcon(int id)
         {
             if (id == Resource.Id.type1)
             {
-                return Room.RoomTypes.Wohnen;
+                return Room.RoomTypes.LivingRoom;
             }
             if (id == Resource.Id.type2)
             {
-                return Room.RoomTypes.Essen;
+                return Room.RoomTypes.WineCellar;
             }
             if (id == Resource.Id.type3)
             {
-                return Room.RoomTypes.Kueche;
+                return Room.RoomTypes.WashRoom;
             }
             if (id == Resource.Id.type4)
             {
-                return Room.RoomTypes.Buero;
+                return Room.RoomTypes.Work;
             }
             if (id == Resource.Id.type5)
             {
-                return Room.RoomTypes.Gaestezimmer;
+                return Room.RoomTypes.Library;
             }
             if (id == Resource.Id.type6)
             {
-                return Room.RoomTypes.Badezimmer;
+                return Room.RoomTypes.Bathroom;
             }
             if (id == Resource.Id.type7)
             {
-                return Room.RoomTypes.Schlafzimmer;
+                return Room.RoomTypes.Bedroom;
             }
             if (id == Resource.Id.type8)
             {
@@ -235,10 +236,10 @@ namespace com.lorvebex.dradedor.Pages.Rooms
             }
             if (id == Resource.Id.type9)
             {
-                return Room.RoomTypes.Kinderzimmer;
+                return Room.RoomTypes.HobbyRoom;
             }
 
-            return Room.RoomTypes.Default;
+            return Room.RoomTypes.Unknown;
         }
     }
 }

@@ -241,21 +241,21 @@ namespace com.lorvebex.dradedor.Pages.Landing.Energy
 
             switch (heatingLoop.Status)
             {
-                case DeviceStatus.Valid:
+                case DeviceStatus.Ok:
                     warmWaterTextView.SetIsVisible(true);
                     outsideTempTextView.SetIsVisible(true);
                     returnTempTextView.SetIsVisible(true);
                     lineGroup.SetIsVisible(true);
                     statusImageView.SetImageDrawable(Context.GetDrawable(Resource.Drawable.ic_check));
                     break;
-                case DeviceStatus.MissingTemporarilyUnplugged:
+                case DeviceStatus.Error:
                     warmWaterTextView.SetIsVisible(false);
                     outsideTempTextView.SetIsVisible(false);
                     returnTempTextView.SetIsVisible(false);
                     lineGroup.SetIsVisible(false);
                     statusImageView.SetImageDrawable(Context.GetDrawable(Resource.Drawable.ic_grey_cross));
                     break;
-                case DeviceStatus.OffsetIsOff:
+                case DeviceStatus.Warning:
                     warmWaterTextView.SetIsVisible(true);
                     outsideTempTextView.SetIsVisible(true);
                     returnTempTextView.SetIsVisible(true);

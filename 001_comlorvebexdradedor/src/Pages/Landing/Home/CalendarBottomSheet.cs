@@ -22,7 +22,6 @@ using com.lorvebex.dradedor.Common;
 using com.lorvebex.dradedor.Utils;
 using LormeBex.Core.Common;
 using LormeBex.Core.Localization;
-using LormeBex.Core.Model.ActivityModel;
 using LormeBex.Core.ViewModel.Landing.Home;
 using Org.Threeten.BP;
 using Org.Threeten.BP.Format;

@@ -17,9 +17,8 @@ using com.lorvebex.dradedor;
 using com.lorvebex.dradedor.Common;
 using com.lorvebex.dradedor.Utils;
 
-using LormeBex.Core.Factories;
 using LormeBex.Core.UI;
-using LormeBex.Core.UI.BuildingDataItem;
+using static LormeBex.Core.UI.BuildingDataItem;
 using LormeBex.Core.ViewModel.Landing.Home;
 
 namespace com.lorvebex.dradedor.Pages.Landing.Home

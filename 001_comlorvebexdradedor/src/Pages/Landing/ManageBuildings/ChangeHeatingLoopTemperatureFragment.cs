@@ -176,7 +176,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
                     heatItem.SetCheckable(true);
                     heatItem.SetChecked(true);
                 }
-                else if (selected.Mode == HeatingLoopTemperatureChangeViewModel.ManualOperationMode.ManualOperationModeType.Standby)
+                else if (selected.Mode == HeatingLoopTemperatureChangeViewModel.ManualOperationMode.ManualOperationModeType.StandBy)
                 {
                     //Change template options for selected
                     heatItem.SetCheckable(false);
@@ -301,7 +301,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
             else if (item.ItemId == Resource.Id.action_standby)
             {
                ViewModel.DropdownOptions.Apply(d => d.Selected = false);
-                var selected = ViewModel.DropdownOptions.SingleOrDefault(d => d.Mode == HeatingLoopTemperatureChangeViewModel.ManualOperationMode.ManualOperationModeType.Standby);
+                var selected = ViewModel.DropdownOptions.SingleOrDefault(d => d.Mode == HeatingLoopTemperatureChangeViewModel.ManualOperationMode.ManualOperationModeType.StandBy);
                 if (selected != null)
                     selected.Selected = true;
                 var selectedIndex = ViewModel.DropdownOptions.IndexOf(selected);

@@ -17,7 +17,7 @@ using AndroidX.ConstraintLayout.Widget;
 using LormeBex.Core.Common;
 using LormeBex.Core.Localization;
 using LormeBex.Core.Service.Api.Response;
-using LormeBex.Core.Service.Api.Response.Device;
+using static LormeBex.Core.Service.Api.Response.Device;
 using LormeBex.Core.ViewModel.Landing.InviteUsers;
 using R = Resource;
 
@@ -426,7 +426,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
             {
                 case AssignedUserType.User:
                     return R.Drawable.ic_user;
-                case AssignedUserType.Guest:
+                case AssignedUserType.Group:
                     return R.Drawable.ic_guest;
                 default:
                     // Zero is not a valid drawable resource, so unknown user types show no icon.

@@ -5,7 +5,7 @@ using com.lorvebex.dradedor.Utils;
 using GalaSoft.MvvmLight.Helpers;
 using LormeBex.Core.Localization;
 using LormeBex.Core.Service.Api.Response;
-using LormeBex.Core.Service.Api.Response.Device;
+using static LormeBex.Core.Service.Api.Response.Device;
 using R = Resource;
 
 namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
@@ -38,9 +38,9 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
                 new Binding<HeatingLoopOperationMode, HeatingLoopOperationMode>(item, 
                     () => item.OperationMode).WhenSourceChanges(() =>
                 {
-                    // Only Normal gets the heating icon; every other operation mode shows the
+                    // Only Auto gets the heating icon; every other operation mode shows the
                     // comfort icon.
-                    if (item.OperationMode == HeatingLoopOperationMode.Normal)
+                    if (item.OperationMode == HeatingLoopOperationMode.Auto)
                     {
                         smartModeImage.SetImageResource(R.Drawable.heating);    
                     }

@@ -81,7 +81,7 @@ public class ChangeRoomTemperatureBottomSheet : BaseBottomSheet<ChangeRoomTemper
 
         // Invisible rather than gone, so the sheet keeps its height when the hint appears or
         // disappears.
-        if (mode == ChangeRoomTemperatureViewModel.RoomTemperatureChangeMode.Unchanged)
+        if (mode == ChangeRoomTemperatureViewModel.RoomTemperatureChangeMode.Default)
         {
             messageView.Visibility = ViewStates.Invisible;
         }
@@ -90,8 +90,8 @@ public class ChangeRoomTemperatureBottomSheet : BaseBottomSheet<ChangeRoomTemper
             messageView.Visibility = ViewStates.Visible;
         }
 
-        bool heating = mode == ChangeRoomTemperatureViewModel.RoomTemperatureChangeMode.Heating;
-        // Every mode other than Heating, including Unchanged, gets the energy-saving text; it is
+        bool heating = mode == ChangeRoomTemperatureViewModel.RoomTemperatureChangeMode.Increase;
+        // Every mode other than Increase, including Default, gets the energy-saving text; it is
         // only hidden, not cleared, when unchanged.
         messageText.Text = heating ? Strings.IncreaseTemperatureTip : Strings.SaveEnergyMessage;
 

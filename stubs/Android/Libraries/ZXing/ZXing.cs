@@ -1,0 +1,29 @@
+// Stands in for ZXing.Net's core types the app uses (ZXing.BarcodeFormat, ZXing.Result).
+namespace ZXing
+{
+    public enum BarcodeFormat
+    {
+        AZTEC = 1,
+        CODE_128 = 16,
+        DATA_MATRIX = 32,
+        EAN_13 = 128,
+        PDF_417 = 1024,
+        QR_CODE = 2048,
+    }
+
+    /// <summary>A decoded barcode.</summary>
+    public class Result
+    {
+        public Result(string text, BarcodeFormat format = BarcodeFormat.QR_CODE)
+        {
+            Text = text;
+            BarcodeFormat = format;
+        }
+
+        public string Text { get; }
+
+        public BarcodeFormat BarcodeFormat { get; }
+
+        public override string ToString() => Text;
+    }
+}

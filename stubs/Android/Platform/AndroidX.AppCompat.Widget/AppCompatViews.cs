@@ -1,0 +1,218 @@
+// Stands in for androidx.appcompat.widget's AppCompat views: the platform views under AppCompat names.
+using System;
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Android.Widget;
+
+namespace AndroidX.AppCompat.Widget
+{
+    public class AppCompatTextView : TextView
+    {
+        public AppCompatTextView(Context context) : base(context)
+        {
+        }
+
+        public AppCompatTextView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public AppCompatTextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected AppCompatTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public class AppCompatCheckedTextView : CheckedTextView
+    {
+        public AppCompatCheckedTextView(Context context) : base(context)
+        {
+        }
+
+        public AppCompatCheckedTextView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public AppCompatCheckedTextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected AppCompatCheckedTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public class AppCompatButton : Button
+    {
+        public AppCompatButton(Context context) : base(context)
+        {
+        }
+
+        public AppCompatButton(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public AppCompatButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected AppCompatButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public class AppCompatEditText : EditText
+    {
+        public AppCompatEditText(Context context) : base(context)
+        {
+        }
+
+        public AppCompatEditText(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public AppCompatEditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected AppCompatEditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public class AppCompatImageView : ImageView
+    {
+        public AppCompatImageView(Context context) : base(context)
+        {
+        }
+
+        public AppCompatImageView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public AppCompatImageView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected AppCompatImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public class AppCompatImageButton : ImageButton
+    {
+        public AppCompatImageButton(Context context) : base(context)
+        {
+        }
+
+        public AppCompatImageButton(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public AppCompatImageButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected AppCompatImageButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public class AppCompatCheckBox : CheckBox
+    {
+        public AppCompatCheckBox(Context context) : base(context)
+        {
+        }
+
+        public AppCompatCheckBox(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public AppCompatCheckBox(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected AppCompatCheckBox(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public class AppCompatRadioButton : RadioButton
+    {
+        public AppCompatRadioButton(Context context) : base(context)
+        {
+        }
+
+        public AppCompatRadioButton(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public AppCompatRadioButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected AppCompatRadioButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public class AppCompatAutoCompleteTextView : AutoCompleteTextView
+    {
+        public AppCompatAutoCompleteTextView(Context context) : base(context)
+        {
+        }
+
+        public AppCompatAutoCompleteTextView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public AppCompatAutoCompleteTextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected AppCompatAutoCompleteTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public class SwitchCompat : CompoundButton
+    {
+        public SwitchCompat(Context context) : base(context)
+        {
+        }
+
+        public SwitchCompat(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public SwitchCompat(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected SwitchCompat(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public class LinearLayoutCompat : LinearLayout
+    {
+        public LinearLayoutCompat(Context context) : base(context)
+        {
+        }
+
+        public LinearLayoutCompat(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public LinearLayoutCompat(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected LinearLayoutCompat(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Stands in for androidx.core.graphics.Insets: four edge sizes (all 0 on the stand-in phone).
+namespace AndroidX.Core.Graphics
+{
+    public sealed class Insets : Java.Lang.Object
+    {
+        public static readonly Insets None = new Insets(0, 0, 0, 0);
+
+        Insets(int left, int top, int right, int bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+
+        public static Insets Of(int left, int top, int right, int bottom) => new Insets(left, top, right, bottom);
+
+        public int Left { get; }
+
+        public int Top { get; }
+
+        public int Right { get; }
+
+        public int Bottom { get; }
+    }
+}
