@@ -46,6 +46,10 @@ while ((line = Console.ReadLine()) != null)
         case "scan":
             Phone.Scan(argument);
             break;
+        case "drag":
+            var drag = argument.Split(' ');
+            done = drag.Length == 3 && int.TryParse(drag[1], out var from) && int.TryParse(drag[2], out var to) && Phone.Drag(drag[0], from, to);
+            break;
         case "push":
             var message = argument.Split('|', 2);
             Phone.Push(message[0], message.Length > 1 ? message[1] : string.Empty);
@@ -54,7 +58,7 @@ while ((line = Console.ReadLine()) != null)
             Environment.Exit(0);
             break;
         default:
-            Console.WriteLine("Commands: tap ID|TEXT, type ID TEXT, check ID, back, scan TEXT, push TITLE|BODY, quit");
+            Console.WriteLine("Commands: tap ID|TEXT, type ID TEXT, check ID, drag ID FROM TO, back, scan TEXT, push TITLE|BODY, quit");
             continue;
     }
     if (!done)

@@ -54,6 +54,7 @@ namespace LormeBex.Core.ViewModel
             MenuItems = new ObservableCollection<SideMenuItemBase>
             {
                 new SideMenuItemBase(() => Strings.SideMenuItemConfigureUsers, SideMenuItemType.CONFIGURE_USERS, false, false, false),
+                new SideMenuItemBase(() => Strings.TimeProgram, SideMenuItemType.TIME_PROGRAM),
                 new SideMenuItemBase(() => Strings.SideMenuItemNotifications, SideMenuItemType.NOTIFICATIONS),
                 new SideMenuItemBase(() => Strings.SideMenuItemImpressum, SideMenuItemType.IMPRESSUM),
                 new SideMenuItemBase(() => Strings.SideMenuLanguage, SideMenuItemType.LANGUAGE_SETTINGS),

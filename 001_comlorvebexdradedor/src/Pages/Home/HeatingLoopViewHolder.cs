@@ -54,8 +54,8 @@ namespace com.lorvebex.dradedor.Pages.Home
 
             titleText.Text = viewModel.Title;
             statusText.Text = viewModel.StatusText;
-            normalTemperatureText.Text = viewModel.NormalTemperature.WithCelsiusSymbol();
-            absentTemperatureText.Text = viewModel.AbsentTemperature.WithCelsiusSymbol();
+            normalTemperatureText.Text = viewModel.NormalTemperature?.WithCelsiusSymbol();
+            absentTemperatureText.Text = viewModel.AbsentTemperature?.WithCelsiusSymbol();
             anwesendButton.Text = Strings.CalendarTitleAnwesend;
             abwesendButton.Text = Strings.CalendarTitleAbwesend;
             holidayPlanningButton.Text = Strings.HolidayPlaning;
@@ -66,8 +66,8 @@ namespace com.lorvebex.dradedor.Pages.Home
             SaveBinding(nameof(viewModel.OperatingMode),
                 new Binding<OperatingMode, OperatingMode>(viewModel, () => viewModel.OperatingMode).WhenSourceChanges(() =>
                 {
-                    anwesendButton.Activated = viewModel.OperatingMode == OperatingMode.NORMAL;
-                    abwesendButton.Activated = viewModel.OperatingMode != OperatingMode.NORMAL;
+                    anwesendButton.Selected = viewModel.OperatingMode == OperatingMode.NORMAL;
+                    abwesendButton.Selected = viewModel.OperatingMode != OperatingMode.NORMAL;
                 }));
 
             SaveBinding(nameof(viewModel.HolidayPlanningText),

@@ -13,8 +13,6 @@ namespace Android.Gms.Tasks
     /// <summary>An asynchronous result; complete listeners are called on the main thread.</summary>
     public abstract class Task : Java.Lang.Object
     {
-        public abstract bool IsComplete { get; }
-
         public abstract bool IsSuccessful { get; }
 
         /// <summary>The result of a successful task.</summary>
@@ -34,17 +32,6 @@ namespace Android.Gms.Tasks
         bool complete;
         Java.Lang.Object result;
         Java.Lang.Exception exception;
-
-        public override bool IsComplete
-        {
-            get
-            {
-                lock (gate)
-                {
-                    return complete;
-                }
-            }
-        }
 
         public override bool IsSuccessful
         {

@@ -27,10 +27,6 @@ namespace Com.Kizitonwose.Calendarview.Model
         /// <summary>The day of the month.</summary>
         public int Day => Date.DayOfMonth;
 
-        public override bool Equals(object obj) => obj is CalendarDay other && other.Owner == Owner && other.Date.Equals(Date);
-
-        public override int GetHashCode() => Date.GetHashCode() * 3 + (int)Owner;
-
         public override string ToString() => $"CalendarDay {{ date = {Date}, owner = {Owner} }}";
     }
 
@@ -46,14 +42,6 @@ namespace Com.Kizitonwose.Calendarview.Model
 
         /// <summary>The weeks of the month, each with seven days starting on the calendar's first day of week.</summary>
         public IList<IList<CalendarDay>> WeekDays { get; }
-
-        public int Year => YearMonth.Year;
-
-        public int Month => YearMonth.MonthValue;
-
-        public override bool Equals(object obj) => obj is CalendarMonth other && other.YearMonth.Equals(YearMonth);
-
-        public override int GetHashCode() => YearMonth.GetHashCode();
 
         public override string ToString() => $"CalendarMonth {{ yearMonth = {YearMonth} }}";
     }

@@ -17,8 +17,6 @@ namespace GalaSoft.MvvmLight.Helpers
     /// <summary>A binding between a source member path and an optional target member path.</summary>
     public abstract class Binding
     {
-        public BindingMode Mode { get; protected set; }
-
         /// <summary>Stops observing source and target; the binding does nothing more.</summary>
         public abstract void Detach();
 
@@ -43,12 +41,14 @@ namespace GalaSoft.MvvmLight.Helpers
         readonly TSource fallbackValue;
         readonly TSource targetNullValue;
         readonly List<Action> sourceCallbacks = new List<Action>();
+        readonly BindingMode mode;
         Func<TSource, TTarget> convertToTarget;
         Func<TTarget, TSource> convertToSource;
         bool updatingTarget;
         bool updatingSource;
         bool detached;
 
+        /// <summary>The expressions carry their own roots (e.g. <c>() => ViewModel.Title</c> starts at the fragment).</summary>
         public Binding(
             object source,
             Expression<Func<TSource>> sourcePropertyExpression,
@@ -64,8 +64,6 @@ namespace GalaSoft.MvvmLight.Helpers
                 fallbackValue,
                 targetNullValue)
         {
-            Source = source;
-            Target = target;
         }
 
         public Binding(
@@ -83,8 +81,6 @@ namespace GalaSoft.MvvmLight.Helpers
                 fallbackValue,
                 targetNullValue)
         {
-            Source = source;
-            Target = target;
         }
 
         Binding(PropertyPath source, PropertyPath target, BindingMode mode, TSource fallbackValue, TSource targetNullValue)
@@ -93,23 +89,19 @@ namespace GalaSoft.MvvmLight.Helpers
             this.target = target;
             this.fallbackValue = fallbackValue;
             this.targetNullValue = targetNullValue;
-            Mode = mode == BindingMode.Default ? BindingMode.OneWay : mode;
+            this.mode = mode == BindingMode.Default ? BindingMode.OneWay : mode;
 
             UpdateTarget();
-            if (Mode != BindingMode.OneTime)
+            if (this.mode != BindingMode.OneTime)
             {
                 source.Observe(OnSourceChanged);
             }
 
-            if (Mode == BindingMode.TwoWay && target != null)
+            if (this.mode == BindingMode.TwoWay && target != null)
             {
                 target.Observe(OnTargetChanged);
             }
         }
-
-        public object Source { get; }
-
-        public object Target { get; }
 
         /// <summary>The source value converted for the target.</summary>
         public TTarget Value => ToTarget(ReadSource());
@@ -223,7 +215,7 @@ namespace GalaSoft.MvvmLight.Helpers
                 return;
             }
 
-            if (!updatingSource && Mode != BindingMode.OneTime)
+            if (!updatingSource && mode != BindingMode.OneTime)
             {
                 UpdateTarget();
             }

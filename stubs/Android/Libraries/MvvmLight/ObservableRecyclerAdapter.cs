@@ -18,11 +18,11 @@ namespace GalaSoft.MvvmLight.Helpers
         IList<TItem> dataSource;
         INotifyCollectionChanged observed;
 
-        public Action<THolder, TItem, int> BindViewHolderDelegate { get; set; }
+        internal Action<THolder, TItem, int> BindViewHolderDelegate { get; set; }
 
-        public Func<ViewGroup, int, THolder> CreateViewHolderDelegate { get; set; }
+        internal Func<ViewGroup, int, THolder> CreateViewHolderDelegate { get; set; }
 
-        public Func<int, int> GetItemViewTypeDelegate { get; set; }
+        internal Func<int, int> GetItemViewTypeDelegate { get; set; }
 
         public IList<TItem> DataSource
         {

@@ -34,21 +34,7 @@ namespace Org.Threeten.BP
         /// <summary>The seven days, Monday first.</summary>
         public static DayOfWeek[] Values() => (DayOfWeek[])All.Clone();
 
-        public static DayOfWeek Of(int dayOfWeek)
-        {
-            if (dayOfWeek < 1 || dayOfWeek > 7)
-            {
-                throw new ArgumentOutOfRangeException(nameof(dayOfWeek), dayOfWeek, "A day of week is 1 to 7.");
-            }
-
-            return All[dayOfWeek - 1];
-        }
-
         internal static DayOfWeek From(System.DayOfWeek day) => All[((int)day + 6) % 7];
-
-        public DayOfWeek Plus(long days) => All[(int)(((Value - 1 + days) % 7 + 7) % 7)];
-
-        public DayOfWeek Minus(long days) => Plus(-(days % 7));
 
         /// <summary>The day's name in the locale's language: Full "Monday", Short "Mon", Narrow "M".</summary>
         public string GetDisplayName(TextStyle style, Java.Util.Locale locale)

@@ -5,7 +5,7 @@ using Org.Threeten.BP.Temporal;
 
 namespace Org.Threeten.BP
 {
-    public sealed class LocalDate : Java.Lang.Object, IComparable<LocalDate>
+    public sealed class LocalDate : Java.Lang.Object
     {
         readonly DateOnly date;
 
@@ -25,8 +25,6 @@ namespace Org.Threeten.BP
 
         public static LocalDate Of(int year, Month month, int dayOfMonth) => Of(year, month.Value, dayOfMonth);
 
-        internal static LocalDate From(DateOnly date) => new LocalDate(date);
-
         public int Year => date.Year;
 
         public Month Month => Month.Of(date.Month);
@@ -36,8 +34,6 @@ namespace Org.Threeten.BP
         public int DayOfMonth => date.Day;
 
         public DayOfWeek DayOfWeek => DayOfWeek.From(date.DayOfWeek);
-
-        public int LengthOfMonth() => DateTime.DaysInMonth(date.Year, date.Month);
 
         public LocalDate Plus(long amount, ChronoUnit unit)
         {
@@ -70,10 +66,6 @@ namespace Org.Threeten.BP
         public bool IsBefore(LocalDate other) => date < Require(other).date;
 
         public bool IsAfter(LocalDate other) => date > Require(other).date;
-
-        public int CompareTo(LocalDate other) => date.CompareTo(Require(other).date);
-
-        internal DateOnly ToDateOnly() => date;
 
         static LocalDate Require(LocalDate other) => other ?? throw new ArgumentNullException(nameof(other));
 

@@ -43,12 +43,6 @@ namespace Org.Threeten.BP
             return All[month - 1];
         }
 
-        public static Month[] Values() => (Month[])All.Clone();
-
-        public Month Plus(long months) => All[(int)(((Value - 1 + months) % 12 + 12) % 12)];
-
-        public Month Minus(long months) => Plus(-(months % 12));
-
         public override string ToString() => name;
     }
 }

@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace Org.Threeten.BP
 {
-    public sealed class YearMonth : Java.Lang.Object, IComparable<YearMonth>
+    public sealed class YearMonth : Java.Lang.Object
     {
         YearMonth(int year, int month)
         {
@@ -23,8 +23,6 @@ namespace Org.Threeten.BP
             var today = DateTime.Now;
             return new YearMonth(today.Year, today.Month);
         }
-
-        public static YearMonth Of(int year, int month) => new YearMonth(year, month);
 
         public static YearMonth Of(int year, Month month) => new YearMonth(year, (month ?? throw new ArgumentNullException(nameof(month))).Value);
 
@@ -52,7 +50,7 @@ namespace Org.Threeten.BP
 
         public bool IsAfter(YearMonth other) => CompareTo(other) > 0;
 
-        public int CompareTo(YearMonth other)
+        int CompareTo(YearMonth other)
         {
             if (other == null)
             {

@@ -3,11 +3,6 @@ namespace ZXing
 {
     public enum BarcodeFormat
     {
-        AZTEC = 1,
-        CODE_128 = 16,
-        DATA_MATRIX = 32,
-        EAN_13 = 128,
-        PDF_417 = 1024,
         QR_CODE = 2048,
     }
 
@@ -23,7 +18,5 @@ namespace ZXing
         public string Text { get; }
 
         public BarcodeFormat BarcodeFormat { get; }
-
-        public override string ToString() => Text;
     }
 }

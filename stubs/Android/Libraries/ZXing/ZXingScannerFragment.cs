@@ -14,8 +14,6 @@ namespace ZXing.Mobile
         public int Width { get; set; }
 
         public int Height { get; set; }
-
-        public override string ToString() => Width + "x" + Height;
     }
 
     public delegate CameraResolution CameraResolutionSelectorDelegate(List<CameraResolution> availableResolutions);

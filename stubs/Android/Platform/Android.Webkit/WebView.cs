@@ -1,9 +1,12 @@
 // Stands in for android.webkit.WebView: keeps what it is asked to show (a URL or HTML) and the scripts
 // it is asked to run (nothing is rendered or run; script callbacks get null). The host prints a short
-// text form; StandIn.Phone.CallJavascriptInterface calls the objects added with AddJavascriptInterface.
+// text form; StandIn.Phone.CallJavascriptInterface calls the objects added with AddJavascriptInterface,
+// also when the host taps a page element whose onclick handler calls one of them.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
@@ -142,6 +145,37 @@ namespace Android.Webkit
         public static void SetWebContentsDebuggingEnabled(bool enabled)
         {
         }
+
+        /// <summary>The page's elements with an onclick handler: their id, their text and the handler.</summary>
+        internal IEnumerable<(string Id, string Text, string OnClick)> Clickables() =>
+            Regex.Matches(Html ?? "", @"<(\w+)([^>]*)\sonclick=""([^""]*)""([^>]*)>(.*?)</\1>", RegexOptions.Singleline)
+                .Select(m => (Regex.Match(m.Groups[2].Value + m.Groups[4].Value, @"\sid=""([^""]*)""").Groups[1].Value,
+                    StandIn.HtmlText.ToPlain(m.Groups[5].Value), m.Groups[3].Value));
+
+        /// <summary>
+        /// What a handler such as <c>f('WEEK')</c> calls of an added interface object: the first <c>Name.Method(...)</c>
+        /// call in the handler or in the body of the page function it calls, with that function's parameters put in.
+        /// No other script runs.
+        /// </summary>
+        internal (string Interface, string Method, string[] Args)? InterfaceCall(string onClick)
+        {
+            var call = Regex.Match(onClick, @"^\s*([\w.]+)\s*\(([^)]*)\)");
+            var function = call.Success ? Regex.Match(Html ?? "", @"function\s+" + Regex.Escape(call.Groups[1].Value) + @"\s*\(([^)]*)\)\s*\{([^}]*)\}") : Match.Empty;
+            var parameters = function.Success ? Arguments(function.Groups[1].Value) : new string[0];
+            var values = call.Success ? Arguments(call.Groups[2].Value) : new string[0];
+            foreach (Match inner in Regex.Matches(function.Success ? function.Groups[2].Value : onClick, @"(\w+)\.(\w+)\s*\(([^)]*)\)"))
+            {
+                if (interfaces.ContainsKey(inner.Groups[1].Value))
+                {
+                    return (inner.Groups[1].Value, inner.Groups[2].Value, Arguments(inner.Groups[3].Value)
+                        .Select(a => Array.IndexOf(parameters, a) is var i && i >= 0 && i < values.Length ? values[i] : a).ToArray());
+                }
+            }
+
+            return null;
+        }
+
+        static string[] Arguments(string list) => list.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(a => a.Trim('\'', '"')).ToArray();
 
         /// <summary>A short text form of what is shown: the page's text (tags stripped), else the URL.</summary>
         internal string ShortText(int max = 200)

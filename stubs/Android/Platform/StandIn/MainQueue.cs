@@ -108,6 +108,7 @@ namespace StandIn
         internal void RunUntilIdle(TimeSpan quiet, TimeSpan lookAhead)
         {
             var idleSince = DateTime.UtcNow;
+            var cpu = Environment.CpuUsage.TotalTime;
             while (true)
             {
                 (SendOrPostCallback Callback, object State) item;
@@ -117,7 +118,11 @@ namespace StandIn
                     {
                         var now = DateTime.UtcNow;
                         var soonDue = delayed.Count > 0 && delayed.Exists(d => d.Due <= now + lookAhead);
-                        if (soonDue)
+                        // Work on other threads (an HTTP call, the server) keeps the process busy
+                        // before it posts back, so the process's CPU time counts as activity too.
+                        var busy = Environment.CpuUsage.TotalTime - cpu > TimeSpan.FromMilliseconds(10);
+                        cpu = Environment.CpuUsage.TotalTime;
+                        if (soonDue || busy)
                         {
                             idleSince = now;
                         }

@@ -283,10 +283,16 @@ namespace StandIn
                     break;
                 case Android.Webkit.WebView web:
                     parts.Add(Quote(web.ShortText()));
+                    var buttons = web.Clickables().Select(c => (c.Text.Length > 0 ? Quote(c.Text) + " " : "") + (c.Id.Length > 0 ? "#" + c.Id : "")).ToList();
+                    if (buttons.Count > 0)
+                    {
+                        parts.Add("buttons: " + string.Join(", ", buttons));
+                    }
+
                     if (web.EvaluatedScripts.Count > 0)
                     {
                         var script = web.EvaluatedScripts[web.EvaluatedScripts.Count - 1].Replace("\n", " ");
-                        parts.Add("last script: " + (script.Length > 160 ? script.Substring(0, 160) + "..." : script));
+                        parts.Add("last script: " + (script.Length > 160 ? script.Substring(0, 120) + " ... " + script.Substring(script.Length - 40) : script));
                     }
 
                     interesting = true;
@@ -367,6 +373,10 @@ namespace StandIn
             {
                 parts.Add("[transparent]");
             }
+            else if (view.Alpha < 1f)
+            {
+                parts.Add("[dimmed]");
+            }
 
             return string.Join(" ", parts);
         }
@@ -375,7 +385,8 @@ namespace StandIn
 
         /// <summary>
         /// Taps what the screen shows under that name: a view by id name (name#N for the N-th such view,
-        /// from 0), else a visible view, menu item, tab, choice or row whose text equals (else contains) it.
+        /// from 0), else a visible view, menu item, tab, choice, row or web page button (by its id or text) whose text equals
+        /// (else contains) it, else a posted notification whose title or text contains it.
         /// </summary>
         public static bool Tap(string idOrText)
         {
@@ -420,10 +431,18 @@ namespace StandIn
                 target = targets.FirstOrDefault(t => t.Label != null && t.Label.IndexOf(idOrText, StringComparison.OrdinalIgnoreCase) >= 0);
             }
 
-            return target.Action != null && target.Action();
+            if (target.Action != null)
+            {
+                return target.Action();
+            }
+
+            // Else a notification the app posted, tapped in the notification shade.
+            var posted = ((NotificationManager)SystemServices.Get(Android.Content.Context.NotificationService)).Shown
+                .LastOrDefault(n => $"{n.Value.Title} | {n.Value.Text}".IndexOf(idOrText, StringComparison.OrdinalIgnoreCase) >= 0);
+            return posted.Value != null && TapNotification(posted.Key);
         }
 
-        /// <summary>What can be tapped by text: texts (going to their nearest tappable view), menu items, tabs, choices.</summary>
+        /// <summary>What can be tapped by text: texts (going to their nearest tappable view), menu items, tabs, choices, web page buttons.</summary>
         static IEnumerable<(string Label, string Id, View View, Func<bool> Action)> Targets()
         {
             foreach (var view in VisibleViews().ToList())
@@ -448,6 +467,13 @@ namespace StandIn
                         foreach (var item in toolbar.StandInMenu.Items.Where(i => i.IsVisible).ToList())
                         {
                             yield return (item.Title, ResourceMap.GetName(item.ItemId), null, () => toolbar.PerformMenuItemClick(item));
+                        }
+
+                        break;
+                    case Android.Webkit.WebView web:
+                        foreach (var (id, text, onClick) in web.Clickables().ToList())
+                        {
+                            yield return (text, id, null, () => web.InterfaceCall(onClick) is { } call && CallJavascriptInterface(web, call.Interface, call.Method, call.Args));
                         }
 
                         break;
@@ -537,7 +563,7 @@ namespace StandIn
                     checkedText.Toggle();
                     checkedText.CallOnClick();
                     return true;
-                case ViewGroup group when !IsTappable(group) && !(group.ParentGroup is RecyclerView):
+                case View group when !IsTappable(group) && !(group.ParentGroup is RecyclerView):
                     var inner = NearestTappable(group);
                     return inner != group && TapView(inner);
             }

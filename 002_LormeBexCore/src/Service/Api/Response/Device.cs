@@ -63,8 +63,7 @@ namespace LormeBex.Core.Service.Api.Response
             Auto = 0,
             Cooling = 1,
             Heating = 2,
-            StandBy = 3,
-            Unknown = 4
+            StandBy = 3
         }
 
         /// <summary>

@@ -128,11 +128,11 @@ public string LoopName
 
             ManualMode = _loop.ManualOperationMode;
 
-            // Index 0 is automatic mode and index 1 is manual mode. A loop whose manual mode is
-            // Unknown is shown as manual, and every other mode is shown as automatic.
+            // Index 0 is manual mode and index 1 is smart (automatic) mode, as the screen's
+            // toggle reads it.
             ManualModeIndex = 0;
 
-            if (ManualMode == Unknown)
+            if (ManualMode == Auto)
             {
                 ManualModeIndex = 1;
             }

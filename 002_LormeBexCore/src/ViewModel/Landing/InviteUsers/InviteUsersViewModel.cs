@@ -64,9 +64,10 @@ namespace LormeBex.Core.ViewModel.Landing.InviteUsers
                     var homeVm = Resolver.Resolve<HomeViewModel>();
                     Resolver.Resolve<MessagesViewModel>().SetShouldReload();
                     await homeVm.LoadData(showLoading: false);
-                    // Loader is not hidden on success here; OnAppearing or the Home reload is
-                    // expected to replace it.
-                    OnAppearing();
+                    // The reloaded buildings come with new tab view models; selecting the tab again
+                    // makes the shown one load, which also replaces the loader.
+                    Buildings = new List<SitesAndBuildings>(await _buildingBarFacade.GetUserBuildingsAsync());
+                    SelectedTabIndex = SelectedTabIndex;
                 }
                 else
                 {

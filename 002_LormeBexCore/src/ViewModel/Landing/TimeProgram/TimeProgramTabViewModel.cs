@@ -20,7 +20,7 @@ namespace LormeBex.Core.ViewModel.Landing.TimeProgram
 	/// Tab listing each heating loop's weekly program and driving the edit flow: day editor, then
 	/// day chooser, then optionally loop chooser, then saving to the devices.
 	/// </summary>
-	public class TimeProgramTabViewModel : MTBaseViewModel, IBuildingTabViewModel
+	public class TimeProgramTabViewModel : MTBaseViewModel, IBuildingTabViewModel, IBuildingTab
 	{
 		public object ParentViewModel { get; set; }
 		private List<List<TimeProgramSlotViewModel>> _timePrograms;
