@@ -56,6 +56,7 @@ namespace com.lorvebex.dradedor.Pages
     public void Localize()
     {
       ConfigureDeleteAccountButton();
+      rvSideMenu.GetAdapter().NotifyDataSetChanged();
     }
 
     int GetItemViewType(int pos)

@@ -19,6 +19,9 @@ namespace com.lorvebex.dradedor.Services
   /// </summary>
   public class WifiService : IWifiService
   {
+    // The request that joined a device's network (API 29 and above); unregistering it leaves that network.
+    ConnectivityManager.NetworkCallback networkCallback;
+
     public Task<bool> ConnectToSsid(string ssid, string password)
     {
       TaskCompletionSource<bool> taskCompletion = new TaskCompletionSource<bool>();
@@ -35,7 +38,7 @@ namespace com.lorvebex.dradedor.Services
 
         var connectivityManager = (ConnectivityManager)Application.Context.GetSystemService(Context.ConnectivityService);
 
-        var networkCallback = new WifiConnectivityCallback(taskCompletion);
+        networkCallback = new WifiConnectivityCallback(taskCompletion);
 
         connectivityManager.RequestNetwork(request, networkCallback);
       }
@@ -74,20 +77,9 @@ namespace com.lorvebex.dradedor.Services
       {
         if ((int)Build.VERSION.SdkInt >= 29)
         {
-          var wifiManager = (WifiManager)Application.Context.GetSystemService(Context.WifiService);
-
-          var wifiNetworkSpecifier = new WifiNetworkSpecifier.Builder().SetSsid(ssid).Build();
-
-          var builder = new NetworkRequest.Builder().AddTransportType(TransportType.Wifi).SetNetworkSpecifier(wifiNetworkSpecifier);
-          var request = builder.Build();
-
           var connectivityManager = (ConnectivityManager)Application.Context.GetSystemService(Context.ConnectivityService);
 
-          connectivityManager.UnregisterNetworkCallback(new ConnectivityManager.NetworkCallback());
-
-          var networkCallback = new ConnectivityManager.NetworkCallback();
-
-          connectivityManager.RequestNetwork(request, networkCallback);
+          connectivityManager.UnregisterNetworkCallback(networkCallback);
         }
         else
         {

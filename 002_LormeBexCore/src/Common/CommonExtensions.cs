@@ -50,10 +50,15 @@ namespace LormeBex.Core.Common
         }
 
         /// <summary>
-        /// Today and tomorrow by name, other days as day and month, e.g. 11.05.
+        /// Today and tomorrow by name, other days as day and month, e.g. 11.05.; DateTime.MinValue,
+        /// which marks no date, gives an empty label.
         /// </summary>
         public static string GetFormatedDateLabel(this DateTime self)
         {
+            if (self == DateTime.MinValue)
+            {
+                return string.Empty;
+            }
             if (self.Date == DateTime.Today)
             {
                 return Strings.DateTodayLabel;
@@ -70,7 +75,8 @@ namespace LormeBex.Core.Common
         /// </summary>
         public static MessageStatus GetMessageStatusByLogType(this string recordType)
         {
-            return Enum.TryParse(recordType, true, out MessageStatus status) && status != MessageStatus.All ? status : MessageStatus.All;
+            return Enum.GetValues<MessageStatus>().FirstOrDefault(status => status != MessageStatus.All
+                && string.Equals(status.ToString(), recordType, StringComparison.OrdinalIgnoreCase), MessageStatus.All);
         }
     }
 }

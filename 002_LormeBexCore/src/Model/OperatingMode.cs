@@ -7,8 +7,8 @@ namespace LormeBex.Core.Model
         /// REDUCED is 0, so default(OperatingMode) is REDUCED, not NORMAL.
         /// </summary>
         NORMAL,
-        AWAY,
         OFF,
-        unknown
+        unknown,
+        AWAY = REDUCED
     }
 }

@@ -72,10 +72,9 @@ namespace LormeBex.Core.Repository
             if (result.IsSuccess)
             {
                 result.Value.RemoveAll(a => a.Type == AssignedUserType.Group);
-                // Owners are moved to the front. The comparer is not consistent (two owners each
-                // sort before the other), so the order among owners, and among non-owners, is not
-                // defined.
-                result.Value.Sort((a, b) => a.IsOwner ? -1 : 1);
+                // Owners are moved to the front; the order among owners, and among non-owners, is
+                // not defined.
+                result.Value.Sort((a, b) => b.IsOwner.CompareTo(a.IsOwner));
             }
             return result;
         }

@@ -51,9 +51,12 @@ namespace LormeBex.Core.Service
             {
                 try
                 {
-                    // Preferences are cleared first; any file error below is swallowed, so a
-                    // failure part way leaves the later caches in place.
+                    // Preferences are cleared first, all but the language the user chose; any
+                    // file error below is swallowed, so a failure part way leaves the later caches
+                    // in place.
+                    var language = Preferences.Get(Constants.LanguagePreferenceKey, null);
                     Preferences.Clear();
+                    Preferences.Set(Constants.LanguagePreferenceKey, language);
 
                     ClearHomeData();
                     ClearSitesAndBuildings();

@@ -20,15 +20,16 @@ namespace LormeBex.Core.ViewModel
     public class DemoHomeDataFacade : IHomeDataFacade
     {
         /// <summary>
-        /// Each read builds new item objects. Every access, including the cache write and the
-        /// return value in LoadData, therefore gets separate instances.
+        /// Built once and kept: the demo's changes are made on these items, so the next read shows
+        /// them.
         /// </summary>
-        private static List<object> HomeData => new List<object>
+        private static readonly List<object> HomeData = new List<object>
         { 
             new HintMessageDataItem { Text = Strings.DemoModeMessage },
             new BuildingDataItem
             { 
                 Id                  = 16,
+                Name                = Strings.HomeBuilding,
                 DeviceId            = "9999-34",   
                 HasContract         = true,
                 HeatingLoops        = new List<BuildingDataItem.HeatingLoopItem>
@@ -63,6 +64,7 @@ namespace LormeBex.Core.ViewModel
             new BuildingDataItem
             { 
                 Id                  = 17,
+                Name                = Strings.VacationBuilding,
                 DeviceId            = "9999-35",   
                 HasError            = false,
                 HeatingLoops        = new List<BuildingDataItem.HeatingLoopItem>
@@ -74,6 +76,7 @@ namespace LormeBex.Core.ViewModel
                         NormalTemperature   = "13",
                         HeatingLoopStatusId = "1",
                         Status              = DeviceStatus.TimerActive,
+                        OperatingMode       = OperatingMode.REDUCED,
                         Title               = Strings.VacationBuilding,
                         Name                = Strings.HeatingLoop + " #1",
                     },
@@ -98,7 +101,6 @@ namespace LormeBex.Core.ViewModel
             {
             }
 
-            // The cache gets the list built by this read of HomeData, not the one returned below.
             Resolver.Resolve<ICacheProvider>().SetHomeData(HomeData);
 
             return HomeData;   

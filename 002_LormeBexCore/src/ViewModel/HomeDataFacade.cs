@@ -256,7 +256,7 @@ namespace LormeBex.Core.ViewModel
                 // Counts as active when the start date is no earlier than yesterday, so a plan
                 // that started two or more days ago is not active. The end date only has to be
                 // present and is never compared to today.
-                if (!(device.StartDate.Value.AddDays(-1) < DateTime.Today))
+                if (!(device.StartDate.Value.AddDays(1) < DateTime.Today))
                 {
                     return true;
                 }

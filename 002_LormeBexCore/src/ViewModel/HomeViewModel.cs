@@ -208,6 +208,11 @@ namespace LormeBex.Core.ViewModel
                     // finally block clears it again for the failure path.
                     _isAssigningBuilding = false;
 
+                    // The home's own reload on coming back from the scanner may still be running,
+                    // and LoadData returns at once while it is; the new building needs a load after it.
+                    while (IsBusy)
+                        await Task.Delay(100);
+
                     await LoadData(false, false);
                 }
                 else

@@ -108,15 +108,14 @@ namespace com.lorvebex.dradedor.Pages.Rooms
 
             SaveBinding(this.SetBinding(() => tabViewModel.Room.CoolingState).WhenSourceChanges(() =>
             {
-                // The toggle group checks the opposite button to the current state: Off checks the
-                // "Auto" button and any other state checks the "Aus" button.
+                // Off checks the "Aus" button and any other state checks the "Auto" button.
                 if (tabViewModel.Room.CoolingState == Room.CoolingStates.Off)
                 {
-                    coolingToggleGroup?.Check(Resource.Id.button_auto);
+                    coolingToggleGroup?.Check(Resource.Id.button_aus);
                 }
                 else
                 {
-                    coolingToggleGroup?.Check(Resource.Id.button_aus);
+                    coolingToggleGroup?.Check(Resource.Id.button_auto);
                 }
             }));
 

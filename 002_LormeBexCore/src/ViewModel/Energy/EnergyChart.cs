@@ -46,7 +46,7 @@ namespace LormeBex.Core.ViewModel.Energy
             var hour = 1;
 
             // Each case sets the number of days shown and the hour step between points. Example:
-            // WEEK gives 21 * 24 = 504 points spaced 24 hours apart, going back from now.
+            // WEEK gives 21 * 24 / 24 = 21 points spaced 24 hours apart, going back from now.
             if (chartInterval == ChartInterval.DAY)
             {
                 count = 3;
@@ -70,7 +70,7 @@ namespace LormeBex.Core.ViewModel.Energy
 
             // Points run backwards from startDate and the sequence is lazy, so it is enumerated
             // again for every series.
-            var data = Enumerable.Range(0, count * 24).Select(hour1 => startDate.AddHours(-hour * hour1));
+            var data = Enumerable.Range(0, count * 24 / hour).Select(hour1 => startDate.AddHours(-hour * hour1));
 
             // Warm water values lie from 45 to 54, as the upper bound of Random.Next is exclusive.
             chart.WarmWaterData = System.Text.Json.JsonSerializer.Serialize(data.Select(x => new d<long, int>(x.ToUnixTimeMilliseconds(), random.Next(45, 55))));

@@ -214,6 +214,14 @@ namespace LormeBex.Core.ViewModel.Messages
             }
         }
 
+        protected override void OnBuildingsChanged()
+        {
+            base.OnBuildingsChanged();
+
+            // The buildings can arrive after the messages; the new tabs then get theirs here.
+            SetMessages(MessagesSource.ToList());
+        }
+
         private List<SystemMessage> LoadMessagessForBuilding(SitesAndBuildings building)
         {
             // Filtering uses a copy of the shared source for each tab, so tabs never share a list

@@ -181,8 +181,25 @@ namespace AndroidX.RecyclerView.Widget
             StandIn.MainQueue.Instance.Post(() =>
             {
                 layoutScheduled = false;
-                LayoutPass();
+                // A list out of any window (its screen was removed) lays out once it is attached again.
+                layoutWaiting = !IsAttachedToWindow;
+                if (!layoutWaiting)
+                {
+                    LayoutPass();
+                }
             });
+        }
+
+        bool layoutWaiting;
+
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            if (layoutWaiting)
+            {
+                layoutWaiting = false;
+                ScheduleLayout();
+            }
         }
 
         /// <summary>Creates the missing holders and binds the new and changed ones, for every position.</summary>

@@ -98,6 +98,9 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
             // Loop visibility is recomputed only on user collection changes, so a change to
             // HeatingLoops alone does not show or hide the loop list.
             tabViewModel.AssignedUsers.CollectionChanged += AssignedUsersOnCollectionChanged;
+            // Users loaded before this view was made are shown at once.
+            if (tabViewModel.AssignedUsers.Count != 0)
+                AssignedUsersOnCollectionChanged(this, null);
             
             deleteBuildingBtn.SetCommand(tabViewModel.DeleteBuildingCommand);
             ConfigureDeleteBuildingButton();

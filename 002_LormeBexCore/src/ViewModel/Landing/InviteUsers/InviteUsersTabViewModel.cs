@@ -80,8 +80,7 @@ namespace LormeBex.Core.ViewModel.Landing.InviteUsers
             set
             {
                 Set(ref _savedNetwork, value);
-                // An empty or null network is treated as "not set". This goes through the
-                // IsNetworkSet setter, which ignores the value whenever a network is saved.
+                // An empty or null network is treated as "not set".
                 IsNetworkSet = !SavedNetwork.IsNullOrEmpty();
             }
         }
@@ -91,11 +90,6 @@ namespace LormeBex.Core.ViewModel.Landing.InviteUsers
             get => _isNetworkSet;
             set
             {
-                // While a network name is saved, the flag is never changed from here. It can only
-                // be cleared after SavedNetwork becomes empty.
-                if (!SavedNetwork.IsNullOrEmpty())
-                    return;
-
                 // If the value did not change, a change notification is raised anyway so the bound
                 // toggle snaps back to the stored state. OnCancel relies on this.
                 if (!Set(ref _isNetworkSet, value))
