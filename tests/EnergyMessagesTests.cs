@@ -35,7 +35,7 @@ namespace LormeBex.Tests
         [Fact]
         public void EnergyTabShowsTheServersChartForTheIntervalTappedOnThePageAndTheLoopTemperatures()
         {
-            var screens = SignedIn("tap nav_energy", "tap WEEK");
+            var screens = SignedIn("tap nav_energy", "tap WEEK", "tap info", "tap closeView");
 
             Assert.Contains("'DAY')", screens[1]);
             Assert.Equal(TimeSpan.FromHours(1), PlottedStep(screens[1]));
@@ -45,6 +45,10 @@ namespace LormeBex.Tests
             Assert.Matches("warmWaterTextView TextView \"[0-9.]+ °C\"", screens[1]);
             Assert.Contains("'WEEK')", screens[2]);
             Assert.Equal(TimeSpan.FromDays(1), PlottedStep(screens[2]));
+            Assert.Contains("dialog: EnergyInfoBottomSheet", screens[3]);
+            Assert.Contains("title TextView \"Energy consumption\"", screens[3]);
+            Assert.Contains("contentText TextView \"Consumption and temperatures of your heat generator.\"", screens[3]);
+            Assert.StartsWith("== LandingActivity / nav_energy (EnergyFragment) ==", screens[4]);
         }
 
         [Fact]
@@ -65,7 +69,8 @@ namespace LormeBex.Tests
         [Fact]
         public void MessageOpensFilteredToItsStatusAndAnotherBuildingOffersUpgradeAndContact()
         {
-            var screens = SignedIn("tap Return temperature sensor", "check chipWarning", "tap Wohnung Altstadt", "tap Tap here to contact");
+            var screens = SignedIn("tap Return temperature sensor", "check chipWarning", "tap Wohnung Altstadt", "tap Tap here to contact",
+                "back", "tap nav_home", "tap Return temperature sensor", "tap Wohnung Altstadt");
 
             Assert.StartsWith("== LandingActivity / nav_messages", screens[1]);
             Assert.Contains("chipError Chip [x]", screens[1]);
@@ -76,6 +81,14 @@ namespace LormeBex.Tests
             Assert.Contains("\"Heat pump reports a high-pressure fault\"", screens[3]);
             Assert.Contains("upgradeButton Button \"Upgrade to SmartGuard\"", screens[3]);
             Assert.Contains("dialog: ContactFragment", screens[4]);
+
+            // Opened again from Home while another building's tab is selected: the filter goes to the message's building.
+            Assert.Contains("TabView tab 0 [selected]", screens[7]);
+            Assert.Contains("chipError Chip [x]", screens[7]);
+            Assert.Contains("chipWarning Chip [ ]", screens[7]);
+            Assert.Contains("\"Return temperature sensor of heating loop Obergeschoss reports no value\"", screens[7]);
+            Assert.Contains("chipError Chip [ ]", screens[8]);
+            Assert.Contains("\"Annual maintenance is due\"", screens[8]);
         }
 
         [Fact]

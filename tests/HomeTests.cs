@@ -115,6 +115,14 @@ namespace LormeBex.Tests
             commands.AddRange(Days(day, day.AddDays(2)));
             commands.AddRange(new[] { "tap btnActivate", "tap btnActivate", "tap abwesendButton#3", "tap rdImmediately", "tap btnActivate", "tap swipeRefreshLayout",
                 "tap abwesendButton#1" });
+            var last = commands.Count;
+            // Lindenhof away from today, then away again only from a later day.
+            commands.AddRange(new[] { "tap abwesendButton#2", "tap rdScheduled" });
+            commands.AddRange(Days(DateTime.Today, DateTime.Today.AddDays(3)));
+            commands.AddRange(new[] { "tap btnActivate", "tap swipeRefreshLayout", "tap abwesendButton#2", "tap rdScheduled" });
+            var awayToday = commands.Count - 3;
+            commands.AddRange(Days(DateTime.Today.AddDays(5), DateTime.Today.AddDays(7)));
+            commands.Add("tap btnActivate");
 
             var screens = Home(commands.ToArray());
 
@@ -124,15 +132,19 @@ namespace LormeBex.Tests
             // Building 102 has none: its sheet offers the loops not yet away.
             Assert.Contains("NoCalendarBottomSheet", screens[6]);
             // The legacy SmartGuard of 104 away until further notice: no day of return.
-            Assert.Contains("\"Away\" [selected]", Loop(screens[^3], "Ferienhaus Bergün"));
-            Assert.DoesNotContain("dayOfReturnText", Loop(screens[^3], "Ferienhaus Bergün"));
-            var home = screens[^2];
+            Assert.Contains("\"Away\" [selected]", Loop(screens[last - 2], "Ferienhaus Bergün"));
+            Assert.DoesNotContain("dayOfReturnText", Loop(screens[last - 2], "Ferienhaus Bergün"));
+            var home = screens[last - 1];
             Assert.Contains("\"Away\" [selected]", Loop(home, "Wohnung Altstadt: Wohnen"));
             // Present from a day on: reduced until then.
             Assert.Contains("\"Away\" [selected]", Loop(home, "Einfamilienhaus Seeweg: Erdgeschoss"));
             Assert.Contains("dayOfReturnText", Loop(home, "Einfamilienhaus Seeweg: Erdgeschoss"));
             // Away again on a loop the server reports away does nothing.
-            Assert.DoesNotContain("BottomSheet", screens[^1]);
+            Assert.DoesNotContain("BottomSheet", screens[last]);
+            // Away from today shows at once and after a refresh; away only from a later day shows present at once.
+            Assert.Contains("\"Away\" [selected]", Loop(screens[awayToday], "Stadthaus Lindenhof"));
+            Assert.Contains("\"Away\" [selected]", Loop(screens[awayToday + 1], "Stadthaus Lindenhof"));
+            Assert.Contains("\"Present\" [selected]", Loop(screens[^1], "Stadthaus Lindenhof"));
         }
 
         [Fact]
@@ -187,11 +199,16 @@ namespace LormeBex.Tests
         {
             const string Code = "scan WIFI:S:SmartGuard_SG20A10105;T:WPA;P:x;;";
 
-            var screens = Home("tap addBuildingButton", Code, "tap addBuildingButton", Code);
+            // Home is shown again before the taps; one tap opens one scanner.
+            var screens = Home("tap nav_energy", "tap nav_home", "tap addBuildingButton", "back", "tap addBuildingButton", "scan hello world", "tap btnYes",
+                "tap addBuildingButton", Code, "tap addBuildingButton", Code)[2..];
 
             Assert.Contains("ScanQrCodeFragment", screens[1]);
-            Assert.Contains("\"Neubau Rebhalde: Heizkreis 1\"", screens[2]);
-            Assert.Contains("The device SmartGuard_SG20A10105 is already assigned to a building.", screens[4]);
+            Assert.StartsWith("== LandingActivity / nav_home (HomeFragment) ==", screens[2]);
+            Assert.Matches("dialog: AlertDialog ==[^=]*\"Invalid QR code!\"", screens[4]);
+            Assert.Contains("ScanQrCodeFragment", screens[6]);
+            Assert.Contains("\"Neubau Rebhalde: Heizkreis 1\"", screens[7]);
+            Assert.Contains("The device SmartGuard_SG20A10105 is already assigned to a building.", screens[9]);
         }
 
         [Fact]

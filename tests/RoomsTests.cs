@@ -30,7 +30,9 @@ namespace LormeBex.Tests
         public void RoomsInfoPageAndTooColdOffsetsPerLoopWithTheLock()
         {
             var screens = Run("tap coldButton", "type slider 1.5", "type slider#1 -1", "tap activateButton", "tap btnYes", "tap btnYes",
-                "tap nav_home", "tap nav_rooms", "tap coldButton", "tap btnYes");
+                "tap nav_home", "tap nav_rooms", "tap coldButton", "tap btnYes",
+                "tap closeView", "tap toolbar", "tap Manage buildings and users", "tap Obergeschoss", "tap btn_smart", "back", "back",
+                "tap Wohnung Altstadt", "tap coldButton");
 
             Assert.Contains("htmlText WebView \"Every room at its own temperature", screens[4]);
             Assert.Contains("Tip: each degree more", screens[6]);
@@ -39,6 +41,9 @@ namespace LormeBex.Tests
             Assert.Contains("changed recently", screens[13]);
             Assert.Contains("slider Slider 1.5 (-5..5)", screens[14]);
             Assert.Contains("slider Slider -1 (-5..5)", screens[14]);
+            // The loop settings emptied the home cache and Home stayed under them: no loops, so "too cold" is off.
+            Assert.Contains("coldButton Button \"Change temperature\" [dimmed]", screens[22]);
+            Assert.Contains("(nothing to tap: coldButton)", screens[23]);
             Assert.DoesNotContain("!! error", string.Join("\n", screens));
         }
 
@@ -67,6 +72,8 @@ namespace LormeBex.Tests
             Assert.Contains("button_auto MaterialButton \"Auto\" [checked]", screens[6]);
             Assert.Contains("text_target_temp TextView \"22.5 °C\"", screens[7]);
             Assert.Contains("button_aus MaterialButton \"Off\" [checked]", screens[8]);
+            Assert.Contains("type1 ImageView ic_room_type_living [selected]", screens[10]);
+            Assert.Contains("type6 ImageView ic_room_type_bathroom", screens[10]);
             var reread = screens[19];
             Assert.Contains("titleView TextView \"Stube\"", reread);
             Assert.Contains("image_icon ImageView ic_room_type_bathroom", reread);

@@ -170,17 +170,9 @@ namespace Microsoft.Identity.Client
             return Convert.ToBase64String(bytes).TrimEnd('=').Replace('+', '-').Replace('/', '_');
         }
 
-        /// <summary>
-        /// Xamarin.Essentials' FileSystem.AppDataDirectory as the Essentials stand-in computes it.
-        /// </summary>
         private static string CacheFile()
         {
-            var folder = Environment.GetEnvironmentVariable("LORMEBEX_DATA_DIR");
-            if (string.IsNullOrEmpty(folder))
-            {
-                folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "com.lorvebex.dradedor");
-            }
-            return Path.Combine(folder, "msal_token_cache.json");
+            return Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "msal_token_cache.json");
         }
 
         private static List<StoredSignIn> SignIns()

@@ -7,8 +7,8 @@ namespace LormeBex.Core.Model
         /// REDUCED is 0, so default(OperatingMode) is REDUCED, not NORMAL.
         /// </summary>
         NORMAL,
-        OFF,
-        unknown,
-        AWAY = REDUCED
+        unknown = 3,
+        AWAY = REDUCED,
+        OFF = REDUCED
     }
 }

@@ -71,9 +71,13 @@ namespace com.lorvebex.dradedor.Pages.Home
         protected override void SetupUI()
         {
             // The add-building button lives in the hosting activity's layout, not in this
-            // fragment's view, so it is looked up through the activity.
+            // fragment's view, so it is looked up through the activity; it outlives this view, so
+            // its command is set only once.
             addBuildingButton = RequireActivity().FindViewById<Button>(Resource.Id.addBuildingButton);
-            addBuildingButton.SetCommand(ViewModel.AddBuildingCommand);
+            if (!addBuildingButton.HasOnClickListeners)
+            {
+                addBuildingButton.SetCommand(ViewModel.AddBuildingCommand);
+            }
             this.recyclerView.SetLayoutManager(new AndroidX.RecyclerView.Widget.LinearLayoutManager(RequireContext()));
             swipeRefreshLayout.SetColorSchemeResources(Resource.Color.indicatorBlue, Resource.Color.selvinorYellow,
                 Resource.Color.indicatorGreen);

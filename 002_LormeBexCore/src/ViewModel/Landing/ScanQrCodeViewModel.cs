@@ -65,6 +65,9 @@ namespace LormeBex.Core.ViewModel.Landing
                 // covers both no match and an empty name.
                 if (ssid.IsNullOrEmpty())
                 {
+                    // The short delay lets the scanner page finish closing, so the error shows on
+                    // the page it returns to.
+                    await Task.Delay(100);
                     await Hud.ShowError("Invalid QR code!", Strings.Error, Strings.Ok); 
                     return;
                 }
@@ -87,6 +90,7 @@ namespace LormeBex.Core.ViewModel.Landing
 		        var gdi = (matchV1.Success ? matchV1 : matchV2).Groups["gdi"]?.Value;
                 if (gdi.IsNullOrEmpty())
                 {
+                    await Task.Delay(100);
                     await Hud.ShowError("Invalid QR code!", Strings.Error, Strings.Ok); 
                     return;
                 }

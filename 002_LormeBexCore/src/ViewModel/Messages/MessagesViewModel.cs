@@ -198,14 +198,14 @@ namespace LormeBex.Core.ViewModel.Messages
                 tabVm.Source = messagesForTab;
             }
 
-            // When the page was opened for a specific message, the selected tab switches to errors
-            // and scrolls to the entry whose Date matches MessageId; IndexOf returns -1 when no
-            // entry is found.
+            // When the page was opened for a specific message, the tab of its building switches to
+            // errors and scrolls to the entry whose Date matches MessageId; IndexOf returns -1 when
+            // no entry is found.
             if (NavigationParam is NavParams { } navParams)
             {
                 if (SelectedBuilding != null)
                 {
-                    var vm = GetTabViewModel(SelectedTabIndex);
+                    var vm = GetTabViewModel(Buildings.FindIndex(a => a.Id == navParams.BuildingId));
                     vm.StatusFilter = MessageStatus.Error;
 
                     var index = vm.Messages.IndexOf(vm.Source.Find(a => a.Date == navParams.MessageId));

@@ -41,8 +41,8 @@ namespace LormeBex.Core.ViewModel.Rooms
                 var buildingDataItem = GetBuildingDataItem();
                 var validLoops = GetValidLoops(buildingDataItem);
                 // Changing is disabled when the cached building reports an error or has no loops
-                // in a non-zero operating mode.
-                return buildingDataItem.HasError || validLoops.IsNullOrEmpty();
+                // in a non-zero operating mode (none without a cached item).
+                return buildingDataItem?.HasError == true || validLoops.IsNullOrEmpty();
             }
         }
 
@@ -50,7 +50,8 @@ namespace LormeBex.Core.ViewModel.Rooms
         {
             // Loops with operating mode 0 are skipped; each remaining one is matched to the
             // building's device by UniqueId, and a missing match leaves a null entry in the list.
-            var temperatures = buildingDataItem.HeatingLoops
+            // Without a cached item for the building there are no valid loops.
+            var temperatures = (buildingDataItem?.HeatingLoops ?? new List<BuildingDataItem.HeatingLoopItem>())
                 .Where(a => a.OperatingMode != 0)
                 .Select(loopItem => Building.HeatingLoops.FirstOrDefault(a => a.UniqueId == loopItem.UniqueId)).ToList();
 

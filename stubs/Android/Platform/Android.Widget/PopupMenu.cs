@@ -33,10 +33,6 @@ namespace Android.Widget
 
         public bool IsShowing => StandIn.Phone.Popup == this;
 
-        public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
-
-        public event EventHandler<DismissEventArgs> DismissEvent;
-
         public void Inflate(int menuRes) => MenuInflater.Inflate(menuRes, menu);
 
         public void SetForceShowIcon(bool forceShowIcon)
@@ -58,10 +54,9 @@ namespace Android.Widget
 
             StandIn.Phone.Popup = null;
             dismissListener?.OnDismiss(this);
-            DismissEvent?.Invoke(this, new DismissEventArgs(this));
         }
 
-        /// <summary>A tap on an item: the listener (or MenuItemClick) is called and the menu closes.</summary>
+        /// <summary>A tap on an item: the listener is called and the menu closes.</summary>
         internal bool PerformItemClick(IMenuItem item)
         {
             if (!item.IsEnabled)
@@ -70,13 +65,6 @@ namespace Android.Widget
             }
 
             var handled = clickListener?.OnMenuItemClick(item) ?? false;
-            if (MenuItemClick != null)
-            {
-                var args = new MenuItemClickEventArgs(true, item);
-                MenuItemClick(this, args);
-                handled |= args.Handled;
-            }
-
             Dismiss();
             return handled;
         }
@@ -89,29 +77,6 @@ namespace Android.Widget
         public interface IOnDismissListener
         {
             void OnDismiss(PopupMenu menu);
-        }
-
-        public class MenuItemClickEventArgs : EventArgs
-        {
-            public MenuItemClickEventArgs(bool handled, IMenuItem item)
-            {
-                Handled = handled;
-                Item = item;
-            }
-
-            public bool Handled { get; set; }
-
-            public IMenuItem Item { get; }
-        }
-
-        public class DismissEventArgs : EventArgs
-        {
-            public DismissEventArgs(PopupMenu menu)
-            {
-                Menu = menu;
-            }
-
-            public PopupMenu Menu { get; }
         }
     }
 }

@@ -53,10 +53,6 @@ namespace AndroidX.AppCompat.Widget
         /// <summary>Set when this toolbar is an activity's support action bar: the Up handling.</summary>
         internal Func<bool> ActionBarNavigationClick { get; set; }
 
-        public event EventHandler<NavigationClickEventArgs> NavigationClick;
-
-        public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
-
         public void SetTitle(int resId) => Title = Context?.GetString(resId);
 
         public void SetNavigationIcon(int resId) => NavigationIcon = resId == 0 ? null : Drawable.ForResource(resId);
@@ -74,7 +70,7 @@ namespace AndroidX.AppCompat.Widget
         public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, menu);
 
         /// <summary>True when tapping the navigation icon does something.</summary>
-        internal bool HasNavigationAction => navigationListener != null || NavigationClick != null || (ActionBarNavigationClick != null && (NavigationIcon != null || HomeAsUp));
+        internal bool HasNavigationAction => navigationListener != null || (ActionBarNavigationClick != null && (NavigationIcon != null || HomeAsUp));
 
         /// <summary>Set through the support action bar's SetDisplayHomeAsUpEnabled: the Up arrow shows.</summary>
         internal bool HomeAsUp { get; set; }
@@ -82,10 +78,9 @@ namespace AndroidX.AppCompat.Widget
         /// <summary>A tap on the navigation icon.</summary>
         public bool PerformNavigationClick()
         {
-            if (navigationListener != null || NavigationClick != null)
+            if (navigationListener != null)
             {
-                navigationListener?.OnClick(this);
-                NavigationClick?.Invoke(this, new NavigationClickEventArgs(true));
+                navigationListener.OnClick(this);
                 return true;
             }
 
@@ -101,12 +96,6 @@ namespace AndroidX.AppCompat.Widget
             }
 
             var handled = menuItemListener?.OnMenuItemClick(item) ?? false;
-            if (MenuItemClick != null)
-            {
-                var args = new MenuItemClickEventArgs(true, item);
-                MenuItemClick(this, args);
-                handled |= args.Handled;
-            }
 
             if (!handled && ActionBarNavigationClick != null && Context is Android.App.Activity activity)
             {
@@ -147,29 +136,6 @@ namespace AndroidX.AppCompat.Widget
         public interface IOnMenuItemClickListener
         {
             bool OnMenuItemClick(IMenuItem item);
-        }
-
-        public class NavigationClickEventArgs : EventArgs
-        {
-            public NavigationClickEventArgs(bool handled)
-            {
-                Handled = handled;
-            }
-
-            public bool Handled { get; set; }
-        }
-
-        public class MenuItemClickEventArgs : EventArgs
-        {
-            public MenuItemClickEventArgs(bool handled, IMenuItem item)
-            {
-                Handled = handled;
-                Item = item;
-            }
-
-            public bool Handled { get; set; }
-
-            public IMenuItem Item { get; }
         }
     }
 }

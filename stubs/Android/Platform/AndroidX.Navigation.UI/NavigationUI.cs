@@ -33,20 +33,6 @@ namespace AndroidX.Navigation.UI
                 topLevel = new HashSet<int>(topLevelDestinationIds ?? new int[0]);
             }
 
-            public Builder(NavGraph navGraph)
-            {
-                topLevel = new HashSet<int> { navGraph.StartDestination };
-            }
-
-            public Builder(IMenu topLevelMenu)
-            {
-                topLevel = new HashSet<int>();
-                for (var i = 0; i < topLevelMenu.Size(); i++)
-                {
-                    topLevel.Add(topLevelMenu.GetItem(i).ItemId);
-                }
-            }
-
             public Builder SetOpenableLayout(IOpenable openableLayout)
             {
                 openable = openableLayout;
@@ -116,25 +102,12 @@ namespace AndroidX.Navigation.UI
             navController.AddOnDestinationChangedListener(new CheckMatchingItem(navigationBarView));
         }
 
-        public static void SetupWithNavController(NavigationView navigationView, NavController navController)
-        {
-            navigationView.SetNavigationItemSelectedListener(new ItemSelected(navController));
-        }
-
-        public static void SetupWithNavController(AndroidX.AppCompat.Widget.Toolbar toolbar, NavController navController, AppBarConfiguration configuration)
-        {
-            toolbar.NavigationClick += (s, e) => NavigateUp(navController, configuration);
-        }
-
         public static void SetupActionBarWithNavController(AppCompatActivity activity, NavController navController, AppBarConfiguration configuration)
         {
             navController.AddOnDestinationChangedListener(new ActionBarUpdater(activity, configuration));
         }
 
-        public static void SetupActionBarWithNavController(AppCompatActivity activity, NavController navController)
-            => SetupActionBarWithNavController(activity, navController, new AppBarConfiguration.Builder(navController.Graph).Build());
-
-        sealed class ItemSelected : Java.Lang.Object, NavigationBarView.IOnItemSelectedListener, NavigationView.IOnNavigationItemSelectedListener
+        sealed class ItemSelected : Java.Lang.Object, NavigationBarView.IOnItemSelectedListener
         {
             readonly NavController navController;
 

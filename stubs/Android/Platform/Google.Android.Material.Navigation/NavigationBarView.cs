@@ -1,5 +1,5 @@
 // Stands in for com.google.android.material.navigation: NavigationBarView (a menu of items, one
-// selected; a tap selects an item through the listeners) and NavigationView (the side menu).
+// selected; a tap selects an item through the listeners).
 using System;
 using System.Linq;
 using Android.Content;
@@ -36,26 +36,6 @@ namespace Google.Android.Material.Navigation
 
         internal StandInMenu StandInMenu => menu;
 
-        public int LabelVisibilityMode { get; set; }
-
-        public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-
-        public event EventHandler<ItemReselectedEventArgs> ItemReselected;
-
-        /// <summary>The checked item's id; setting it selects that item as a tap would.</summary>
-        public int SelectedItemId
-        {
-            get => menu.Items.FirstOrDefault(i => i.IsChecked)?.ItemId ?? 0;
-            set
-            {
-                var item = menu.FindItem(value);
-                if (item != null)
-                {
-                    PerformItemSelected(item);
-                }
-            }
-        }
-
         public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, menu);
 
         public void SetOnItemSelectedListener(IOnItemSelectedListener listener) => selectedListener = listener;
@@ -70,25 +50,13 @@ namespace Google.Android.Material.Navigation
                 return false;
             }
 
-            if (item.IsChecked && (reselectedListener != null || ItemReselected != null))
+            if (item.IsChecked && reselectedListener != null)
             {
-                reselectedListener?.OnNavigationItemReselected(item);
-                ItemReselected?.Invoke(this, new ItemReselectedEventArgs(item));
+                reselectedListener.OnNavigationItemReselected(item);
                 return true;
             }
 
-            var accept = selectedListener == null && ItemSelected == null;
-            if (selectedListener != null)
-            {
-                accept |= selectedListener.OnNavigationItemSelected(item);
-            }
-
-            if (ItemSelected != null)
-            {
-                var args = new ItemSelectedEventArgs(true, item);
-                ItemSelected(this, args);
-                accept |= args.Handled;
-            }
+            var accept = selectedListener?.OnNavigationItemSelected(item) ?? true;
 
             if (accept)
             {
@@ -129,80 +97,6 @@ namespace Google.Android.Material.Navigation
         public interface IOnItemReselectedListener
         {
             void OnNavigationItemReselected(IMenuItem item);
-        }
-
-        public class ItemSelectedEventArgs : EventArgs
-        {
-            public ItemSelectedEventArgs(bool handled, IMenuItem item)
-            {
-                Handled = handled;
-                Item = item;
-            }
-
-            public bool Handled { get; set; }
-
-            public IMenuItem Item { get; }
-        }
-
-        public class ItemReselectedEventArgs : EventArgs
-        {
-            public ItemReselectedEventArgs(IMenuItem item)
-            {
-                Item = item;
-            }
-
-            public IMenuItem Item { get; }
-        }
-    }
-
-    public class NavigationView : FrameLayout
-    {
-        readonly StandInMenu menu = new StandInMenu();
-        IOnNavigationItemSelectedListener listener;
-
-        public NavigationView(Context context) : base(context)
-        {
-        }
-
-        public NavigationView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected NavigationView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public IMenu Menu => menu;
-
-        internal StandInMenu StandInMenu => menu;
-
-        public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, menu);
-
-        public void SetNavigationItemSelectedListener(IOnNavigationItemSelectedListener listener) => this.listener = listener;
-
-        public bool PerformItemSelected(IMenuItem item) => item.IsEnabled && (listener?.OnNavigationItemSelected(item) ?? false);
-
-        public View GetHeaderView(int index) => ChildCount > index ? GetChildAt(index) : null;
-
-        internal override void ApplyXmlAttributes(StandIn.XmlAttributeSet attrs)
-        {
-            base.ApplyXmlAttributes(attrs);
-            var menuRes = StandIn.ResourceMap.Resolve(attrs.App("menu"));
-            if (menuRes != 0)
-            {
-                InflateMenu(menuRes);
-            }
-
-            var header = StandIn.ResourceMap.Resolve(attrs.App("headerLayout"));
-            if (header != 0)
-            {
-                LayoutInflater.FromContext(Context).Inflate(header, this, true);
-            }
-        }
-
-        public interface IOnNavigationItemSelectedListener
-        {
-            bool OnNavigationItemSelected(IMenuItem menuItem);
         }
     }
 }

@@ -320,10 +320,6 @@ namespace StandIn
                     parts.Add("items: " + string.Join(", ", bar.StandInMenu.Items.Where(i => i.IsVisible).Select(MenuItemText)));
                     interesting = true;
                     break;
-                case Google.Android.Material.Navigation.NavigationView navigationView:
-                    parts.Add("items: " + string.Join(", ", navigationView.StandInMenu.Items.Where(i => i.IsVisible).Select(MenuItemText)));
-                    interesting = true;
-                    break;
                 case BaseSlider slider:
                     parts.Add(slider.Value.ToString(CultureInfo.InvariantCulture) + " (" + slider.ValueFrom.ToString(CultureInfo.InvariantCulture) + ".." + slider.ValueTo.ToString(CultureInfo.InvariantCulture) + ")");
                     interesting = true;
@@ -456,13 +452,6 @@ namespace StandIn
                         }
 
                         break;
-                    case Google.Android.Material.Navigation.NavigationView navigationView:
-                        foreach (var item in navigationView.StandInMenu.Items.Where(i => i.IsVisible).ToList())
-                        {
-                            yield return (item.Title, ResourceMap.GetName(item.ItemId), null, () => navigationView.PerformItemSelected(item));
-                        }
-
-                        break;
                     case Toolbar toolbar:
                         foreach (var item in toolbar.StandInMenu.Items.Where(i => i.IsVisible).ToList())
                         {
@@ -541,9 +530,14 @@ namespace StandIn
             return view;
         }
 
-        /// <summary>What a finger on the view does; false when the view takes no taps (or is disabled).</summary>
+        /// <summary>What a finger on the view does; false when the view takes no taps (or is disabled or made unclickable).</summary>
         static bool TapView(View view)
         {
+            if (view.HasOnClickListeners && !view.Clickable)
+            {
+                return false;
+            }
+
             for (var v = view; v != null; v = v.ParentGroup)
             {
                 if (!v.Enabled && v == view)
