@@ -111,7 +111,10 @@ namespace com.lorvebex.dradedor
                 // when no extra is given, so the start screen is not pushed twice.
                 currentNavId = navController.Graph.StartDestination;
                 var navId = Intent.GetIntExtra(EXTRA_NAVIGATION_ID, currentNavId);
-                NavigateTo(navId);
+                // The activity is exported, so the extra may come from another app: only a top-level
+                // destination is opened from it.
+                if (Array.IndexOf(TopLevelDestinations, navId) >= 0)
+                    NavigateTo(navId);
             }
             
             // Registered for the life of the activity and undone in OnDestroy. Without that, the
@@ -250,7 +253,15 @@ namespace com.lorvebex.dradedor
                 homeFragment.ViewModel.SendAppearing(null);
             }
 
-            toolbar.SetNavigationIcon(Resource.Drawable.ic_navbar_drawer);
+            // Only a top-level destination, or one nested in it, swaps the Up arrow for the drawer icon.
+            for (var node = destination; node != null; node = node.Parent)
+            {
+                if (Array.IndexOf(TopLevelDestinations, node.Id) >= 0)
+                {
+                    toolbar.SetNavigationIcon(Resource.Drawable.ic_navbar_drawer);
+                    break;
+                }
+            }
             toolbar.SetLogo(Resource.Drawable.logo_nav);
 
             // Updated last so the check above still sees the previous destination.

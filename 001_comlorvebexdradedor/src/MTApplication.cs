@@ -129,7 +129,8 @@ namespace com.lorvebex.dradedor {
                     return new CultureInfo(fallbackLanguage);
                 }
                 catch (CultureNotFoundException) {
-                    return new CultureInfo(netLanguage);
+                    // Neither the tag nor its language is known to .NET: English is used.
+                    return new CultureInfo("en");
                 }
             }
         }

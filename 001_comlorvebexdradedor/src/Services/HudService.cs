@@ -352,6 +352,13 @@ namespace com.lorvebex.dradedor.Services
         /// </summary>
         public void ShowGenericError(string generalDataErrorTitle, string generalDataErrorMessage, string retryButtonText, Action retryButtonAction)
         {
+            // Posted to the main thread because callers may run on background threads.
+            if (!MainThread.IsMainThread)
+            {
+                MainThread.BeginInvokeOnMainThread(() => ShowGenericError(generalDataErrorTitle, generalDataErrorMessage, retryButtonText, retryButtonAction));
+                return;
+            }
+
             if (genericErrorDialog == null)
             {
                 var contentView = Platform.CurrentActivity.LayoutInflater.Inflate(2131492923, null);
@@ -383,6 +390,13 @@ namespace com.lorvebex.dradedor.Services
         
         public void HideGenericError(bool retry)
         {
+            // Posted like ShowGenericError, so a hide stays behind a show posted before it.
+            if (!MainThread.IsMainThread)
+            {
+                MainThread.BeginInvokeOnMainThread(() => HideGenericError(retry));
+                return;
+            }
+
             if (retry)
             {
                 // Retry runs the stored retry action through the button but leaves the dialog
@@ -412,6 +426,12 @@ namespace com.lorvebex.dradedor.Services
         
         public void ShowSuccess()
         {
+            if (!MainThread.IsMainThread)
+            {
+                MainThread.BeginInvokeOnMainThread(() => ShowSuccess());
+                return;
+            }
+
             var contentView = Platform.CurrentActivity.LayoutInflater.Inflate(2131492930, null);
             
             var dialog = new AlertDialog.Builder(Platform.CurrentActivity).Create();

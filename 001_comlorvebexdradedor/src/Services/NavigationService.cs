@@ -115,7 +115,9 @@ namespace com.lorvebex.dradedor.Services
                         // ClearTop with SingleTop reuses an existing instance of the target and
                         // drops the activities above it instead of stacking a duplicate.
                         intent.SetFlags(Android.Content.ActivityFlags.ClearTop | Android.Content.ActivityFlags.SingleTop);
-                        currentActivity.StartActivity(intent, bundle);
+                        // The bundle goes in as extras, where GetActivityParameter reads the key.
+                        intent.PutExtras(bundle);
+                        currentActivity.StartActivity(intent);
                         // The calling activity is finished after starting the target, so Back does
                         // not return to it.
                         currentActivity.SupportFinishAfterTransition();

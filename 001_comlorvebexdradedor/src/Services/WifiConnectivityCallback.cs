@@ -8,7 +8,7 @@ namespace com.lorvebex.dradedor.Services
 {
     /// <summary>
     /// Completes the given task once: true on the first available network, false if one is lost
-    /// first; later events are ignored.
+    /// first or none is found; later events are ignored.
     /// </summary>
     public class WifiConnectivityCallback : ConnectivityManager.NetworkCallback
     {
@@ -25,6 +25,11 @@ namespace com.lorvebex.dradedor.Services
         }
 
         public override void OnLost(Network network)
+        {
+            _tcs.TrySetResult(false);
+        }
+
+        public override void OnUnavailable()
         {
             _tcs.TrySetResult(false);
         }

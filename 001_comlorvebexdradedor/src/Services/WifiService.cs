@@ -45,7 +45,6 @@ namespace com.lorvebex.dradedor.Services
       else
       {
         WifiManager wifiManager = (WifiManager)Application.Context.GetSystemService(Context.WifiService);
-        var wifiConnectionInfo = wifiManager.ConnectionInfo;
 
         // The legacy WifiConfiguration API needs the SSID and key wrapped in double quotes. For
         // example, MyNet becomes "MyNet".
@@ -55,13 +54,16 @@ namespace com.lorvebex.dradedor.Services
           PreSharedKey = "\"" + password + "\"",
           AllowedKeyManagement = new BitSet(1)
         };
+        wifiConfig.AllowedKeyManagement.Set(WifiConfiguration.KeyMgmt.WpaPsk);
 
         var networkId = wifiManager.AddNetwork(wifiConfig);
         // Passing true asks the system to disable the other configured networks, so the device
         // attaches to this one.
         wifiManager.EnableNetwork(networkId, true);
         wifiManager.Reconnect();
-        var isSuccess = wifiConnectionInfo.SSID.Equals(ssid);
+        // Read after joining; Android reports the SSID quoted, as it was configured.
+        var wifiConnectionInfo = wifiManager.ConnectionInfo;
+        var isSuccess = wifiConnectionInfo.SSID.Equals(wifiConfig.Ssid);
 
         // On this path the task is already complete when it is returned.
         taskCompletion.SetResult(isSuccess);

@@ -34,7 +34,7 @@ namespace com.lorvebex.dradedor.Pages.Landing
         {
             base.OnCreate(savedInstanceState);
 
-            SetStyle(DialogFragmentStyle.Normal, Resource.Style.FullScreen);
+            SetStyle(StyleNormal, Resource.Style.FullScreen);
         }
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)

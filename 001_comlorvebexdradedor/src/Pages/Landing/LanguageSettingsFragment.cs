@@ -102,9 +102,15 @@ public class LanguageSettingsFragment : BaseDialogFragment<LanguageSettingsViewM
     public void OnClick(View v)
     {
         // Navigation up and Dismiss both run, so the dialog closes whether it was opened as a
-        // navigation destination or shown directly.
-        var navController = NavHostFragment.FindNavController(this);
-        navController.NavigateUp();
+        // navigation destination or shown directly, where there is no nav controller to find.
+        try
+        {
+            var navController = NavHostFragment.FindNavController(this);
+            navController.NavigateUp();
+        }
+        catch (Java.Lang.IllegalStateException)
+        {
+        }
         
         Dismiss();
     }

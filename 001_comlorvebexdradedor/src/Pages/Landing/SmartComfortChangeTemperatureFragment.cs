@@ -56,7 +56,7 @@ namespace com.lorvebex.dradedor.Pages.Landing
 
             // A full-screen style is set in OnCreate because SetStyle only affects a dialog
             // created after it.
-            SetStyle(DialogFragmentStyle.Normal, Resource.Style.FullScreen);
+            SetStyle(StyleNormal, Resource.Style.FullScreen);
         }
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)

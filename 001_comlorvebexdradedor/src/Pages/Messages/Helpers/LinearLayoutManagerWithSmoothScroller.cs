@@ -29,8 +29,8 @@ namespace com.lorvebex.dradedor.Pages.Messages.Helpers
         {
             private const float ScrollDuration = 500f;
             /// <summary>
-            /// The range callback is held weakly so the scroller does not keep the RecyclerView
-            /// alive.
+            /// The range callback keeps its closure alive, or a collection during the scroll would
+            /// leave it returning 0.
             /// </summary>
             private readonly WeakFunc<int> computeVerticalScrollRange;
 
@@ -41,7 +41,7 @@ namespace com.lorvebex.dradedor.Pages.Messages.Helpers
 
             public TopSnappedSmoothScroller(Context context, Func<int> computeVerticalScrollRange) : base(context)
             {
-                this.computeVerticalScrollRange = new WeakFunc<int>(computeVerticalScrollRange);
+                this.computeVerticalScrollRange = new WeakFunc<int>(computeVerticalScrollRange, true);
             }
 
             /// <summary>
