@@ -230,6 +230,16 @@ namespace LormeBex.Tests
         }
 
         [Fact]
+        public void WifiRequestThatFindsNoNetworkEndsWithFalse()
+        {
+            var joined = new TaskCompletionSource<bool>();
+            new com.lorvebex.dradedor.Services.WifiConnectivityCallback(joined).OnUnavailable();
+
+            Assert.True(joined.Task.IsCompletedSuccessfully);
+            Assert.False(joined.Task.Result);
+        }
+
+        [Fact]
         public async Task LoopModesWriteZeroForSmartAndFourFiveThreeForHeatingCoolingStandby()
         {
             var building = await SignedInBuilding(101);
