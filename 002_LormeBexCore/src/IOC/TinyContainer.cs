@@ -49,7 +49,7 @@ namespace LormeBex.Core.IOC
 
         public IDependencyContainer Register<T>(Type type) where T : class
         {
-            container.Register(type);
+            container.Register(typeof(T), type);
             return this;
         }
 

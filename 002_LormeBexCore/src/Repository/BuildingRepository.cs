@@ -206,9 +206,8 @@ namespace LormeBex.Core.Repository
                 foreach (SitesAndBuildings building in sites)
                 {
                     // Smart comfort always counts as contracted. Legacy smart guard takes the flag
-                    // from its first device. Other smart guard buildings take it from the single
+                    // from its first device. Other smart guard buildings take it from the first
                     // device with no parent instance. If no such device exists, the flag is false.
-                    // If there is more than one, SingleOrDefault throws.
                     if (building.HasSmartComfort)
                     {
                         building.HasContract = true;
@@ -219,7 +218,7 @@ namespace LormeBex.Core.Repository
                     }
                     else if (building.HasSmartGuard)
                     {
-                        Device masterDevice = building.Devices.SingleOrDefault(a => a.ParentInstanceId.IsNullOrEmpty());
+                        Device masterDevice = building.Devices.FirstOrDefault(a => a.ParentInstanceId.IsNullOrEmpty());
                         building.HasContract = masterDevice?.HasContract ?? false;
                     }
                 }
@@ -390,9 +389,16 @@ namespace LormeBex.Core.Repository
              foreach (var floor in floors)
              {
                 var listOfRooms= GetRooms(floor);
-                // Floors are keyed by DisplayName. Two floors with the same name make Add throw. A
-                // failed site lookup returns an empty dictionary that is still Ok.
-                floorsAndRooms.Add(floor.DisplayName,listOfRooms);
+                // Floors are keyed by DisplayName; the rooms of floors with the same name go under
+                // one key. A failed site lookup returns an empty dictionary that is still Ok.
+                if (floorsAndRooms.TryGetValue(floor.DisplayName, out var sameNameRooms))
+                {
+                    sameNameRooms.AddRange(listOfRooms);
+                }
+                else
+                {
+                    floorsAndRooms.Add(floor.DisplayName,listOfRooms);
+                }
              }
 
             

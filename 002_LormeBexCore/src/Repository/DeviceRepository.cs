@@ -67,10 +67,10 @@ namespace LormeBex.Core.Repository
             IEnumerable<Task<Result>> tasks = devices.Select(dev => SetOperationMode(mode, dev, startDate, endDate));
             try
             {
-                // A failing Result from a device does not throw and so still counts as success
-                // here; only an exception thrown by one of the calls reaches the catch.
-                await Task.WhenAll(tasks);
-                return Result.Ok();
+                // The devices' results are merged, so one failed device fails the whole call; an
+                // exception thrown by one of the calls reaches the catch.
+                Result[] results = await Task.WhenAll(tasks);
+                return Result.Merge(results);
             }
             catch
             {
@@ -105,6 +105,9 @@ namespace LormeBex.Core.Repository
                 return Result.Fail($"No actions for deviceId {deviceId}");
             }
 
+            // The result of every call below is kept, and any failed one fails the mode change.
+            var results = new List<ResultBase>();
+
             // Dates are only used when both are given; with only one date the call falls through
             // to the NORMAL or DEVICEONLY branch depending on mode.
             if (startDate != null && endDate != null)
@@ -116,12 +119,12 @@ namespace LormeBex.Core.Repository
                     long startDateTimestamp = DateTimeOffset.Parse(startDate).ToUnixTimeSeconds();
                     long endDateTimestamp = DateTimeOffset.Parse(endDate).ToUnixTimeSeconds();
 
-                    await ApiService
+                    results.Add(await ApiService
                         .InvokeActionWithValue(startDateAction.Id, deviceId,
-                            startDateTimestamp.ToString()).ConfigureAwait(false);
-                    await ApiService
+                            startDateTimestamp.ToString()).ConfigureAwait(false));
+                    results.Add(await ApiService
                         .InvokeActionWithValue(endDateAction.Id, deviceId, endDateTimestamp.ToString())
-                        .ConfigureAwait(false);
+                        .ConfigureAwait(false));
                 }
                 else // OperatingMode == OperatingMode.VACATION
                 {
@@ -142,19 +145,19 @@ namespace LormeBex.Core.Repository
                     string endDateTimeString = DateTime.Parse(startDate).ToString("O");
 
                     // SCHEDULED ACTION
-                    await ApiService.InvokeScheduledActionWithDateAsync(startDateAction.Id, deviceId,
-                        endDateTimeString, "0").ConfigureAwait(false);
-                    await ApiService.InvokeScheduledActionWithDateAsync(endDateAction.Id, deviceId,
-                        endDateTimeString, "0").ConfigureAwait(false);
+                    results.Add(await ApiService.InvokeScheduledActionWithDateAsync(startDateAction.Id, deviceId,
+                        endDateTimeString, "0").ConfigureAwait(false));
+                    results.Add(await ApiService.InvokeScheduledActionWithDateAsync(endDateAction.Id, deviceId,
+                        endDateTimeString, "0").ConfigureAwait(false));
 
                     // Setting the start value to 0 right away, with the end timestamp set, leaves
                     // the device in normal state until the scheduled invocations above fire at the
                     // start date.
-                    await ApiService.InvokeActionWithValue(startDateAction.Id, deviceId, 0.ToString())
-                        .ConfigureAwait(false);
-                    await ApiService
+                    results.Add(await ApiService.InvokeActionWithValue(startDateAction.Id, deviceId, 0.ToString())
+                        .ConfigureAwait(false));
+                    results.Add(await ApiService
                         .InvokeActionWithValue(endDateAction.Id, deviceId, endDateTimestamp.ToString())
-                        .ConfigureAwait(false);
+                        .ConfigureAwait(false));
                 }
             }
             else if (mode == OperatingMode.NORMAL)
@@ -162,13 +165,13 @@ namespace LormeBex.Core.Repository
                 long nowTimestamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
                 // Reset operating mode basically deletes the away mode and sets it to normal.
-                await ApiService
+                results.Add(await ApiService
                     .InvokeActionWithValue(startDateAction.Id, deviceId, 0.ToString())
-                    .ConfigureAwait(false);
+                    .ConfigureAwait(false));
                 // Both values at 0 means no away window is active.
-                await ApiService
+                results.Add(await ApiService
                     .InvokeActionWithValue(endDateAction.Id, deviceId, 0.ToString())
-                    .ConfigureAwait(false);
+                    .ConfigureAwait(false));
             }
             else // OperatingMode == OperatingMode.DEVICEONLY
             {
@@ -179,16 +182,16 @@ namespace LormeBex.Core.Repository
                 // effectively open-ended.
                 string longTime = int.MaxValue.ToString();
 
-                await ApiService
+                results.Add(await ApiService
                     .InvokeActionWithValue(startDateAction.Id, deviceId, nowTimestamp.ToString())
-                    .ConfigureAwait(false);
-                await ApiService
+                    .ConfigureAwait(false));
+                results.Add(await ApiService
                     .InvokeActionWithValue(endDateAction.Id, deviceId, longTime)
-                    .ConfigureAwait(false);
+                    .ConfigureAwait(false));
             }
 
 
-            return Result.Ok();
+            return Result.Merge(results.ToArray());
         }
 
         /// <summary>
@@ -242,8 +245,12 @@ namespace LormeBex.Core.Repository
 
                 if (scheduledTime.IsNullOrEmpty())
                 {
-                    await ApiService.InvokeActionAsync(action.Id, deviceId, sensorTypeId, mode)
+                    Result invokeResult = await ApiService.InvokeActionAsync(action.Id, deviceId, sensorTypeId, mode)
                         .ConfigureAwait(false);
+                    if (invokeResult.IsFailed)
+                    {
+                        return invokeResult.ToResult<int>();
+                    }
                 }
                 else
                 {
@@ -251,8 +258,12 @@ namespace LormeBex.Core.Repository
                     // switch back to NORMAL is scheduled for scheduledTime.
                     if (mode != OperatingMode.NORMAL)
                     {
-                        await ApiService.InvokeActionAsync(action.Id, deviceId, sensorTypeId,
+                        Result reducedResult = await ApiService.InvokeActionAsync(action.Id, deviceId, sensorTypeId,
                             OperatingMode.REDUCED).ConfigureAwait(false);
+                        if (reducedResult.IsFailed)
+                        {
+                            return reducedResult.ToResult<int>();
+                        }
                     }
 
                     var scheduledActionResult = await ApiService.InvokeScheduledActionAsync(action.Id,
@@ -278,6 +289,9 @@ namespace LormeBex.Core.Repository
 
                         return Result.Ok(int.MinValue);
                     }
+
+                    // Only a failed scheduling gets here.
+                    return scheduledActionResult.ToResult<int>();
                 }
 
                 return Result.Ok(int.MinValue);

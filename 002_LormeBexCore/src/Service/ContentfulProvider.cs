@@ -141,9 +141,8 @@ namespace LormeBex.Core.Service
 			// Matches only the language part before the first hyphen, so a locale code such as
 			// "de-CH" matches the culture "de". The first match in the space's list wins.
 			var locale = locales.FirstOrDefault(l => l.Code.Split('-').FirstOrDefault().Equals(currentLocale))?.Code;
-			// When no locale matches, the query uses the fallback code of the last listed locale.
-			// The fallback code can be null, and an empty list throws here.
-			var fallbackLocale = locales.LastOrDefault().FallbackCode;
+			// When no locale matches, the query uses the space's default locale.
+			var fallbackLocale = locales.FirstOrDefault(l => l.Default)?.Code;
 			var targetLocale = locale ?? fallbackLocale;
 			Logger.Verbose("Locale {Locale}, fallback locale {FallbackLocale}", locale, fallbackLocale);
 

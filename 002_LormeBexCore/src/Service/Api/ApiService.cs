@@ -269,12 +269,12 @@ namespace LormeBex.Core.Service.Api
                 if (sensorResult.IsSuccess)
                 {
                     // For a duplicate id only the first successful response is kept. Later
-                    // responses are only compared with it and logged, never merged.
+                    // responses are only compared with it, logged if they differ, never merged.
                     if(result.TryGetValue(sensorId, out List<SensorAdditionalFields> current))
                     {
                         var additionalFields = sensorResult.Value;
                         var intresect = current.Intersect(additionalFields);
-                        if (!intresect.IsNullOrEmpty())
+                        if (intresect.Count() != current.Union(additionalFields).Count())
                         {
                             Logger.Error("Different additional fields for the same sensor id: {SensorId}", sensorId);
                         }

@@ -61,14 +61,14 @@ namespace LormeBex.Core.Service.Api
         }
 
         /// <summary>
-        /// The caller has already sent the request when this runs. An exception that outlasts the
-        /// policy comes back as an ApiError instead of propagating.
+        /// The request is sent again on each retry. An exception that outlasts the policy comes
+        /// back as an ApiError instead of propagating.
         /// </summary>
-        private async Task<Result<T>> ApiResponseCall<T>(Task<T> requestTask, int retryCount = 3)
+        private async Task<Result<T>> ApiResponseCall<T>(Func<Task<T>> requestTask, int retryCount = 3)
         {
             PolicyResult<T> policyResult = await Policy.Handle<Exception>()
                                                         .RetryAsync(3)
-                                                        .ExecuteAndCaptureAsync(() => requestTask)
+                                                        .ExecuteAndCaptureAsync(requestTask)
                                                         .ConfigureAwait(false);
 
             return policyResult.Outcome == OutcomeType.Successful ?
@@ -80,11 +80,11 @@ namespace LormeBex.Core.Service.Api
         /// Version for calls with no response body. Success means only that the task finished
         /// without throwing.
         /// </summary>
-        private async Task<Result> ApiResponseCall(Task requestTask)
+        private async Task<Result> ApiResponseCall(Func<Task> requestTask)
         {
             PolicyResult policyResult = await Policy.Handle<Exception>()
                                                         .RetryAsync(3)
-                                                        .ExecuteAndCaptureAsync(() => requestTask)
+                                                        .ExecuteAndCaptureAsync(requestTask)
                                                         .ConfigureAwait(false);
 
             return policyResult.Outcome == OutcomeType.Successful
@@ -108,13 +108,13 @@ namespace LormeBex.Core.Service.Api
         /// </summary>
         public async Task<Result> UploadConfiguration(string json)
         {
-            var res = await ApiResponseCall(_smartGuardApi.UploadConfiguration(json)).ConfigureAwait(false);
+            var res = await ApiResponseCall(() => _smartGuardApi.UploadConfiguration(json)).ConfigureAwait(false);
             return res;
         }
 
         public async Task<Result> SetSerialNumber(int serialNumber)
         {
-            var res = await ApiResponseCall(_smartComApi.SetSerialNumber(new IoBoardChangeValueRequest { Value = serialNumber })).ConfigureAwait(false);
+            var res = await ApiResponseCall(() => _smartComApi.SetSerialNumber(new IoBoardChangeValueRequest { Value = serialNumber })).ConfigureAwait(false);
             return res;
         }
 
@@ -124,7 +124,7 @@ namespace LormeBex.Core.Service.Api
         /// </summary>
         public async Task<Result> UploadFirmware(Stream file)
         {
-            var res = await ApiResponseCall(_smartComApi.UploadFirmwareFile(file)).ConfigureAwait(false);
+            var res = await ApiResponseCall(() => _smartComApi.UploadFirmwareFile(file)).ConfigureAwait(false);
             return res;
         }
 
@@ -134,19 +134,19 @@ namespace LormeBex.Core.Service.Api
         /// </summary>
         public async Task<Result> SetDatapoint(int id, object value)
         {
-            var res = await ApiResponseCall(_smartGuardApi.ChangeDatapointValue(id, new IoBoardChangeValueRequest { Value = value })).ConfigureAwait(false);
+            var res = await ApiResponseCall(() => _smartGuardApi.ChangeDatapointValue(id, new IoBoardChangeValueRequest { Value = value })).ConfigureAwait(false);
             return res;
         }
 
         public async Task<Result<IoBoardSmartGuardResponse>> GetIoBoardSmartGuard()
         {
-            var res = await ApiResponseCall(_smartGuardApi.GetIoBoardSmartGuardJson()).ConfigureAwait(false);
+            var res = await ApiResponseCall(() => _smartGuardApi.GetIoBoardSmartGuardJson()).ConfigureAwait(false);
             return res;
         }
 
         public async Task<Result<IoBoardDatapointResponse>> GetSmartGuardIODatapoints(int subystemTypeId, int subsystemId)
         {
-            var res = await ApiResponseCall(_smartGuardApi.GetSmartGuardIODatapoints(subystemTypeId, subsystemId)).ConfigureAwait(false);
+            var res = await ApiResponseCall(() => _smartGuardApi.GetSmartGuardIODatapoints(subystemTypeId, subsystemId)).ConfigureAwait(false);
             return res;
         }
 
@@ -156,25 +156,25 @@ namespace LormeBex.Core.Service.Api
         /// </summary>
         public async Task<Result<IoBoardChangeValueRequest>> GetSmartGuardIODatapoint(int subystemTypeId, int subsystemId, int dataPointId)
         {
-            var res = await ApiResponseCall(_smartGuardApi.GetSmartGuardIODatapoint(subystemTypeId, subsystemId, dataPointId)).ConfigureAwait(false);
+            var res = await ApiResponseCall(() => _smartGuardApi.GetSmartGuardIODatapoint(subystemTypeId, subsystemId, dataPointId)).ConfigureAwait(false);
             return res;
         }
 
         public async Task<Result> SetSmartGuardIODatapoint(int subystemTypeId, int subsystemId, int dataPointId, object value)
         {
-            var res = await ApiResponseCall(_smartGuardApi.ChangeSmartGuardIODatapointValue(subystemTypeId, subsystemId,  dataPointId, new IoBoardChangeValueRequest { Value = value })).ConfigureAwait(false);
+            var res = await ApiResponseCall(() => _smartGuardApi.ChangeSmartGuardIODatapointValue(subystemTypeId, subsystemId,  dataPointId, new IoBoardChangeValueRequest { Value = value })).ConfigureAwait(false);
             return res;
         }
 
         public async Task<Result<SmartComVersion>> GetVersion()
         {
-            var res = await ApiResponseCall(_smartComApi.GetVersion()).ConfigureAwait(false);
+            var res = await ApiResponseCall(() => _smartComApi.GetVersion()).ConfigureAwait(false);
             return res;
         }
 
         public async Task<Result<IoBoardChangeValueRequest>> GetSmartGuardDatapoint(int datapointId)
         {
-            var res = await ApiResponseCall(_smartGuardApi.GetSmartGuardDatapoint(datapointId)).ConfigureAwait(false);
+            var res = await ApiResponseCall(() => _smartGuardApi.GetSmartGuardDatapoint(datapointId)).ConfigureAwait(false);
             return res;
         }
         #endregion

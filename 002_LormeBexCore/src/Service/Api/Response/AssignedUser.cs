@@ -64,12 +64,11 @@ namespace LormeBex.Core.Service.Api.Response
         }
 
         /// <summary>
-        /// Hashes Id, which must be non-null before this instance goes into a hash set or is used
-        /// as a dictionary key.
+        /// Hashes Email, the one field that equality compares; a null Email hashes as 0.
         /// </summary>
         public override int GetHashCode()
         {
-            return Id.GetHashCode();
+            return Email?.GetHashCode() ?? 0;
         }
 
         #endregion

@@ -49,8 +49,9 @@ namespace LormeBex.Core.Service.Api.Response
                 if (LatestDataPoints.NightSetbackEnabled != null)
                 {
                     // Always writes "true"/"false", never "1"/"0", so a round trip can change the
-                    // stored form while the getter still reads it the same.
-                    LatestDataPoints.NightSetbackEnabled.Value =
+                    // stored form while the getter still reads it the same. The requested value is
+                    // written too, since the getter prefers it.
+                    LatestDataPoints.NightSetbackEnabled.Value = LatestDataPoints.NightSetbackEnabled.RequestedValue =
                         value ?
                              "true" 
                            : "false";
@@ -427,7 +428,7 @@ namespace LormeBex.Core.Service.Api.Response
                 { 1003,new Dictionary<string,OperatingMode>{ {"19",OperatingMode.NORMAL },{"15",OperatingMode.REDUCED } } }     //Smart guard intelligent
             };
 
-            // For mapped sensor types an unknown code yields default(OperatingMode) from
+            // For mapped sensor types an unknown or missing code yields default(OperatingMode) from
             // TryGetValue rather than falling through to enum parsing.
             if (operatingModeMap.ContainsKey(sensorTypeId))
             {
@@ -440,7 +441,7 @@ namespace LormeBex.Core.Service.Api.Response
                     modeMap.TryGetValue(requestedValue, out var result);
                     return result;
                 }
-                modeMap.TryGetValue(operatingModeData.Value, out var result2);
+                modeMap.TryGetValue(operatingModeData.Value ?? string.Empty, out var result2);
 
                 return result2;
             }

@@ -19,9 +19,9 @@ namespace LormeBex.Core.Service.Api.Response
                 return false;
             }
 
-            // Value is compared with == on object, which is reference equality unless both sides
-            // are the same reference or both null.
-            return this.FieldKey == other.FieldKey && this.Value == other.Value;
+            // Value is compared by its text, since a deserialized JsonElement has no value
+            // equality of its own.
+            return this.FieldKey == other.FieldKey && this.Value?.ToString() == other.Value?.ToString();
         }
 
         public override bool Equals(object obj)
@@ -34,12 +34,12 @@ namespace LormeBex.Core.Service.Api.Response
         }
 
         /// <summary>
-        /// Hashes Value, or FieldKey when Value is null; throws NullReferenceException when both
-        /// are null.
+        /// Hashes Value's text, or FieldKey when Value is null; throws NullReferenceException when
+        /// both are null.
         /// </summary>
         public override int GetHashCode()
         {
-            return (this.Value ?? this.FieldKey).GetHashCode();
+            return (this.Value?.ToString() ?? this.FieldKey).GetHashCode();
         }
     }
 }
