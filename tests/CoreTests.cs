@@ -1,10 +1,13 @@
 using System.Linq;
+using System.Text.Json;
 using System.Threading.Tasks;
 using LormeBex.Core;
 using LormeBex.Core.IOC;
 using LormeBex.Core.Repository;
 using LormeBex.Core.Service.Api;
+using LormeBex.Core.Service.Api.Response;
 using LormeBex.Core.ViewModel;
+using TinyIoC;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -27,6 +30,27 @@ namespace LormeBex.Tests
                 Assert.True(App.Instance.Container.GetResolver().IsRegistered(type), type.Name);
                 Assert.IsType(type, App.Instance.Container.GetResolver().Resolve(type));
             }
+        }
+
+        public interface IGreeting { }
+
+        public class Greeting : IGreeting { }
+
+        [Fact]
+        public void ATypeRegisteredForAnInterfaceResolvesAsThatInterface()
+        {
+            var container = new TinyContainer(new TinyIoCContainer()).Register<IGreeting>(typeof(Greeting));
+
+            Assert.IsType<Greeting>(container.GetResolver().Resolve<IGreeting>());
+        }
+
+        [Fact]
+        public void AdditionalFieldsWithTheSameKeyAndValueAreEqual()
+        {
+            SensorAdditionalFields Read() => JsonSerializer.Deserialize<SensorAdditionalFields>("{\"fieldKey\":\"floor\",\"value\":2}");
+
+            Assert.Equal(Read(), Read());
+            Assert.Single(new[] { Read(), Read() }.Distinct());
         }
 
         [Fact]

@@ -274,11 +274,41 @@ namespace LormeBex.Tests
             var presentLater = await SchlafenOnTheServer();
             await devices.SetOperationMode(OperatingMode.NORMAL, presentLater);
             var presentNow = await SchlafenOnTheServer();
+            // A backend that refuses the calls (here: signed out) fails the mode change.
+            await devices.SetLegacyOperationMode(OperatingMode.NORMAL, "SG15C10104", 1003);
+            await Resolver.Resolve<IUserRepository>().SignOutAsync();
+            var refused = new FluentResults.ResultBase[]
+            {
+                await devices.SetOperationMode(OperatingMode.AWAY, presentNow),
+                await devices.SetOperationMode(OperatingMode.NORMAL, new List<Device> { presentNow }, dates.Item1, dates.Item2),
+                await devices.SetLegacyOperationMode(OperatingMode.NORMAL, "SG15C10104", 1003),
+                await devices.SetLegacyOperationMode(OperatingMode.AWAY, "SG15C10104", 1003, DateTime.Today.AddDays(2).ToString("O"))
+            };
+            await Resolver.Resolve<IUserRepository>().SignInAsync();
 
+            Assert.All(refused, a => Assert.True(a.IsFailed));
             Assert.Equal((OperatingMode.REDUCED, (DateTime?)null), (awayNow.OperatingMode, awayNow.EndDate));
             Assert.Equal((OperatingMode.NORMAL, (DateTime?)start, (DateTime?)end), (awayLater.OperatingMode, awayLater.StartDate, awayLater.EndDate));
             Assert.Equal((OperatingMode.REDUCED, (DateTime?)start), (presentLater.OperatingMode, presentLater.StartDate));
             Assert.Equal((OperatingMode.NORMAL, (DateTime?)null, (DateTime?)null), (presentNow.OperatingMode, presentNow.StartDate, presentNow.EndDate));
+        }
+
+        [Fact]
+        public void NightSetbackReadsWhatWasLastSetOverAPendingRequest()
+        {
+            var loop = new Device { LatestDataPoints = new LatestDatapointList { new LatestDataPoint { DataPointId = "5179", Value = "true", RequestedValue = "true" } } };
+
+            loop.NightSetbackEnabled = false;
+
+            Assert.False(loop.NightSetbackEnabled);
+        }
+
+        [Fact]
+        public void ALegacySmartGuardWithoutAModeValueReadsAsReduced()
+        {
+            var guard = new Device { SensorTypeId = 1002, LatestDataPoints = new LatestDatapointList { new LatestDataPoint { DataPointId = "103" } } };
+
+            Assert.Equal((OperatingMode.REDUCED, DeviceStatus.TimerActive), (guard.OperatingMode, guard.Status));
         }
 
         [Fact]

@@ -185,6 +185,14 @@ namespace LormeBex.Tests
         }
 
         [Fact]
+        public void UsersWithTheSameEmailCountOnce()
+        {
+            var users = new HashSet<AssignedUser> { new AssignedUser { Id = "1", Email = "lea.frei@example.com" }, new AssignedUser { Id = "2", Email = "lea.frei@example.com" } };
+
+            Assert.Single(users);
+        }
+
+        [Fact]
         public async Task OnlyAnOwnerInvitesRemovesUsersAndRenames()
         {
             var owned = await SignedInBuilding(101);
