@@ -23,8 +23,13 @@ namespace com.lorvebex.dradedor.Pages
     [InjectView(Resource.Id.itemSwitch)]
     private SwitchMaterial itemSwitch;
 
+    private SideMenuItemBase item;
+
     public override void Bind(SideMenuItemBase viewModel)
     {
+      // Set first, so the switch handler and SetEnabled work on the item bound now.
+      var isFirstBind = item == null;
+      item = viewModel;
       base.Bind(viewModel);
 
       DeleteBinding("IsOptionChecked");
@@ -37,15 +42,25 @@ namespace com.lorvebex.dradedor.Pages
       }));
 
       // This fires on every checked change, including ones set by the binding above, and it sends
-      // the switch's current state.
-      itemSwitch.SetCommand<CompoundButton.CheckedChangeEventArgs>("CheckedChange", new RelayCommand(() =>
+      // the switch's current state to the item bound last. It is set once per holder.
+      if (isFirstBind)
       {
-        viewModel.OptionCheckCommand.Execute(new MTCheckedChangeEventArgs(itemSwitch.Checked));
-      }));
+        itemSwitch.SetCommand<CompoundButton.CheckedChangeEventArgs>("CheckedChange", new RelayCommand(() =>
+        {
+          item.OptionCheckCommand.Execute(new MTCheckedChangeEventArgs(itemSwitch.Checked));
+        }));
+      }
 
       itemSwitch.Enabled = viewModel.IsEnabled;
       // This skips the toggle animation when a recycled row shows a new state.
       itemSwitch.JumpDrawablesToCurrentState();
+    }
+
+    protected override void SetEnabled(bool isEnabled)
+    {
+      base.SetEnabled(isEnabled);
+      itemSwitch.Enabled = isEnabled;
+      itemSwitch.Checked = isEnabled && item.IsOptionChecked;
     }
 
     public SideMenuSwitchItemViewHolder(View itemView) : base(itemView)

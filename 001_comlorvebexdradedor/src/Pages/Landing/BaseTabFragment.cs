@@ -29,8 +29,8 @@ public abstract class BaseTabFragment<TViewModel> : BaseFragment<TViewModel>, Ta
     protected abstract Fragment CreateFragment(int arg);
 
     /// <summary>
-    /// Called by TabLayoutMediator for each tab; the binding keeps the custom title in step with
-    /// later Name changes of that tab item.
+    /// Called by TabLayoutMediator for each tab; the binding, saved until the view is destroyed,
+    /// keeps the custom title in step with later Name changes of that tab item.
     /// </summary>
     public void OnConfigureTab(TabLayout.Tab tab, int position)
     {
@@ -38,8 +38,8 @@ public abstract class BaseTabFragment<TViewModel> : BaseFragment<TViewModel>, Ta
         tab.SetCustomView(Resource.Layout.tabLayout);
         var titleView = tab.CustomView.FindViewById<TextView>(Resource.Id.tabLayoutTitle);
 
-        new Binding<string, string>(src, nameof(ITabItem.Name))
-            .WhenSourceChanges(() => titleView.Text = src.Name);
+        SaveBinding(new Binding<string, string>(src, nameof(ITabItem.Name))
+            .WhenSourceChanges(() => titleView.Text = src.Name));
     }
     public Fragment CurrentFragment
     {
@@ -48,7 +48,7 @@ public abstract class BaseTabFragment<TViewModel> : BaseFragment<TViewModel>, Ta
             // Returns null before the adapter is set or while the current page has not been
             // created yet.
             var adapter = viewPager2.Adapter as TabPagerAdapter;
-            return adapter.GetFragment(viewPager2.CurrentItem);
+            return adapter?.GetFragment(viewPager2.CurrentItem);
         }
     }
     

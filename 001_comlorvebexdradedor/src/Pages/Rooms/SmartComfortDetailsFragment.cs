@@ -89,8 +89,8 @@ namespace com.lorvebex.dradedor.Pages.Rooms
         }
 
         /// <summary>
-        /// Tabs use a custom view with a title and a rename button; the title binding is created
-        /// but no reference is kept to it.
+        /// Tabs use a custom view with a title and a rename button; the title binding is saved
+        /// until the view is destroyed.
         /// </summary>
         public void OnConfigureTab(TabLayout.Tab tab, int position)
         {
@@ -104,8 +104,8 @@ namespace com.lorvebex.dradedor.Pages.Rooms
             var titleView = tab.CustomView.FindViewById<TextView>(Resource.Id.titleView);
             titleView.Text = tabItem.Name;
 
-            var nameBinding = new Binding<string, string>(tabItem, nameof(tabItem.Name))
-                .WhenSourceChanges(() => { titleView.Text = tabItem.Name; });
+            SaveBinding(new Binding<string, string>(tabItem, nameof(tabItem.Name))
+                .WhenSourceChanges(() => { titleView.Text = tabItem.Name; }));
         }
         
         /// <summary>

@@ -30,6 +30,8 @@ namespace com.lorvebex.dradedor.Pages.Rooms
 
         private RoomsAdapter _adapter;
 
+        private ItemTouchHelper _touchHelper;
+
         public SmartComfortRoomsTabFragment(SmartCareRoomTabViewModel tabViewModel) : base(Resource.Layout.fragment_smart_comfort_rooms_tab)
         {
             TabViewModel = tabViewModel;
@@ -49,14 +51,15 @@ namespace com.lorvebex.dradedor.Pages.Rooms
                 .WhenSourceChanges(
                     () =>
                     {
-                        // An empty or null list keeps the old adapter and grid on screen.
-                        if (TabViewModel.Rooms == null || TabViewModel.Rooms.Count == 0)
+                        // A null list keeps the old adapter and grid on screen; an empty one
+                        // gets an empty grid.
+                        if (TabViewModel.Rooms == null)
                         {
                             return;
                         }
 
-                        // A new adapter and touch helper are made on each list change; every
-                        // change attaches another ItemTouchHelper to the same RecyclerView.
+                        // A new adapter and touch helper are made on each list change; the
+                        // previous touch helper is detached first, so only one handles drags.
                         _adapter = new RoomsAdapter(TabViewModel.Rooms,
                             BindViewHolder,
                             CreateViewHolder,
@@ -64,9 +67,10 @@ namespace com.lorvebex.dradedor.Pages.Rooms
                         recyclerView.SetAdapter(_adapter);
 
                         var callback = new ItemMoveCallback(_adapter);
-                        var touchHelper = new ItemTouchHelper(callback);
+                        _touchHelper?.AttachToRecyclerView(null);
+                        _touchHelper = new ItemTouchHelper(callback);
                         
-                        touchHelper.AttachToRecyclerView(recyclerView);
+                        _touchHelper.AttachToRecyclerView(recyclerView);
                     }));
             
             SaveBinding(this.SetBinding(() => TabViewModel.IsLoadingInBackground).WhenSourceChanges(() =>

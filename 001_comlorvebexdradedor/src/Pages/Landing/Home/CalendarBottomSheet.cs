@@ -220,14 +220,12 @@ namespace com.lorvebex.dradedor.Pages.Landing.Home
 
         /// <summary>
         /// Redraws every day so highlights follow the static selection, then updates Activate.
-        /// Without range selection the button state is left unchanged.
+        /// Without range selection the start is today, so only the end date decides.
         /// </summary>
         private void OnDayClicked()
         {
 
             calendarView?.NotifyCalendarChanged();
-
-            if (!isRangeable) return;
 
             if (IsScheduled)
             {
@@ -699,15 +697,16 @@ namespace com.lorvebex.dradedor.Pages.Landing.Home
         /// </summary>
         private DayOfWeek[] DaysOfWeekFromLocale()
         {
-            // Rotates the Monday-first list so the element at the index of the culture's first day
-            // comes first; for example value 6 gives the list starting at its index 6, then
-            // indices 0 to 5.
+            // Rotates the Monday-first list so the culture's first day comes first. System's
+            // DayOfWeek counts from Sunday (0), so its value is shifted to the Monday-first
+            // index; for example Sunday gives the list starting at its index 6, then 0 to 5.
             var firstDayOfWeek = Thread.CurrentThread.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
             DayOfWeek[] daysOfWeeks = DayOfWeek.Values();
             if (firstDayOfWeek != System.DayOfWeek.Monday) //If it is Monday no need to sort
             {
-                var days = daysOfWeeks.Slice((int)firstDayOfWeek, daysOfWeeks.Length);
-                var days2 = daysOfWeeks.Slice(0, (int)firstDayOfWeek);
+                var firstIndex = ((int)firstDayOfWeek + 6) % 7;
+                var days = daysOfWeeks.Slice(firstIndex, daysOfWeeks.Length);
+                var days2 = daysOfWeeks.Slice(0, firstIndex);
                 List<DayOfWeek> newList = new List<DayOfWeek>();
                 newList.AddRange(days);
                 newList.AddRange(days2);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Android.Content;
 using Android.Runtime;
 using Android.Views;
@@ -89,19 +90,21 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
         }
 
         /// <summary>
-        /// Builds one tab fragment per building. Items are counted and created from the view
-        /// model's current Buildings, so the adapter is rebuilt whenever that list changes.
+        /// Builds one tab fragment per building. Items are counted from the Buildings list the
+        /// adapter was made for, so the adapter is rebuilt whenever that list changes.
         /// </summary>
         class ManageBuildingsPagerAdapter : FragmentStateAdapter
         {
             private readonly InviteUsersViewModel viewModel;
+            private readonly List<SitesAndBuildings> buildings;
 
             public ManageBuildingsPagerAdapter(ManageBuildingsFragment fragment) : base(fragment)
             {
                 viewModel = fragment.ViewModel;
+                buildings = viewModel.Buildings;
             }
 
-            public override int ItemCount => viewModel.Buildings.Count();
+            public override int ItemCount => buildings.Count();
 
             public override AndroidX.Fragment.App.Fragment CreateFragment(int position)
             {
@@ -112,8 +115,8 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
 
         /// <summary>
         /// Called by TabLayoutMediator for each tab it creates. The title is bound to the
-        /// building's Name so a rename updates the tab. That binding is not kept in a field or
-        /// saved.
+        /// building's Name so a rename updates the tab. That binding is saved until the view is
+        /// destroyed.
         /// </summary>
         public void OnConfigureTab(TabLayout.Tab tab, int position)
         {
@@ -123,7 +126,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
             button.SetCommand(ViewModel.RenameBuildingCommand);
             var titleView = tab.CustomView.FindViewById<TextView>(Resource.Id.manageBuildingTabTitle);
             titleView.Text = building.Name;
-            var onBuildingNameChanged = new Binding<string, string>(building, nameof(building.Name)).WhenSourceChanges(() => titleView.Text = building.Name);
+            SaveBinding(new Binding<string, string>(building, nameof(building.Name)).WhenSourceChanges(() => titleView.Text = building.Name));
         }
 
         protected override void BindViewModel()

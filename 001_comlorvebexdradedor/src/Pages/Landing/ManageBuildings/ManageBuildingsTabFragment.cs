@@ -69,7 +69,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
         {
             base.OnViewCreated(view, savedInstanceState);
 
-            // The delete button stays hidden until the assigned users collection first changes, so
+            // The delete button stays hidden until the users or loops collection first changes, so
             // it never shows before data arrives.
             deleteBuildingBtn.SetIsVisible(false);
 
@@ -89,17 +89,16 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
             hlRecyclerView.SetAdapter(heatingLoopsAdapter);
             
             // Both lists start hidden and are revealed only by AssignedUsersOnCollectionChanged,
-            // which runs when the users collection changes.
+            // which runs when the users or the loops collection changes.
             hlHeaderTitle.SetIsVisible(false);
             hlRecyclerView.SetIsVisible(false);
             
             headerTitle.SetIsVisible(false);
             recyclerView.SetIsVisible(false);
-            // Loop visibility is recomputed only on user collection changes, so a change to
-            // HeatingLoops alone does not show or hide the loop list.
             tabViewModel.AssignedUsers.CollectionChanged += AssignedUsersOnCollectionChanged;
-            // Users loaded before this view was made are shown at once.
-            if (tabViewModel.AssignedUsers.Count != 0)
+            tabViewModel.HeatingLoops.CollectionChanged += AssignedUsersOnCollectionChanged;
+            // Users or loops loaded before this view was made are shown at once.
+            if (tabViewModel.AssignedUsers.Count != 0 || tabViewModel.HeatingLoops.Count != 0)
                 AssignedUsersOnCollectionChanged(this, null);
             
             deleteBuildingBtn.SetCommand(tabViewModel.DeleteBuildingCommand);
@@ -140,12 +139,8 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
                     networkSettingsGroup.SetIsVisible(tabViewModel.ShouldShowNetworkConfiguration);
                     temperatureSettingsGroup.SetIsVisible(tabViewModel.ShouldShowTemperatureChange);
 
-                    // The outer group is only ever hidden here, never shown again, so it stays
-                    // hidden once both flags have been false together.
-                    if (!tabViewModel.ShouldShowNetworkConfiguration && !tabViewModel.ShouldShowTemperatureChange)
-                    {
-                        allSettingsGroup.SetIsVisible(false);
-                    }
+                    // The outer group shows while either flag is set.
+                    allSettingsGroup.SetIsVisible(tabViewModel.ShouldShowNetworkConfiguration || tabViewModel.ShouldShowTemperatureChange);
                 }));
 
             SaveBinding(this.SetBinding(() => tabViewModel.ShouldShowTemperatureChange)
@@ -154,10 +149,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
                     networkSettingsGroup.SetIsVisible(tabViewModel.ShouldShowNetworkConfiguration);
                     temperatureSettingsGroup.SetIsVisible(tabViewModel.ShouldShowTemperatureChange);
 
-                    if (!tabViewModel.ShouldShowNetworkConfiguration && !tabViewModel.ShouldShowTemperatureChange)
-                    {
-                        allSettingsGroup.SetIsVisible(false);
-                    }
+                    allSettingsGroup.SetIsVisible(tabViewModel.ShouldShowNetworkConfiguration || tabViewModel.ShouldShowTemperatureChange);
                 }));
         }
 

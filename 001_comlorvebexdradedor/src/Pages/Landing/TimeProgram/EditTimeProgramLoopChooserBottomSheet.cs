@@ -48,6 +48,8 @@ namespace com.lorvebex.dradedor.Pages.Landing.TimeProgram
                 checkBox.SetOnCheckedChangeListener(this);
                 _choiceList.AddView(checkBox);
             }
+            // A preselected option is checked before the listener is set, so the label follows it here.
+            _activateButton.Text = IsAnySelected() ? Strings.Apply : Strings.Next;
         }
 
         protected override void SetupUI()
