@@ -113,8 +113,12 @@ namespace LormeBex.Tests
                 "tap anwesendButton", "tap rdScheduled"
             };
             commands.AddRange(Days(day, day.AddDays(2)));
-            commands.AddRange(new[] { "tap btnActivate", "tap btnActivate", "tap abwesendButton#3", "tap rdImmediately", "tap btnActivate", "tap swipeRefreshLayout",
-                "tap abwesendButton#1" });
+            // The legacy SmartGuard of 104 picks only a day of return: Activate waits for it, then goes away until further notice.
+            commands.AddRange(new[] { "tap btnActivate", "tap btnActivate", "tap abwesendButton#3", "tap rdScheduled" });
+            var legacyScheduled = commands.Count;
+            commands.AddRange(Days(day, day).Distinct());
+            var legacyDay = commands.Count;
+            commands.AddRange(new[] { "tap rdImmediately", "tap btnActivate", "tap swipeRefreshLayout", "tap abwesendButton#1" });
             var last = commands.Count;
             // Lindenhof away from today, then away again only from a later day.
             commands.AddRange(new[] { "tap abwesendButton#2", "tap rdScheduled" });
@@ -131,6 +135,8 @@ namespace LormeBex.Tests
             Assert.Contains("checkbox MaterialCheckBox [x] \"Obergeschoss\"", screens[4]);
             // Building 102 has none: its sheet offers the loops not yet away.
             Assert.Contains("NoCalendarBottomSheet", screens[6]);
+            Assert.Contains("btnActivate MaterialButton \"Activate\" [disabled]", screens[legacyScheduled]);
+            Assert.DoesNotContain("[disabled]", screens[legacyDay].Split('\n').Single(a => a.Contains("btnActivate")));
             // The legacy SmartGuard of 104 away until further notice: no day of return.
             Assert.Contains("\"Away\" [selected]", Loop(screens[last - 2], "Ferienhaus Bergün"));
             Assert.DoesNotContain("dayOfReturnText", Loop(screens[last - 2], "Ferienhaus Bergün"));
