@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.Runtime;
 using com.lorvebex.dradedor;
 using LormeBex.Core.IOC;
@@ -16,6 +17,20 @@ namespace LormeBex.Tests
     {
         // The manual-mode reminder comes with the home data, at the sign-in or one command later.
         static readonly string[] SignIn = { "tap loginButton", "tap btnCancel", "tap btnCancel" };
+
+        [Fact]
+        public async Task ASecondTapOnSignInWhileTheFirstRunsDoesNotSignInAgain()
+        {
+            CoreFixture.Start();
+            var onboarding = Resolver.Resolve<OnboardingViewModel>();
+            var landings = CoreFixture.Host.Navigations.Count(a => a.Page == "LandingPageKey");
+
+            onboarding.LoginCommand.Execute(null);
+            onboarding.LoginCommand.Execute(null);
+            await Task.Delay(1000);
+
+            Assert.Equal(landings + 1, CoreFixture.Host.Navigations.Count(a => a.Page == "LandingPageKey"));
+        }
 
         [Fact]
         public void SignUpShowsTheBuildingsAndSignOutFromTheSideMenuEndsTheSignIn()

@@ -48,17 +48,18 @@ namespace LormeBex.Tests
         }
 
         [Fact]
-        public void HolidayPlanCountsFromAStartOfYesterdayOn()
+        public void HolidayPlanCountsUntilItsEndDate()
         {
-            bool Active(int startInDays) => HomeDataFacade.IsHolidayPlanActive(new BuildingDataItem.HeatingLoopItem(16)
+            bool Active(int startInDays, int endInDays) => HomeDataFacade.IsHolidayPlanActive(new BuildingDataItem.HeatingLoopItem(16)
             {
                 StartDate = DateTime.Today.AddDays(startInDays),
-                EndDate = DateTime.Today.AddDays(5)
+                EndDate = DateTime.Today.AddDays(endInDays)
             });
 
-            Assert.True(Active(0));
-            Assert.True(Active(-1));
-            Assert.False(Active(-2));
+            Assert.True(Active(0, 5));
+            Assert.True(Active(-3, 5));
+            Assert.True(Active(7, 10));
+            Assert.False(Active(-5, -1));
         }
 
         [Fact]

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using System.Text.RegularExpressions;
@@ -6,7 +8,10 @@ using System.Threading.Tasks;
 using LormeBex.Core;
 using LormeBex.Core.IOC;
 using LormeBex.Core.Repository;
+using LormeBex.Core.Service;
 using LormeBex.Core.Service.Api.Request;
+using LormeBex.Core.Service.Api.Response;
+using LormeBex.Core.ViewModel.Energy;
 using LormeBex.Core.ViewModel.Messages;
 using Xunit;
 
@@ -154,6 +159,74 @@ namespace LormeBex.Tests
                 tab.StatusFilter = status;
                 Assert.Equal(all.Where(s => status.HasFlag(s)), tab.Messages.OfType<SystemMessage>().Select(m => m.Status));
             }
+        }
+
+        /// <summary>Charts that arrive when the test gives them.</summary>
+        class PendingEnergyFacade : IEnergyDataFacade
+        {
+            public readonly ConcurrentDictionary<ChartInterval, TaskCompletionSource<EnergyChart>> Charts = new();
+
+            public Task<EnergyChart> GetChartForBuilding(SitesAndBuildings building, ChartInterval chartInterval = ChartInterval.DAY) =>
+                Charts.GetOrAdd(chartInterval, _ => new TaskCompletionSource<EnergyChart>()).Task;
+
+            public Task<List<HeatingLoopInfo>> GetHeatingLoopsForBuilding(SitesAndBuildings building) => Task.FromResult(new List<HeatingLoopInfo>());
+
+            public Task<TaskCompletionSource<EnergyChart>> Asked(ChartInterval interval) => CoreFixture.WaitFor(() => Charts.TryGetValue(interval, out var chart) ? chart : null, 2);
+        }
+
+        static (EnergyTabViewModel, PendingEnergyFacade) EnergyTab(int buildingId)
+        {
+            CoreFixture.Start();
+            var facade = new PendingEnergyFacade();
+            return (new EnergyTabViewModel(CoreFixture.Host, CoreFixture.Host, facade, Resolver.Resolve<ICacheProvider>()) { Building = new SitesAndBuildings { Id = buildingId } }, facade);
+        }
+
+        [Fact]
+        public async Task AnIntervalPickedWhileAnUncachedChartLoadsIsFetchedOnItsNextPick()
+        {
+            var (tab, facade) = EnergyTab(9001);
+
+            tab.LoadChartCommand.Execute(ChartInterval.DAY);
+            var day = await facade.Asked(ChartInterval.DAY);
+            tab.LoadChartCommand.Execute(ChartInterval.WEEK);
+            await Task.Delay(500);
+            day.SetResult(new EnergyChart { Interval = ChartInterval.DAY });
+            await CoreFixture.WaitFor(() => tab.IsLoadingChart ? null : "");
+            tab.LoadChartCommand.Execute(ChartInterval.WEEK);
+
+            Assert.NotNull(await facade.Asked(ChartInterval.WEEK));
+        }
+
+        [Fact]
+        public async Task ALateChartOfTheIntervalPickedBeforeDoesNotReplaceTheOnePickedNow()
+        {
+            var (tab, facade) = EnergyTab(9002);
+            Resolver.Resolve<ICacheProvider>().SetEnergy(new EnergyChart { BuildingId = 9002, Interval = ChartInterval.DAY, ReturnTempData = "cached" });
+
+            tab.LoadChartCommand.Execute(ChartInterval.DAY);
+            var day = await facade.Asked(ChartInterval.DAY);
+            tab.LoadChartCommand.Execute(ChartInterval.WEEK);
+            (await facade.Asked(ChartInterval.WEEK)).SetResult(new EnergyChart { Interval = ChartInterval.WEEK });
+            await CoreFixture.WaitFor(() => tab.Chart?.Interval == ChartInterval.WEEK ? tab.Chart : null);
+            day.SetResult(new EnergyChart { Interval = ChartInterval.DAY });
+            await Task.Delay(500);
+
+            Assert.Equal(ChartInterval.WEEK, tab.Chart.Interval);
+        }
+
+        [Fact]
+        public async Task ASecondTapOnUpgradeWhileTheOfferLoadsOpensNoEmptyOffer()
+        {
+            CoreFixture.Start();
+            foreach (var command in new[] { Resolver.Resolve<MessagesTabViewModel>().UpgradeButtonCommand, Resolver.Resolve<EnergyTabViewModel>().UpgradeButtonCommand })
+            {
+                var opened = CoreFixture.Host.Navigations.Count;
+                command.Execute(null);
+                command.Execute(null);
+                await CoreFixture.WaitFor(() => CoreFixture.Host.Navigations.Skip(opened).FirstOrDefault(a => a.Parameter != null).Page);
+            }
+
+            Assert.DoesNotContain(CoreFixture.Host.Navigations, a => a.Page == "UpgradeModalPageKey" && a.Parameter == null);
         }
     }
 }

@@ -11,6 +11,7 @@ using LormeBex.Core.Repository;
 using LormeBex.Core.Service.Api.Response;
 using LormeBex.Core.UI;
 using LormeBex.Core.ViewModel;
+using LormeBex.Core.ViewModel.Landing.Home;
 using Xunit;
 
 namespace LormeBex.Tests
@@ -100,6 +101,46 @@ namespace LormeBex.Tests
             Assert.True(Guid.TryParse(deviceId, out _));
             Assert.Equal(deviceId, App.Instance.DeviceId);
             Assert.Equal(2, sent.Count(a => a == $"POST {CoreFixture.Server.BaseUrl}/userapi/notifications 200"));
+        }
+
+        [Fact]
+        public async Task AHomeLoadAskedForWhileAnotherRunsLeavesItBusyAndLoadsOnTheNextAppearance()
+        {
+            CoreFixture.Start();
+            App.Instance.RegisterLandingViewModels();
+            await Resolver.Resolve<IUserRepository>().SignInAsync();
+            var home = Resolver.Resolve<HomeViewModel>();
+            home.SetShouldReload();
+
+            var refresh = home.LoadData(false, true);
+            home.SendAppearing(null);
+            Assert.True(home.IsBusy);
+            await refresh;
+            home.SendAppearing(null);
+            Assert.True(home.IsBusy);
+            await CoreFixture.WaitFor(() => home.IsBusy ? null : "");
+        }
+
+        [Fact]
+        public async Task CalendarForTheModeALoopIsInSinceAPastDayKeepsItsRangeAndHasItsTextsWhenLoaded()
+        {
+            CoreFixture.Start();
+            App.Instance.RegisterLandingViewModels();
+            await Resolver.Resolve<IUserRepository>().SignInAsync();
+            var home = Resolver.Resolve<HomeViewModel>();
+            await home.LoadData(false, true);
+            var position = home.BuildingsAndMessages.IndexOf(home.BuildingsAndMessages.OfType<BuildingDataItem>().Single(a => a.Id == 101));
+            var loop = home.GetBuilding(position).GetSelectedHeatingLoop();
+            (loop.IsHolidayPlanActive, loop.OperatingMode, loop.StartDate, loop.EndDate) = (false, OperatingMode.AWAY, DateTime.Today.AddDays(-3), DateTime.Today.AddDays(2));
+            home.ShowCalendar(position, OperatingMode.AWAY);
+            var calendar = new CalendarViewModel(CoreFixture.Host, CoreFixture.Host);
+            string title = null;
+            calendar.PropertyChanged += (_, e) => title = e.PropertyName == nameof(CalendarViewModel.IsLoaded) ? calendar.TitleText : title;
+
+            calendar.Initialize(CoreFixture.Host.Navigations.Last(a => a.Page == "CalendarOperatingModeModalPageKey").Parameter);
+
+            Assert.Equal("Away", title);
+            Assert.Equal((loop.StartDate.Value, loop.EndDate.Value), (calendar.StartDate, calendar.EndDate));
         }
 
         [Fact]

@@ -253,10 +253,9 @@ namespace LormeBex.Core.ViewModel
         {
             if (device.StartDate.HasValue && device.EndDate.HasValue)
             {
-                // Counts as active when the start date is no earlier than yesterday, so a plan
-                // that started two or more days ago is not active. The end date only has to be
-                // present and is never compared to today.
-                if (!(device.StartDate.Value.AddDays(1) < DateTime.Today))
+                // Counts as active until its end date has passed: a running plan and one that
+                // starts later both count, a plan that has ended does not.
+                if (!(device.EndDate.Value < DateTime.Today))
                 {
                     return true;
                 }

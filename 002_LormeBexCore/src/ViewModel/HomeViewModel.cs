@@ -232,6 +232,15 @@ namespace LormeBex.Core.ViewModel
 
         public async Task LoadData(bool showLoading, bool clearCache = false)
         {
+            // A second call while a load is running returns at once, before the try, so the
+            // finally block below does not clear IsBusy of the running load. The page loads
+            // again on its next appearance.
+            if (IsBusy)
+            {
+                hasLoaded = false;
+                return;
+            }
+
             // A new token source replaces the old one on every call without cancelling it, so
             // CancelLoad only reaches the most recent load.
             this.cancelLoadingToken = new CancellationTokenSource();
@@ -248,12 +257,6 @@ namespace LormeBex.Core.ViewModel
                     Hud.ShowGenericError(Strings.GeneralDataErrorTitle, Strings.GeneralDataErrorMessage, Strings.RetryButton, () => { OnAppearing(); });
                     return;
                 }
-
-                // A second call while a load is running returns at once. The finally block below
-                // still runs and clears IsBusy, which lets a third call start even if the first
-                // load is still running.
-                if (IsBusy)
-                    return;
 
                 IsBusy = true;
 
@@ -325,8 +328,10 @@ namespace LormeBex.Core.ViewModel
             catch (Exception ex)
             {
                 // IsBusy is also cleared in finally; the HUD is hidden here under the same
-                // condition used there, so it may be hidden twice.
+                // condition used there, so it may be hidden twice. A failed load is loaded again
+                // on the next appearance.
                 IsBusy = false;
+                hasLoaded = false;
 
                 if (isCacheEmpty && showLoading)
                     Hud.HideLoading();
@@ -455,12 +460,12 @@ namespace LormeBex.Core.ViewModel
             // Reached only with internet, so any earlier offline dialog is dismissed.
             Hud.HideGenericError();
 
-            // Loads only once until SetShouldReload, CancelLoad, a failed offline load or
-            // OnForeground clears hasLoaded.
+            // Loads only once until SetShouldReload, CancelLoad, a failed, offline or skipped
+            // load or OnForeground clears hasLoaded.
             if (!hasLoaded)
             {
-                await LoadData(true, false);
                 hasLoaded = true;
+                await LoadData(true, false);
             }
         } 
 

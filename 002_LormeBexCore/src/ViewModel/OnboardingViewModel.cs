@@ -96,10 +96,10 @@ namespace LormeBex.Core.ViewModel
         {
             _cacheProvider = cacheProvider;
             // Each command goes through RunSafe, so taps while another one is running are ignored
-            // through IsBusy.
-            DemoCommand = new RelayCommand(async () => { await RunSafe(StartDemo()); }, false);
-            LoginCommand = new RelayCommand(async () => { await RunSafe(Login()); }, false);
-            SignUpCommand = new RelayCommand(async () => { await RunSafe(SignUp()); }, false);
+            // through IsBusy; it is checked before the method is called, which starts its work.
+            DemoCommand = new RelayCommand(async () => { if (!IsBusy) await RunSafe(StartDemo()); }, false);
+            LoginCommand = new RelayCommand(async () => { if (!IsBusy) await RunSafe(Login()); }, false);
+            SignUpCommand = new RelayCommand(async () => { if (!IsBusy) await RunSafe(SignUp()); }, false);
         }
         
         protected override async void Init()

@@ -37,6 +37,9 @@ namespace LormeBex.Core.ViewModel.Energy
         private bool _isLoadingChart;
         private bool _isLoadingHeatingLoops;
 
+        // The interval the user picked last; a chart fetched for another interval is not shown.
+        private ChartInterval _chartInterval = ChartInterval.DAY;
+
         SitesAndBuildings _building;
 
         /// <summary>
@@ -170,6 +173,8 @@ namespace LormeBex.Core.ViewModel.Energy
         async void OnUpgradeButton()
         {
             var data = await RunSafe(ContentfulProvider.GetUpselling);
+            if (data == null)
+                return;
             Nav.NavigateTo("UpgradeModalPageKey", data);
         }
 
@@ -184,6 +189,7 @@ namespace LormeBex.Core.ViewModel.Energy
         /// </summary>
         async void OnLoadChartButton(ChartInterval interval)
         {
+            _chartInterval = interval;
             try
             {
                 // take cached chart if available
@@ -210,12 +216,15 @@ namespace LormeBex.Core.ViewModel.Energy
         /// </summary>
         async void LoadChart(ChartInterval param)
         {
+            // Only one chart load runs at a time; a second request while one is running is
+            // dropped, not queued, and its interval is fetched again on its next pick.
+            if (IsLoadingChart)
+            {
+                isLoadedDict[param] = false;
+                return;
+            }
             try
             {
-                // Only one chart load runs at a time; a second request while one is running is
-                // dropped, not queued.
-                if (IsLoadingChart)
-                    return;
                 IsLoadingChart = true;
                 await Task.Run(async () =>
                 {
@@ -230,8 +239,11 @@ namespace LormeBex.Core.ViewModel.Energy
 
                     Logger.Verbose("Loading energy!");
                     // A null from the facade also replaces the cached chart, because the result is
-                    // assigned without a check.
-                    Chart = await _facade.GetChartForBuilding(Building, param);
+                    // assigned without a null check; a result for an interval no longer picked is
+                    // dropped.
+                    var chart = await _facade.GetChartForBuilding(Building, param);
+                    if (param == _chartInterval)
+                        Chart = chart;
                 });
             }
             catch (Exception e)
@@ -296,6 +308,7 @@ namespace LormeBex.Core.ViewModel.Energy
             base.OnAppearing();
             // With no chart yet, DAY is the first interval loaded.
             var interval = Chart?.Interval ?? ChartInterval.DAY;
+            _chartInterval = interval;
             if (!isLoadedDict[interval])
             {
                 isLoadedDict[interval] = true;

@@ -83,6 +83,10 @@ namespace LormeBex.Core.ViewModel.Messages
         private async void OnUpgradeButton()
         {
             var upsellingModel = await this.RunSafe(async () => await ContentfulProvider.GetUpselling());
+            if (upsellingModel == null)
+            {
+                return;
+            }
             Nav.NavigateTo("UpgradeModalPageKey", upsellingModel);
         }
 

@@ -237,6 +237,7 @@ namespace LormeBex.Core.ViewModel.Rooms
             Name = other.Name;
             _actualTemperature = other.ActualTemperature;
             _targetTemperature = other.TargetTemperature;
+            _nightTemperature = other.NightTemperature;
             _holidayTemperature = other.HolidayTemperature;
             _coolingModeValue = other.CoolingModeValue;
             _coolingStateValue = other.CoolingStateValue;

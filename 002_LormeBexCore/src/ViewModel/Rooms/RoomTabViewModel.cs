@@ -117,8 +117,16 @@ namespace LormeBex.Core.ViewModel.Rooms
                 return;
             }
             
-            await Load();
-            isLoaded = true;
+            // A failed fetch is reported and leaves the tab to load again on its next appearance.
+            try
+            {
+                await Load();
+                isLoaded = true;
+            }
+            catch (Exception e)
+            {
+                HandleError(e);
+            }
         }
 
         private async Task Load()

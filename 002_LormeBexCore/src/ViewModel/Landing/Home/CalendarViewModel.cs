@@ -41,10 +41,8 @@ namespace LormeBex.Core.ViewModel.Landing.Home
                 OnReset = calendarParams.OnReset;
                 OnActivate = calendarParams.OnActivate;
 
-                // IsLoaded is raised before the remaining fields are copied, and those plain
-                // properties send no notification, so bindings reading them on that change may
-                // still see the old values.
-                IsLoaded = true;
+                // IsLoaded is raised after the remaining fields are copied; those plain properties
+                // send no notification, so bindings read them on that change.
                 TitleText = calendarParams.TitleText;
                 HeaderText = calendarParams.HeaderText;
                 SubtitleText = calendarParams.SubtitleText;
@@ -55,6 +53,7 @@ namespace LormeBex.Core.ViewModel.Landing.Home
                 EnableRangeSelection = calendarParams.EnableRangeSelection;
                 StartDate = calendarParams.StartDate;
                 EndDate = calendarParams.EndDate;
+                IsLoaded = true;
             }
         }
 
@@ -92,17 +91,18 @@ namespace LormeBex.Core.ViewModel.Landing.Home
                 var startDate = loop.StartDate ?? DateTime.Now;
                 var endDate = loop.EndDate ?? DateTime.Now;
 
-                // When the stored start is not today and the loop already runs in the requested
+                // When the stored start is after today and the loop already runs in the requested
                 // mode, the range becomes now up to the day before that start. Example: start on
-                // the 20th gives 19th as end and now as start, so end can precede start.
+                // the 20th gives 19th as end and now as start. A stored start in the past keeps
+                // the stored range.
                 if (startDate.Date != DateTime.Today)
                 {
-                    if (mode == OperatingMode.NORMAL && loop.OperatingMode == OperatingMode.NORMAL)
+                    if (startDate.Date > DateTime.Today && mode == OperatingMode.NORMAL && loop.OperatingMode == OperatingMode.NORMAL)
                     {
                         endDate = startDate.AddDays(-1);
                         startDate = DateTime.Now;
                     }
-                    else if (mode == OperatingMode.AWAY && loop.OperatingMode == OperatingMode.AWAY)
+                    else if (startDate.Date > DateTime.Today && mode == OperatingMode.AWAY && loop.OperatingMode == OperatingMode.AWAY)
                     {
                         endDate = startDate.AddDays(-1);
                         startDate = DateTime.Now;

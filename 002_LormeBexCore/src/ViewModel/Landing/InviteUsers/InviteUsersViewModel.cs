@@ -77,6 +77,7 @@ namespace LormeBex.Core.ViewModel.Landing.InviteUsers
                     // otherwise the HTTP reason phrase.
                     var message = string.Join("\n----------------\n", apiExceptions.Select(a => a.HasContent ? a.Content : a.ReasonPhrase));
 
+                    Hud.HideLoading();
                     await Hud.ShowError(message, Strings.Error, Strings.Ok);
                 }
             }
