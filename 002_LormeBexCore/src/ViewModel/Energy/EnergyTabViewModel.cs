@@ -37,7 +37,8 @@ namespace LormeBex.Core.ViewModel.Energy
         private bool _isLoadingChart;
         private bool _isLoadingHeatingLoops;
 
-        // The interval the user picked last; a chart fetched for another interval is not shown.
+        // The interval the user picked last; a chart fetched for another interval does not
+        // replace its chart.
         private ChartInterval _chartInterval = ChartInterval.DAY;
 
         SitesAndBuildings _building;
@@ -240,9 +241,9 @@ namespace LormeBex.Core.ViewModel.Energy
                     Logger.Verbose("Loading energy!");
                     // A null from the facade also replaces the cached chart, because the result is
                     // assigned without a null check; a result for an interval no longer picked is
-                    // dropped.
+                    // dropped once the picked interval's chart is shown.
                     var chart = await _facade.GetChartForBuilding(Building, param);
-                    if (param == _chartInterval)
+                    if (param == _chartInterval || Chart?.Interval != _chartInterval)
                         Chart = chart;
                 });
             }
