@@ -215,7 +215,7 @@ namespace LormeBex.Tests
         }
 
         [Fact]
-        public async Task ASecondTapOnUpgradeWhileTheOfferLoadsOpensNoEmptyOffer()
+        public async Task MoreTapsOnUpgradeWhileTheOfferLoadsOpenItOnce()
         {
             CoreFixture.Start();
             foreach (var command in new[] { Resolver.Resolve<MessagesTabViewModel>().UpgradeButtonCommand, Resolver.Resolve<EnergyTabViewModel>().UpgradeButtonCommand })
@@ -223,10 +223,12 @@ namespace LormeBex.Tests
                 var opened = CoreFixture.Host.Navigations.Count;
                 command.Execute(null);
                 command.Execute(null);
-                await CoreFixture.WaitFor(() => CoreFixture.Host.Navigations.Skip(opened).FirstOrDefault(a => a.Parameter != null).Page);
-            }
+                command.Execute(null);
+                await Task.Delay(1000);
 
-            Assert.DoesNotContain(CoreFixture.Host.Navigations, a => a.Page == "UpgradeModalPageKey" && a.Parameter == null);
+                Assert.Single(CoreFixture.Host.Navigations.Skip(opened), a => a.Page == "UpgradeModalPageKey");
+                Assert.NotNull(CoreFixture.Host.Navigations.Last().Parameter);
+            }
         }
     }
 }

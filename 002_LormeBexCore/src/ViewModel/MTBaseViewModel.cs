@@ -140,12 +140,14 @@ namespace LormeBex.Core.ViewModel
         /// </summary>
         internal async Task<T> RunSafe<T>(Func<Task<T>> task, bool showLoading = true, string loadingMessage = null)
         {
+            // Checked before the try, so the finally block does not clear IsBusy or hide the
+            // overlay of the RunSafe that is running.
+            if (IsBusy)
+            {
+                return default(T);
+            }
             try
             {
-                if (IsBusy)
-                {
-                    return default(T);
-                }
                 IsBusy = true;
                 if (showLoading)
                 {
@@ -185,13 +187,13 @@ namespace LormeBex.Core.ViewModel
         /// </summary>
         internal async Task RunSafe(Task task, bool showLoading = true, string loadinMessage = null)
         {
+            if (IsBusy)
+            {
+
+                return;
+            }
             try
             {
-                if (IsBusy)
-                {
-
-                    return;
-                }
                 IsBusy = true;
                 if (showLoading)
                 {
