@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.Json;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Views;
 using LormeBex.Core;
 using LormeBex.Core.IOC;
 using LormeBex.Core.Service;
 using LormeBex.Core.Service.Api;
+using LormeBex.Core.Service.Api.Response;
 using LormeBex.StandIn.Server;
 using Serilog;
 
@@ -36,6 +38,16 @@ namespace LormeBex.Tests
         public static StandInServer Server => LazyServer.Value;
 
         public static void Start() => _ = Server;
+
+        /// <summary>
+        /// A copy of the building whose devices the server no longer has, so that every write to them fails.
+        /// </summary>
+        public static SitesAndBuildings WithDevicesGone(SitesAndBuildings building)
+        {
+            var copy = JsonSerializer.Deserialize<SitesAndBuildings>(JsonSerializer.Serialize(building));
+            copy.Devices.ForEach(a => a.UniqueId += "-gone");
+            return copy;
+        }
 
         public static async Task<T> WaitFor<T>(Func<T> value, int seconds = 10) where T : class
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using LormeBex.Core;
+using LormeBex.Core.Common;
 using LormeBex.Core.IOC;
 using LormeBex.Core.Repository;
 using LormeBex.Core.Service.Api;
@@ -245,6 +246,25 @@ namespace LormeBex.Tests
 
             Assert.True(joined.Task.IsCompletedSuccessfully);
             Assert.False(joined.Task.Result);
+        }
+
+        [Fact]
+        public async Task NightSetbackAndHolidayReductionTheServerRefusesGoBack()
+        {
+            var building = CoreFixture.WithDevicesGone(await SignedInBuilding(101));
+            var loop = building.HeatingLoops[0];
+            var viewModel = Resolver.Resolve<HeatingLoopTemperatureChangeViewModel>();
+            viewModel.Initialize(new HeatingLoopTemperatureChangeViewModel.NavParams { Building = building, Loop = loop });
+            Assert.True(viewModel.IsNightSetbackEnabled);
+
+            await viewModel.ShowNightSetbackConfirmationDialog(false);
+            Assert.True(viewModel.IsNightSetbackEnabled);
+
+            var (holiday, reduction) = (loop.ReducedHolidayTemperature, viewModel.ReducedHolidayTemperature);
+            viewModel.OnDecreaseTemperature(0, ReducedTemperatureType.Holiday);
+            Assert.Equal(reduction - 0.5, viewModel.ReducedHolidayTemperature);
+            await CoreFixture.WaitFor(() => viewModel.ReducedHolidayTemperature == reduction ? loop : null);
+            Assert.Equal((holiday, reduction), (loop.ReducedHolidayTemperature, viewModel.ReducedHolidayTemperature));
         }
 
         [Fact]

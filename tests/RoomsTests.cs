@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using LormeBex.Core;
+using LormeBex.Core.Common;
 using LormeBex.Core.IOC;
 using LormeBex.Core.Localization;
 using LormeBex.Core.Repository;
@@ -86,14 +87,17 @@ namespace LormeBex.Tests
         public void NightAndHolidayReductionGoToTheChosenRooms()
         {
             var screens = Run("tap Stadthaus Lindenhof", "tap Wohnzimmer", "tap change_temp_btn", "tap nightIncrease", "tap holidayDecrease",
-                "tap copySettingsBtn", "check Büro", "tap activateButton", "back", "back", "tap nav_home", "tap nav_rooms",
-                "tap Büro", "tap change_temp_btn");
+                "tap copySettingsBtn", "check Büro", "tap activateButton", "back", "tap renameSmartComfortButton", "type input Stube", "tap btnYes",
+                "back", "tap nav_home", "tap nav_rooms", "tap Büro", "tap change_temp_btn");
 
             Assert.Contains("nightTemperatureText TextView \"24.5 °C\"", screens[8]);
             Assert.Contains("holidayTemperatureText TextView \"25.5 °C\"", screens[9]);
+            // Renamed after the copy, the room has its new name on its tab and in the list.
+            Assert.Contains("titleView TextView \"Stube\"", screens[16]);
+            Assert.Contains("roomNameText TextView \"Stube\"", screens[17]);
             // Büro (target 21.0) now has Wohnzimmer's reductions 2.5 and 3.5.
-            Assert.Contains("nightTemperatureText TextView \"23.5 °C\"", screens[18]);
-            Assert.Contains("holidayTemperatureText TextView \"24.5 °C\"", screens[18]);
+            Assert.Contains("nightTemperatureText TextView \"23.5 °C\"", screens[21]);
+            Assert.Contains("holidayTemperatureText TextView \"24.5 °C\"", screens[21]);
             Assert.DoesNotContain("!! error", string.Join("\n", screens));
         }
 
@@ -145,6 +149,64 @@ namespace LormeBex.Tests
         }
 
         [Fact]
+        public async Task RoomChangesTheServerRefusesAreNotKept()
+        {
+            var building = await SignedInBuilding(103);
+            var tab = Resolver.Resolve<SmartCareRoomTabViewModel>();
+            tab.Building = building;
+            // Copies of two rooms, in a building 199 whose rooms and devices the server no longer has.
+            var rooms = (await Load(tab)).Take(2).Select((real, i) =>
+            {
+                var room = new Room { RoomId = 19901 + i, BuildingId = 199, NightTemperature = real.NightTemperature };
+                room.Copy(real);
+                room.DeviceId += "-gone";
+                return room;
+            }).ToList();
+            Resolver.Resolve<ICacheProvider>().SetRooms(199, rooms);
+            var host = CoreFixture.Host;
+            async Task Refused(Action change)
+            {
+                var before = host.Messages.Count;
+                change();
+                Assert.NotNull(await CoreFixture.WaitFor(() => host.Messages.Count > before ? host : null));
+            }
+
+            // A failed load keeps the cached rooms.
+            var gone = Resolver.Resolve<SmartCareRoomTabViewModel>();
+            gone.Building = new SitesAndBuildings { Id = 199 };
+            Assert.Equal(2, (await Load(gone)).Count);
+
+            var room = rooms[0];
+            var (target, night, cooling, type) = (room.TargetTemperature, room.NightTemperature, room.CoolingStateValue, room.RoomType);
+            var details = Resolver.Resolve<RoomDetailsViewModel>();
+            details.SendAppearing(new RoomDetailsViewModel.NavParams { Rooms = new ObservableRangeCollection<Room>(rooms), RoomId = room.RoomId });
+            var roomTab = details.GetTabViewModel(0);
+            roomTab.IncreaseTemperatureCommand.Execute(null);
+            await CoreFixture.WaitFor(() => room.TargetTemperature == target ? room : null);
+            await Refused(() => roomTab.TurnOffCoolingCommand.Execute(null));
+            await Refused(() => roomTab.SetRoomType(Room.RoomTypes.Garage));
+
+            var change = Resolver.Resolve<SmartComfortChangeTemperatureViewModel>();
+            change.Initialize(new SmartComfortChangeTemperatureViewModel.NavParams { Room = room, OnCopyToAll = () => { } });
+            change.OnIncreaseTemperature(ReducedTemperatureType.Night);
+            await CoreFixture.WaitFor(() => room.NightTemperature == night ? room : null);
+            Assert.Equal((target, night, cooling, type), (room.TargetTemperature, room.NightTemperature, room.CoolingStateValue, room.RoomType));
+
+            // Copies to the other room and the edited day are shown as errors once their writes fail.
+            await Refused(() => { change.ApplySettingsToAllCommand.Execute(null); TimeProgramTests.Activate("TimeProgramLoopChooserModalPageKey", new List<int> { 0 }); });
+            var program = Resolver.Resolve<RoomTimeProgramViewModel>();
+            program.Initialize(new RoomTimeProgramViewModel.NavParams { Room = room, OnCopyToAll = () => { } });
+            await Refused(() => { program.CopyTimeProgramCommand.Execute(null); TimeProgramTests.Activate("TimeProgramLoopChooserModalPageKey", new List<int> { 0 }); });
+            await Refused(() =>
+            {
+                program.OnTimeProgramTapped(0);
+                TimeProgramTests.Activate("EditTimeProgramPageKey", new bool[24]);
+                TimeProgramTests.Activate("EditTimeProgramDayChooserPageKey", new List<DayOfWeek> { DayOfWeek.Monday });
+                TimeProgramTests.Activate("TimeProgramLoopChooserModalPageKey", new List<int>());
+            });
+        }
+
+        [Fact]
         public async Task TooColdChangeLocksTheBuildingFor24Hours()
         {
             var building = await SignedInBuilding(101);
@@ -161,6 +223,18 @@ namespace LormeBex.Tests
             var sheet = Resolver.Resolve<ChangeRoomTemperatureViewModel>();
             sheet.Initialize(host.Navigations.Last(a => a.Page == "ChangeRoomTemperatureModalPageKey").Parameter);
             Assert.Equal(2, sheet.Loops.Count);
+
+            // Loops the server no longer has take no change: an error, no success message and no lock.
+            var loops = sheet.Loops.ToList();
+            sheet.Loops.Clear();
+            sheet.Loops.AddRange(CoreFixture.WithDevicesGone(building).HeatingLoops);
+            before = host.Messages.Count;
+            sheet.OnActivate(new List<float> { 0, 0 });
+            Assert.Null(await CoreFixture.WaitFor(() => host.Messages.Skip(before).Contains(Strings.TemperatureAdjustedMessage) ? host : null, 2));
+            Assert.NotEqual(before, host.Messages.Count);
+            Assert.True(Preferences.Get("TemperatureSet_101", DateTime.MinValue) < DateTime.UtcNow);
+            sheet.Loops.Clear();
+            sheet.Loops.AddRange(loops);
 
             sheet.OnActivate(new List<float> { 0, 0 });
             var until = await CoreFixture.WaitFor(() => Preferences.Get("TemperatureSet_101", DateTime.MinValue) is var d && d > DateTime.UtcNow ? (object)d : null);

@@ -97,10 +97,29 @@ namespace LormeBex.Tests
             Assert.Equal(new[] { "4095", "16777200" }, await Read("SG20A10101L1", "5105", "5106"));
         }
 
-        static void Activate(string page, object choice)
+        internal static void Activate(string page, object choice)
         {
             var parameter = CoreFixture.Host.Navigations.Last(n => n.Page == page).Parameter;
             ((Delegate)parameter.GetType().GetProperty("OnActivate").GetValue(parameter)).DynamicInvoke(choice);
+        }
+
+        [Fact]
+        public async Task EditedDayTheServerRefusesIsShownAsAnError()
+        {
+            CoreFixture.Start();
+            App.Instance.RegisterLandingViewModels();
+            Assert.True((await Resolver.Resolve<IUserRepository>().SignInAsync()).IsSuccess);
+            var building = (await Resolver.Resolve<IBuildingRepository>().GetSitesAndBuildingsAsync(default)).Value.Single(a => a.Id == 101);
+            var tab = Resolver.Resolve<TimeProgramTabViewModel>();
+            tab.Building = CoreFixture.WithDevicesGone(building);
+            var before = CoreFixture.Host.Messages.Count;
+
+            tab.OnTimeProgramTapped(0, 0);
+            Activate("EditTimeProgramPageKey", new bool[24]);
+            Activate("EditTimeProgramDayChooserPageKey", new List<DayOfWeek> { DayOfWeek.Monday });
+            Activate("TimeProgramLoopChooserModalPageKey", new List<int>());
+
+            Assert.NotNull(await CoreFixture.WaitFor(() => CoreFixture.Host.Messages.Count > before ? "shown" : null));
         }
 
         static async Task<string[]> Read(string loop, params string[] datapoints)

@@ -390,7 +390,7 @@ namespace LormeBex.Core.Repository
              {
                 var listOfRooms= GetRooms(floor);
                 // Floors are keyed by DisplayName; the rooms of floors with the same name go under
-                // one key. A failed site lookup returns an empty dictionary that is still Ok.
+                // one key.
                 if (floorsAndRooms.TryGetValue(floor.DisplayName, out var sameNameRooms))
                 {
                     sameNameRooms.AddRange(listOfRooms);
@@ -404,7 +404,8 @@ namespace LormeBex.Core.Repository
             
            }
 
-           return Result.Ok(floorsAndRooms);
+           // A failed site lookup is returned as failed, so the caller keeps the rooms it has.
+           return site.IsSuccess ? Result.Ok(floorsAndRooms) : Result.Fail<Dictionary<string,List<BuildingSite>>>(site.Errors);
         }
 
         public async Task<Result<List<SensorInstance>>> GetAssignedDevicesForBuilding(int buildingId)
@@ -418,9 +419,9 @@ namespace LormeBex.Core.Repository
             var sensorInstances=await ApiService.GetAssignedDevicesForBuilding(buildingId);
             if(sensorInstances.IsFailed)
             {
-                // A failed lookup is hidden behind an empty Ok list, so callers cannot tell it
-                // apart from a building that has no room sensors.
-                return Result.Ok(new List<SensorInstance>());
+                // A failed lookup is returned as failed, so callers can tell it apart from a
+                // building that has no room sensors.
+                return sensorInstances;
             }
             return Result.Ok(sensorInstances.Value.Where(a=>a.SensorTypeId==Constants.RoomSensorTypeId).ToList());
         }

@@ -257,7 +257,8 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
                 toggle_button_group.Check(btn_smart.Id);
 
            // The handler is attached after the switch binding has set its initial state. Any later
-           // change, including one pushed by the binding, opens the confirmation dialog.
+           // change, including one pushed by the binding, goes to the view model, which acts only
+           // on a change away from its state.
            nightSetbackSwitch.CheckedChange += NightSetbackSwitch_CheckedChange;
         }
 

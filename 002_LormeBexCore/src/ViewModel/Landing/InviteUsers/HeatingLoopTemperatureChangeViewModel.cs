@@ -191,7 +191,7 @@ public string LoopName
                 SmartGridModeInfoMessage = string.Empty;
             }
 
-            // The save-energy message is shown only when manual mode is selected (index 1).
+            // The save-energy message is shown only when smart mode is selected (index 1).
             // SetAutoMode and SetManualMode change it later.
             if (ManualModeIndex == 1)
             {
@@ -297,7 +297,7 @@ public string LoopName
             LoopName = loop.InstanceName;
         }
 
-        private void ChangeTemperature(int index, ReducedTemperatureType reducedTemperatureType, double byValue)
+        private async void ChangeTemperature(int index, ReducedTemperatureType reducedTemperatureType, double byValue)
         {
             // The home screen's pending load is cancelled first, probably so it cannot overwrite
             // this local change with older data.
@@ -314,11 +314,19 @@ public string LoopName
                 case ReducedTemperatureType.Holiday:
                     // The setter clamps the new value. For example, -20 plus -0.5 stays -20, and
                     // that clamped value is the one sent to the server.
+                    var previousHolidayTemperature = loop.ReducedHolidayTemperature;
                     ReducedHolidayTemperature += byValue;
                     loop.ReducedHolidayTemperature = ReducedHolidayTemperature.ToString(CultureInfo.InvariantCulture);
-                    // This is fire-and-forget. Its result is not awaited or checked, so a failed
-                    // write is not reported, and the local and cached value keep the new number.
-                    Task.Run(() => _deviceRepository.SetDatapointValueAsync(_loop.UniqueId, "5241", loop.ReducedHolidayTemperature));
+                    // A failed write is reported, and the local and cached value go back to the
+                    // previous number.
+                    var result = await _deviceRepository.SetDatapointValueAsync(_loop.UniqueId, "5241", loop.ReducedHolidayTemperature);
+                    if (result.IsFailed)
+                    {
+                        Hud.ShowError(result.Errors);
+                        App.Instance.TrackError(result.Errors);
+                        loop.ReducedHolidayTemperature = previousHolidayTemperature;
+                        ReducedHolidayTemperature = Convert.ToDouble(previousHolidayTemperature, CultureInfo.InvariantCulture);
+                    }
                     break;
             }
 
@@ -391,6 +399,13 @@ public string LoopName
 
         public async Task ShowNightSetbackConfirmationDialog(bool isOn)
         {
+            // The switch also reports what the binding sets, e.g. the toggle put back after a failed
+            // write; only a change away from the shown state comes from the user.
+            if (isOn == IsNightSetbackEnabled)
+            {
+                return;
+            }
+
             if (isOn)
             {
                 var dialogConfirmation = await Hud.ShowMessage(Strings.ConfirmNightSetbackDialog_Message.ReplaceNewLines(), Strings.ConfirmNightSetbackDialog_Title, Strings.ConfirmNightSetbackDialog_Confirm.ReplaceNewLines(), Strings.Cancel);
@@ -428,8 +443,8 @@ public string LoopName
             }
             else
             {
-                // Turning night setback off needs no confirmation. On failure the toggle stays off
-                // even though the server was not changed.
+                // Turning night setback off needs no confirmation. On failure the toggle goes back
+                // on, as the server was not changed.
                 IsNightSetbackEnabled = false;
 
                 Hud.ShowLoading(Strings.Loading);
@@ -441,7 +456,7 @@ public string LoopName
 
                     App.Instance.TrackError(result.Errors);
 
-                    IsNightSetbackEnabled = false;
+                    IsNightSetbackEnabled = true;
 
                     return;
                 }

@@ -105,25 +105,27 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
                 if (!confirm)
                     return;
 
-                await Activate(values);
-                await Hud.ShowMessage(Localization.Strings.TemperatureAdjustedMessage, Localization.Strings.TemperatureAdjustedTitle, Localization.Strings.Ok);
+                if (await Activate(values))
+                    await Hud.ShowMessage(Localization.Strings.TemperatureAdjustedMessage, Localization.Strings.TemperatureAdjustedTitle, Localization.Strings.Ok);
             }
             else
             {
-                await Activate(values);
-                await Hud.ShowMessage(
-                    Localization.Strings.TemperatureAdjustedMessage,
-                    Localization.Strings.TemperatureWillBeAdjustedTitle,
-                    Localization.Strings.Ok);
+                if (await Activate(values))
+                    await Hud.ShowMessage(
+                        Localization.Strings.TemperatureAdjustedMessage,
+                        Localization.Strings.TemperatureWillBeAdjustedTitle,
+                        Localization.Strings.Ok);
             }
         }
 
         /// <summary>
         /// Pairs values with loops by index, so values must hold at least Loops.Count entries or
-        /// the indexer throws. That throw is caught and tracked, and later loops are then skipped.
+        /// the indexer throws. That throw is caught, shown and tracked, and later loops are then
+        /// skipped. Returns true only when every loop took its value.
         /// </summary>
-        private async Task Activate(IList<float> values)
+        private async Task<bool> Activate(IList<float> values)
         {
+            var applied = 0;
             try
             {
                 Hud.ShowLoading(string.Empty);
@@ -134,25 +136,29 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
                 {
                     var value = values[pos];
                     var loop = Loops[pos];
-                    await SetTemperatureAsync(loop, value);
+                    if (await SetTemperatureAsync(loop, value))
+                        applied += 1;
                     pos += 1;
                 }
             }
             catch (Exception ex)
             {
                 Crashes.TrackError(ex);
+                await Hud.ShowError(ex.Message, Localization.Strings.Error, Localization.Strings.Ok);
             }
             finally
             {
                 Hud.HideLoading();
-                // Written even when every request failed, so the building stays marked for 24
-                // hours from now in UTC, whatever the outcome.
-                Xamarin.Essentials.Preferences.Set($"TemperatureSet_{Building.Id}",
-                    DateTime.UtcNow + TimeSpan.FromHours(24));
+                // Written only when at least one loop took its value, so the building is then
+                // marked for 24 hours from now in UTC.
+                if (applied > 0)
+                    Xamarin.Essentials.Preferences.Set($"TemperatureSet_{Building.Id}",
+                        DateTime.UtcNow + TimeSpan.FromHours(24));
             }
+            return applied == Loops.Count;
         }
 
-        private async Task SetTemperatureAsync(Service.Api.Response.Device loop, float value)
+        private async Task<bool> SetTemperatureAsync(Service.Api.Response.Device loop, float value)
         {
             // Invariant culture keeps the decimal point as "." so 1.5 is never sent as "1,5" on
             // devices with a comma locale.
@@ -164,7 +170,7 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
                 Hud.HideLoading();
                 Hud.ShowError(setResult.Errors);
                 App.Instance.TrackError(setResult.Errors.ToList());
-                return;
+                return false;
             }
 
             loop.CurrentSetTemperatureOffsetValue = value;
@@ -185,6 +191,7 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
                 _cacheProvider.SetHomeData(homeData);
                 Resolver.Resolve<HomeViewModel>().SetShouldReload();
             }
+            return true;
         }
 
         /// <summary>

@@ -136,9 +136,16 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
             try
             {
                 Hud.ShowLoading(Strings.Loading);
-                // The result of the set call is not checked, so Room and the cache take the new
-                // value even when the request fails.
-                await _deviceRepository.SetDatapointValueAsync(Room.DeviceId, "2006", value);
+                // Room and the cache take the new value only when the request succeeds; on failure
+                // the toggle is put back on the room's state.
+                var result = await _deviceRepository.SetDatapointValueAsync(Room.DeviceId, "2006", value);
+                if (result.IsFailed)
+                {
+                    Hud.ShowError(result.Errors);
+                    App.Instance.TrackError(result.Errors);
+                    Room.RaisePropertyChanged(nameof(Room.CoolingState));
+                    return;
+                }
                 Room.CoolingStateValue = value;
                 _cacheProvider.SetRoom(Room);
             }
@@ -149,19 +156,27 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
 
         }
 
-        private void ChangeTemperature(double byValue)
+        private async void ChangeTemperature(double byValue)
         {
+            var previousTemp = Room.TargetTemperature;
             // Clamped to 5–30 °C. For example, 29.8 plus 0.5 gives 30, so repeated taps at a limit
             // resend the same value.
             var targetTemp = (Room.TargetTemperature + byValue).Clamp(5.0, 30.0);
             Room.TargetTemperature = targetTemp;
-            // The UI value changes at once. Caching and sending run in the background with no HUD
-            // and no error handling, so a failed request is never shown.
-            Task.Run(async () =>
+            // The UI value changes at once. Caching and sending run in the background with no HUD;
+            // a failed request is shown, and the room and the cache go back to the previous value.
+            var result = await Task.Run(async () =>
             {
                 _cacheProvider.SetRoom(Room);
-                await _deviceRepository.SetDatapointValueAsync(Room.DeviceId, "2201", targetTemp.ToString(CultureInfo.InvariantCulture));
+                return await _deviceRepository.SetDatapointValueAsync(Room.DeviceId, "2201", targetTemp.ToString(CultureInfo.InvariantCulture));
             });
+            if (result.IsFailed)
+            {
+                Hud.ShowError(result.Errors);
+                App.Instance.TrackError(result.Errors);
+                Room.TargetTemperature = previousTemp;
+                _cacheProvider.SetRoom(Room);
+            }
 
         }
 
@@ -171,7 +186,13 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
             {
                 Hud.ShowLoading(Strings.Loading);
                 // The room type is stored as the room's description string on the building API.
-                await _buildingRepository.ChangeBuildingDescriptionAsync(Room.RoomId, roomType.RoomTypeToString());
+                var result = await _buildingRepository.ChangeBuildingDescriptionAsync(Room.RoomId, roomType.RoomTypeToString());
+                if (result.IsFailed)
+                {
+                    Hud.ShowError(result.Errors);
+                    App.Instance.TrackError(result.Errors);
+                    return;
+                }
                 Room.RoomType = roomType;
                 _cacheProvider.SetRoom(Room);
             }

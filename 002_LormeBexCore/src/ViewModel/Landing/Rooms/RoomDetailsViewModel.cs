@@ -60,8 +60,9 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
 
                 if (result.IsSuccess)
                 {
-                    // Renaming the tab item renames the room, because Tabs is built from Rooms.
-                    SelectedTab.Name = friendlyName;
+                    // The room in Rooms is renamed, as copy-to-all may have replaced the room
+                    // objects that the tabs were built from.
+                    room.Name = friendlyName;
                     // A new list is assigned so the tab bar rebinds and shows the new name.
                     // Re-setting the index reselects the same tab afterwards.
                     Tabs = new List<ITabItem>(Rooms);

@@ -1,3 +1,4 @@
+using FluentResults;
 using GalaSoft.MvvmLight.Command;
 using LormeBex.Core.Common;
 using LormeBex.Core.Localization;
@@ -186,8 +187,9 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
         /// Applies a per-day program to every room: the rooms and cache are updated first, then the
         /// device datapoints are written.
         /// </summary>
-        private void ApplyTimeProgramsAsync(Dictionary<DayOfWeek, bool[]> timeDict, params Room[] rooms)
+        private async void ApplyTimeProgramsAsync(Dictionary<DayOfWeek, bool[]> timeDict, params Room[] rooms)
         {
+            var result = Result.Ok();
             try
             {
                 foreach (var room in rooms)
@@ -201,7 +203,7 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
 
                 // Rooms and days run in parallel. Within one day, the first-half datapoint is
                 // written before the last-half one.
-                Task.WhenAll(rooms.SelectMany(room =>
+                result = Result.Merge(await Task.WhenAll(rooms.SelectMany(room =>
                 {
                     var newTimeProgram = room.TimePrograms;
                     var deviceId       = room.DeviceId;
@@ -215,18 +217,24 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
                         var lastHalfDayValue = timerange.LastHalfOfDay.Value;
                         return Task.Run(async () =>
                         {
-                            await _deviceRepository.SetDatapointValueAsync(deviceId, firstHalfId, Convert.ToUInt32(firstHalfDayValue, CultureInfo.InvariantCulture));
-                            await _deviceRepository.SetDatapointValueAsync(deviceId, lastHalfId, Convert.ToUInt32(lastHalfDayValue, CultureInfo.InvariantCulture));
+                            return Result.Merge(await _deviceRepository.SetDatapointValueAsync(deviceId, firstHalfId, Convert.ToUInt32(firstHalfDayValue, CultureInfo.InvariantCulture)),
+                                await _deviceRepository.SetDatapointValueAsync(deviceId, lastHalfId, Convert.ToUInt32(lastHalfDayValue, CultureInfo.InvariantCulture)));
                         });
                     });
-                }))
-                .ConfigureAwait(false);
+                })));
             }
             finally
             {
-                // The success message is shown once the writes have been started, in the finally
-                // block.
-                Hud.ShowSuccess();
+                // Once the writes are done, a failed one is shown instead of the success message.
+                if (result.IsFailed)
+                {
+                    Hud.ShowError(result.Errors);
+                    App.Instance.TrackError(result.Errors);
+                }
+                else
+                {
+                    Hud.ShowSuccess();
+                }
             }
         }
 
@@ -234,8 +242,9 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
         /// Applies one edited day's slots to each selected day of each room, and mirrors the change
         /// in this view's day list.
         /// </summary>
-        private void ApplyTimeProgramsAsync(List<DayOfWeek> selectedDays, bool[] slots, params Room[] rooms)
+        private async void ApplyTimeProgramsAsync(List<DayOfWeek> selectedDays, bool[] slots, params Room[] rooms)
         {
+            var result = Result.Ok();
             try
             {
                 // Every selected day maps to the same slots array instance.
@@ -260,7 +269,7 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
                     }
                 }
 
-                Task.WhenAll(rooms.SelectMany(room =>
+                result = Result.Merge(await Task.WhenAll(rooms.SelectMany(room =>
                 {
                     var newTimeProgram = room.TimePrograms;
                     var deviceId       = room.DeviceId;
@@ -273,16 +282,23 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
                         var lastHalfDayValue = timerange.LastHalfOfDay.Value;
                         return Task.Run(async () =>
                         {
-                            await _deviceRepository.SetDatapointValueAsync(deviceId, firstHalfId, Convert.ToUInt32(firstHalfDayValue, CultureInfo.InvariantCulture));
-                            await _deviceRepository.SetDatapointValueAsync(deviceId, lastHalfId, Convert.ToUInt32(lastHalfDayValue, CultureInfo.InvariantCulture));
+                            return Result.Merge(await _deviceRepository.SetDatapointValueAsync(deviceId, firstHalfId, Convert.ToUInt32(firstHalfDayValue, CultureInfo.InvariantCulture)),
+                                await _deviceRepository.SetDatapointValueAsync(deviceId, lastHalfId, Convert.ToUInt32(lastHalfDayValue, CultureInfo.InvariantCulture)));
                         });
                     });
-                }))
-                .ConfigureAwait(false);
+                })));
             }
             finally
             {
-                Hud.ShowSuccess();
+                if (result.IsFailed)
+                {
+                    Hud.ShowError(result.Errors);
+                    App.Instance.TrackError(result.Errors);
+                }
+                else
+                {
+                    Hud.ShowSuccess();
+                }
             }
         }
 

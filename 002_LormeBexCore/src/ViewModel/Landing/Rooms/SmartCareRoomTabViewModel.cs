@@ -109,6 +109,13 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
         {
             var isCacheEmpty = false;
             cancelLoad = false;
+            // Only one load runs at a time; a second call while busy returns at once, before the
+            // finally block that clears IsBusy of the running load.
+            if (IsBusy)
+            {
+                return;
+            }
+
             try
             {
                 Hud.HideLoading();
@@ -119,13 +126,6 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
                     Hud.ShowGenericError(Strings.GeneralDataErrorTitle, Strings.GeneralDataErrorMessage,
                         Strings.RetryButton, () => { OnAppearing(); });
 
-                    return;
-                }
-
-                // Only one load runs at a time; a second call while busy returns at once, and its
-                // finally block still clears IsBusy and IsLoadingInBackground.
-                if (IsBusy)
-                {
                     return;
                 }
 
@@ -161,8 +161,9 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
 
                     var res = await LoadRoomsForBuilding(Building);
                     // NavigateToRoomDetails sets cancelLoad, so a result arriving after the user
-                    // opened a room is neither cached nor shown.
-                    if (!cancelLoad)
+                    // opened a room is neither cached nor shown. A failed load (null) keeps the
+                    // rooms already cached and shown.
+                    if (!cancelLoad && res != null)
                     {
                         _cacheProvider.SetRooms(Building.Id, res);
                         await MainThread.InvokeOnMainThreadAsync(() => { SetRooms(res); });
@@ -244,8 +245,7 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
         }
 
         /// <summary>
-        /// Returns an empty list when either the rooms or the device assignments fail to load, so
-        /// the caller then caches and shows no rooms.
+        /// Returns null when either the rooms or the device assignments fail to load.
         /// </summary>
         private async Task<List<Room>> LoadRoomsForBuilding(Service.Api.Response.SitesAndBuildings building)
         {
@@ -253,13 +253,13 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
             var roomsResult = await _buildingRepository.GetRooms(building.Id);
             if (roomsResult.IsFailed)
             {
-                return rooms;
+                return null;
             }
 
             var assignedDevicesResult = await _buildingRepository.GetAssignedRoomDevicesForBuilding(building.Id);
             if (!assignedDevicesResult.IsSuccess)
             {
-                return rooms;
+                return null;
             }
 
             var roomData = roomsResult.Value;

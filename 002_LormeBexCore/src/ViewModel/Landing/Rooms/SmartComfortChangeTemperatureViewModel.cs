@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using FluentResults;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using LormeBex.Core.Common;
@@ -157,23 +158,26 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
 
         /// <summary>
         /// byValue is added after clamping, then clamped again, so repeated presses stop at 0 or
-        /// 10. The write to the device runs in the background and is not awaited, so its failures
-        /// are not reported here.
+        /// 10. The write to the device runs in the background; a failed write is shown, and the
+        /// room and the cache go back to the previous values.
         /// </summary>
-        private void ChangeTemperature(ReducedTemperatureType reducedTemperatureType, double byValue)
+        private async void ChangeTemperature(ReducedTemperatureType reducedTemperatureType, double byValue)
         {
             if (Room == null)
             {
                 return;
             }
 
+            var previousNightTemperature = ReducedNightTemperature;
+            var previousHolidayTemperature = ReducedHolidayTemperature;
+            Task<Result> write;
             if (reducedTemperatureType == ReducedTemperatureType.Night)
             {
                 ReducedNightTemperature += byValue;
                 // The room object is shared with the room list passed by navigation, so the new
                 // value appears there as well as in the cache.
                 Room.NightTemperature = ReducedNightTemperature;
-                Task.Run(() =>
+                write = Task.Run(() =>
                     _deviceRepository.SetDatapointValueAsync(Room.DeviceId, "2207",
                         ReducedNightTemperature.ToString(CultureInfo.InvariantCulture)));
             }
@@ -181,7 +185,7 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
             {
                 ReducedHolidayTemperature += byValue;
                 Room.HolidayTemperature = ReducedHolidayTemperature;
-                Task.Run(() =>
+                write = Task.Run(() =>
                     _deviceRepository.SetDatapointValueAsync(Room.DeviceId, "2208",
                         ReducedHolidayTemperature.ToString(CultureInfo.InvariantCulture)));
             }
@@ -194,6 +198,16 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
             });
 
             _cacheProvider.SetRoom(Room);
+
+            var result = await write;
+            if (result.IsFailed)
+            {
+                Hud.ShowError(result.Errors);
+                App.Instance.TrackError(result.Errors);
+                ReducedNightTemperature = Room.NightTemperature = previousNightTemperature;
+                ReducedHolidayTemperature = Room.HolidayTemperature = previousHolidayTemperature;
+                _cacheProvider.SetRoom(Room);
+            }
         }
 
         public void OnIncreaseTemperature(ReducedTemperatureType reducedTemperatureType)
@@ -238,13 +252,14 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
         }
 
         /// <summary>
-        /// Despite the name this is synchronous: the cache is updated for each room first, then
-        /// both device writes per room run in the background without being awaited. The success
-        /// message shows even when a cache write throws.
+        /// The cache is updated for each room first, then both device writes per room run in the
+        /// background and are awaited. A failed write is shown instead of the success message,
+        /// which still shows when a cache write throws.
         /// </summary>
-        private void ChangeTemperatureAsync(double roomNightTemperature, double roomHolidayTemperature,
+        private async void ChangeTemperatureAsync(double roomNightTemperature, double roomHolidayTemperature,
             System.Collections.Generic.List<Room> rooms)
         {
+            var result = Result.Ok();
             try
             {
                 foreach (var room in rooms)
@@ -254,19 +269,27 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
                     _cacheProvider.SetRoom(room);
                 }
 
-                Task.WhenAll(rooms.Select(room =>
+                result = Result.Merge(await Task.WhenAll(rooms.Select(room =>
                 {
                     var deviceId = room.DeviceId;
                     return Task.Run(async () =>
                     {
-                        await _deviceRepository.SetDatapointValueAsync(deviceId, "2207", roomNightTemperature);
-                        await _deviceRepository.SetDatapointValueAsync(deviceId, "2208", roomHolidayTemperature);
+                        return Result.Merge(await _deviceRepository.SetDatapointValueAsync(deviceId, "2207", roomNightTemperature),
+                            await _deviceRepository.SetDatapointValueAsync(deviceId, "2208", roomHolidayTemperature));
                     });
-                })).ConfigureAwait(false);
+                })));
             }
             finally
             {
-                Hud.ShowSuccess();
+                if (result.IsFailed)
+                {
+                    Hud.ShowError(result.Errors);
+                    App.Instance.TrackError(result.Errors);
+                }
+                else
+                {
+                    Hud.ShowSuccess();
+                }
             }
         }
     }

@@ -4,6 +4,7 @@ using LormeBex.Core.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using FluentResults;
 using GalaSoft.MvvmLight;
 using LormeBex.Core.IOC;
 using LormeBex.Core.Service;
@@ -163,11 +164,12 @@ namespace LormeBex.Core.ViewModel.Landing.TimeProgram
 		}
 
 		/// <summary>
-		/// Updates the device models and the visible slots, persists the cache and starts the
-		/// writes to the devices.
+		/// Updates the device models and the visible slots, persists the cache and awaits the
+		/// writes to the devices; a failed write is shown instead of the success message.
 		/// </summary>
-		private void ApplyTimeProgramsAsync(List<System.DayOfWeek> selectedDays, bool[] slots, params Device[] devices)
+		private async void ApplyTimeProgramsAsync(List<System.DayOfWeek> selectedDays, bool[] slots, params Device[] devices)
 		{
+			var result = Result.Ok();
 			try
 			{
 				Resolver.Resolve<HomeViewModel>().CancelLoad();
@@ -196,17 +198,25 @@ namespace LormeBex.Core.ViewModel.Landing.TimeProgram
 					select new {firstHalfValue = timeProgramValues[day].FirstHalfOfDay.Value, lastHalfValue = timeProgramValues[day].LastHalfOfDay.Value, firstHalfId = DataPointIds.TimePrograms[day].Item1, lastHalfId = DataPointIds.TimePrograms[day].Item2, deviceId} into x
 					select Task.Run(async () =>
 					{
-						await _deviceRepository.SetDatapointValueAsync(x.deviceId, x.firstHalfId, Convert.ToUInt32(x.firstHalfValue, System.Globalization.CultureInfo.InvariantCulture));
-						await _deviceRepository.SetDatapointValueAsync(x.deviceId, x.lastHalfId, Convert.ToUInt32(x.lastHalfValue, System.Globalization.CultureInfo.InvariantCulture));
+						return Result.Merge(await _deviceRepository.SetDatapointValueAsync(x.deviceId, x.firstHalfId, Convert.ToUInt32(x.firstHalfValue, System.Globalization.CultureInfo.InvariantCulture)),
+							await _deviceRepository.SetDatapointValueAsync(x.deviceId, x.lastHalfId, Convert.ToUInt32(x.lastHalfValue, System.Globalization.CultureInfo.InvariantCulture)));
 					})
 						;
 				// The cache is saved before the device writes are started.
 				_cacheProvider.SaveBuildings();
-				Task.WhenAll(tasks).ConfigureAwait(false);
+				result = Result.Merge(await Task.WhenAll(tasks));
 			}
 			finally
 			{
-				Hud.ShowSuccess();
+				if (result.IsFailed)
+				{
+					Hud.ShowError(result.Errors);
+					App.Instance.TrackError(result.Errors);
+				}
+				else
+				{
+					Hud.ShowSuccess();
+				}
 			}
 		}
 
