@@ -159,7 +159,7 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
         /// <summary>
         /// byValue is added after clamping, then clamped again, so repeated presses stop at 0 or
         /// 10. The write to the device runs in the background; a failed write is shown, and the
-        /// room and the cache go back to the previous values.
+        /// room and the cache go back to the previous value.
         /// </summary>
         private async void ChangeTemperature(ReducedTemperatureType reducedTemperatureType, double byValue)
         {
@@ -204,8 +204,14 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
             {
                 Hud.ShowError(result.Errors);
                 App.Instance.TrackError(result.Errors);
-                ReducedNightTemperature = Room.NightTemperature = previousNightTemperature;
-                ReducedHolidayTemperature = Room.HolidayTemperature = previousHolidayTemperature;
+                if (reducedTemperatureType == ReducedTemperatureType.Night)
+                {
+                    ReducedNightTemperature = Room.NightTemperature = previousNightTemperature;
+                }
+                else
+                {
+                    ReducedHolidayTemperature = Room.HolidayTemperature = previousHolidayTemperature;
+                }
                 _cacheProvider.SetRoom(Room);
             }
         }
