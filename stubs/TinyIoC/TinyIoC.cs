@@ -2,7 +2,7 @@
 // Only the members the core calls: type, instance and factory registration, singletons,
 // constructor injection with named parameter overloads, ResolveAll and CanResolve.
 // The enums UnregisteredResolutionActions and NamedResolutionFailureActions live beside the
-// core's sources in 002_LormeBexCore/src/TinyIoC.
+// core's sources in LormeBex.Core/src/TinyIoC.
 using System;
 using System.Collections.Generic;
 using System.Linq;
