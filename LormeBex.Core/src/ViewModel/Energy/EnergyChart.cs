@@ -73,7 +73,7 @@ namespace LormeBex.Core.ViewModel.Energy
             var data = Enumerable.Range(0, count * 24 / hour).Select(hour1 => startDate.AddHours(-hour * hour1));
 
             // Warm water values lie from 45 to 54, as the upper bound of Random.Next is exclusive.
-            chart.WarmWaterData = System.Text.Json.JsonSerializer.Serialize(data.Select(x => new d<long, int>(x.ToUnixTimeMilliseconds(), random.Next(45, 55))));
+            chart.WarmWaterData = System.Text.Json.JsonSerializer.Serialize(data.Select(x => new ChartPoint<long, int>(x.ToUnixTimeMilliseconds(), random.Next(45, 55))));
 
             var h = new List<Dictionary<string, string>>();
 
@@ -82,8 +82,8 @@ namespace LormeBex.Core.ViewModel.Energy
             foreach (var item in building.HeatingLoops)
             {
                 h.Add(new() {
-                    { "52203", System.Text.Json.JsonSerializer.Serialize(data.Select(x =>  new d<long, int>(x.ToUnixTimeMilliseconds(), random.Next(-5, 3)))) },
-                    { "1001", System.Text.Json.JsonSerializer.Serialize(data.Select(x =>  new d<long, int>(x.ToUnixTimeMilliseconds(), random.Next(28, 33)))) },
+                    { "52203", System.Text.Json.JsonSerializer.Serialize(data.Select(x =>  new ChartPoint<long, int>(x.ToUnixTimeMilliseconds(), random.Next(-5, 3)))) },
+                    { "1001", System.Text.Json.JsonSerializer.Serialize(data.Select(x =>  new ChartPoint<long, int>(x.ToUnixTimeMilliseconds(), random.Next(28, 33)))) },
                 });
             }
 

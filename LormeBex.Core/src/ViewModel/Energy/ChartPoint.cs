@@ -3,9 +3,9 @@ namespace LormeBex.Core.ViewModel.Energy
     /// <summary>
     /// One chart point, serialized as {"X": ..., "Y": ...} like the points built from server data.
     /// </summary>
-    public class d<TX, TY>
+    public class ChartPoint<TX, TY>
     {
-        public d(TX x, TY y)
+        public ChartPoint(TX x, TY y)
         {
             X = x;
             Y = y;
