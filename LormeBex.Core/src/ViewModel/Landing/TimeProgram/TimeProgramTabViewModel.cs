@@ -56,15 +56,15 @@ namespace LormeBex.Core.ViewModel.Landing.TimeProgram
 
 		private List<List<TimeProgramSlotViewModel>> GetTimePrograms(List<Device> loops)
 		{
-			var x = new List<List<TimeProgramSlotViewModel>>();
+			var timePrograms = new List<List<TimeProgramSlotViewModel>>();
 			foreach (var loop in loops)
 			{
-				var z = loop.GetTimeProgram()
+				var loopProgram = loop.GetTimeProgram()
 					.Select(program => new TimeProgramSlotViewModel(program.Key, program.Value)).ToList();
-				x.Add(z);
+				timePrograms.Add(loopProgram);
 			}
 
-			return x;
+			return timePrograms;
 		}
 
 		/// <summary>
@@ -101,14 +101,14 @@ namespace LormeBex.Core.ViewModel.Landing.TimeProgram
 
 		public void OnTimeProgramTapped(int section, int row)
 		{
-			var selectedLoops = _timePrograms.ElementAtOrDefault(section);
+			var selectedLoopDays = _timePrograms.ElementAtOrDefault(section);
 			// Indexed directly, so a section beyond the loop list throws here, before the row
 			// check.
 			var selectedLoop = Building.HeatingLoops[section];
 			var otherLoops = Building.HeatingLoops.ToList();
 			otherLoops.RemoveAt(section);
 
-			var tppVm = selectedLoops?.ElementAtOrDefault(row);
+			var tppVm = selectedLoopDays?.ElementAtOrDefault(row);
 			if (tppVm == null)
 				return;
             
