@@ -70,27 +70,27 @@ namespace LormeBex.Core.ViewModel.Energy
 
             // Points run backwards from startDate and the sequence is lazy, so it is enumerated
             // again for every series.
-            var data = Enumerable.Range(0, count * 24 / hour).Select(hour1 => startDate.AddHours(-hour * hour1));
+            var data = Enumerable.Range(0, count * 24 / hour).Select(step => startDate.AddHours(-hour * step));
 
             // Warm water values lie from 45 to 54, as the upper bound of Random.Next is exclusive.
             chart.WarmWaterData = System.Text.Json.JsonSerializer.Serialize(data.Select(x => new ChartPoint<long, int>(x.ToUnixTimeMilliseconds(), random.Next(45, 55))));
 
-            var h = new List<Dictionary<string, string>>();
+            var heatingLoopData = new List<Dictionary<string, string>>();
 
             // Each loop gets its own series under the same two keys; values come from the shared
             // seeded generator, so their order depends on loop order.
             foreach (var item in building.HeatingLoops)
             {
-                h.Add(new() {
+                heatingLoopData.Add(new() {
                     { "52203", System.Text.Json.JsonSerializer.Serialize(data.Select(x =>  new ChartPoint<long, int>(x.ToUnixTimeMilliseconds(), random.Next(-5, 3)))) },
                     { "1001", System.Text.Json.JsonSerializer.Serialize(data.Select(x =>  new ChartPoint<long, int>(x.ToUnixTimeMilliseconds(), random.Next(28, 33)))) },
                 });
             }
 
-            chart.HeatingLoopData = h;
+            chart.HeatingLoopData = heatingLoopData;
 
             // First throws when the building has no heating loops.
-            var firstLoop = h.First();
+            var firstLoop = heatingLoopData.First();
             // Outside and return data are taken from the first loop only.
             chart.OutsideTempData = firstLoop["52203"];
             chart.ReturnTempData = firstLoop["1001"];
