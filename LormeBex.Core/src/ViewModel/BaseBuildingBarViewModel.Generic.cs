@@ -51,19 +51,19 @@ namespace LormeBex.Core.ViewModel
             if(BuildingData.TryGetValue(position, out var viewModel))
             {
                 var sitesAndBuildings = Buildings.ElementAtOrDefault(position);
-                if(viewModel is IBuildingTab b)
+                if(viewModel is IBuildingTab buildingTab)
                 {
                     // An existing Building is kept; only an unset one takes the building at this
                     // position.
-                    if(b.Building == null)
+                    if(buildingTab.Building == null)
                     {
-                        b.Building = sitesAndBuildings;
+                        buildingTab.Building = sitesAndBuildings;
                     }
                 }
 
-                if(viewModel is IBuildingTabViewModel b2)
+                if(viewModel is IBuildingTabViewModel tabViewModel)
                 {
-                    b2.ParentViewModel = this;
+                    tabViewModel.ParentViewModel = this;
                 }
                 
                 return viewModel;
@@ -89,17 +89,17 @@ namespace LormeBex.Core.ViewModel
                 if (!BuildingData.ContainsKey(i))
                 {
                     var viewModel = CreateTabViewModel(Buildings[i]);
-                    if(viewModel is IBuildingTabViewModel b2)
+                    if(viewModel is IBuildingTabViewModel tabViewModel)
                     {
-                        b2.ParentViewModel = this;
+                        tabViewModel.ParentViewModel = this;
                     }
 
                     var sitesAndBuildings = Buildings.ElementAtOrDefault(i);
-                    if(viewModel is IBuildingTab b)
+                    if(viewModel is IBuildingTab buildingTab)
                     {
-                        if(b.Building == null)
+                        if(buildingTab.Building == null)
                         {
-                            b.Building = sitesAndBuildings;
+                            buildingTab.Building = sitesAndBuildings;
                         }
                     }
                     BuildingData.Add(i, viewModel);
