@@ -426,12 +426,12 @@ namespace LormeBex.Core.ViewModel
                     var date = DateTime.MinValue.ToUniversalTime().ToString("o");
                     Preferences.Set(LoopInManualModeWarningDate, date);
                 }
-                var date2 = Preferences.Get(LoopInManualModeWarningDate, DateTime.MinValue.ToUniversalTime().ToString("o"));
+                var storedDate = Preferences.Get(LoopInManualModeWarningDate, DateTime.MinValue.ToUniversalTime().ToString("o"));
                 // RoundtripKind keeps the UTC kind of the "o" string, so the subtraction from
                 // UtcNow is not shifted by the local offset.
-                var dateOfDate2 = DateTime.Parse(date2, null, System.Globalization.DateTimeStyles.RoundtripKind);
+                var lastWarningDate = DateTime.Parse(storedDate, null, System.Globalization.DateTimeStyles.RoundtripKind);
 
-                if ((DateTime.UtcNow - dateOfDate2).TotalDays > Constants.ManualModeReminderDays)
+                if ((DateTime.UtcNow - lastWarningDate).TotalDays > Constants.ManualModeReminderDays)
                 {
                     var result = await Hud.ShowMessage(Strings.ManualModeReminderDialog_Message.ReplaceNewLines(), Strings.ManualModeReminderDialog_Title, Strings.ManualModeReminderDialog_ChangeSettings.ReplaceNewLines(), Strings.ManualModeReminderDialog_MaintainMode.ReplaceNewLines());
                     // The date is saved before the answer is used, so either button delays the
@@ -810,10 +810,10 @@ namespace LormeBex.Core.ViewModel
 
                     // StartDate and EndDate are read with .Value, so the loop must carry both
                     // dates.
-                    var navParams2 = CalendarViewModel.NavParams.CreateForEditHolidayPlanning(loop.StartDate.Value,
+                    var calendarNavParams = CalendarViewModel.NavParams.CreateForEditHolidayPlanning(loop.StartDate.Value,
                         loop.EndDate.Value, OnHolidayPlanCalendarActivate(buildings, clickedBuilding, selectedBuilding));
 
-                    Nav.NavigateTo(nameof(ViewModelLocator.CalendarOperatingModeModalPageKey), navParams2);
+                    Nav.NavigateTo(nameof(ViewModelLocator.CalendarOperatingModeModalPageKey), calendarNavParams);
                 }
             };
 
@@ -859,12 +859,12 @@ namespace LormeBex.Core.ViewModel
 
                     // A failed date reset shows the error but still clears the local plan and
                     // refreshes the list.
-                    var result2 = await _homeDataFacade.SetHolidayPlanDates(selectedBuilding, clickedBuilding, null, null);
+                    var datesResult = await _homeDataFacade.SetHolidayPlanDates(selectedBuilding, clickedBuilding, null, null);
 
-                    if (result2.IsFailed)
+                    if (datesResult.IsFailed)
                     {
                         this.Hud.HideLoading();
-                        this.Hud.ShowError(result2.Errors);
+                        this.Hud.ShowError(datesResult.Errors);
                     }
 
                     await ClearHolidayPlanForLoopInBuilding(clickedBuilding, OperatingMode.NORMAL);
