@@ -121,12 +121,12 @@ namespace LormeBex.Core.ViewModel
                         continue;
                     }
 
-                    var rootTemp = site.ParentDevice;
+                    var parentDevice = site.ParentDevice;
 
                     var heatingLoopItem = new BuildingDataItem.HeatingLoopItem(site.Id)
                     {
                         Title = site.Name,
-                        UniqueId = rootTemp.UniqueId,
+                        UniqueId = parentDevice.UniqueId,
                         Status = heatingLoop.Status,
                         IsLegacySmartGuardDevice = site.IsLegacySmartGuardDevice,
                         OperatingMode = heatingLoop.OperatingMode,

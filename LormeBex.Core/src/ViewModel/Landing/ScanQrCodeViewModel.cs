@@ -72,12 +72,12 @@ namespace LormeBex.Core.ViewModel.Landing
                     return;
                 }
 
-                var dscV1 = new Dictionary<string, string>()
+                var wifiScanResult = new Dictionary<string, string>()
                 {
                     {"ssid", ssid},
                     {"password", password}
                 };
-                await OnScanResult.Invoke(dscV1);
+                await OnScanResult.Invoke(wifiScanResult);
             }
             else
             {
@@ -95,12 +95,12 @@ namespace LormeBex.Core.ViewModel.Landing
                     return;
                 }
 
-                var dscV2 = new Dictionary<string, string>()
+                var deviceScanResult = new Dictionary<string, string>()
                 {
                     {"gdi", gdi},
                     {"type", matchV1.Success ? "SmartGuard" : "SmartComfort"}
                 };
-                await OnScanResult.Invoke(dscV2);
+                await OnScanResult.Invoke(deviceScanResult);
             }
         }
 

@@ -321,7 +321,7 @@ namespace LormeBex.Core.ViewModel.Landing.InviteUsers
             var invitedUsers = await LoadInvitedUsersForBuilding(Building);
 
             //Remove already set users
-            invitedUsers.RemoveAll(@_ => assignedUsers.Any(user => user.Email == @_.Email));
+            invitedUsers.RemoveAll(invitedUser => assignedUsers.Any(user => user.Email == invitedUser.Email));
 
             assignedUsers.AddRange(invitedUsers.Select(a => new AssignedUser
             {

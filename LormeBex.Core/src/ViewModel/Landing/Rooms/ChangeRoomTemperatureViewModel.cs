@@ -182,12 +182,12 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
 
             var homeData = _cacheProvider.GetHomeData();
             var building = homeData.OfType<BuildingDataItem>().FirstOrDefault(a => a.Id == Building.Id);
-            var labelToUpdate = building?.HeatingLoops.SingleOrDefault(a => a.UniqueId == loop.UniqueId);
+            var cachedLoop = building?.HeatingLoops.SingleOrDefault(a => a.UniqueId == loop.UniqueId);
             // Only the cached home data of this building is updated. When the loop is not found
             // there, the cache and the home screen are left as they are.
-            if (labelToUpdate != null)
+            if (cachedLoop != null)
             {
-                labelToUpdate.NormalTemperature = newTemp;
+                cachedLoop.NormalTemperature = newTemp;
                 _cacheProvider.SetHomeData(homeData);
                 Resolver.Resolve<HomeViewModel>().SetShouldReload();
             }
