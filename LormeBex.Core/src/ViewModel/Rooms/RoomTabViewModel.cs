@@ -51,19 +51,16 @@ namespace LormeBex.Core.ViewModel.Rooms
             // Loops with operating mode 0 are skipped; each remaining one is matched to the
             // building's device by UniqueId, and a missing match leaves a null entry in the list.
             // Without a cached item for the building there are no valid loops.
-            var temperatures = (buildingDataItem?.HeatingLoops ?? new List<BuildingDataItem.HeatingLoopItem>())
+            return (buildingDataItem?.HeatingLoops ?? new List<BuildingDataItem.HeatingLoopItem>())
                 .Where(a => a.OperatingMode != 0)
                 .Select(loopItem => Building.HeatingLoops.FirstOrDefault(a => a.UniqueId == loopItem.UniqueId)).ToList();
-
-            return temperatures;
         }
 
         private BuildingDataItem GetBuildingDataItem()
         {
             var homeData = _cacheProvider.GetHomeData();
             // Returns null when the home-data cache holds no item for this building.
-            var buildingDataItem = homeData.OfType<BuildingDataItem>().FirstOrDefault(a => a.Id == Building.Id);
-            return buildingDataItem;
+            return homeData.OfType<BuildingDataItem>().FirstOrDefault(a => a.Id == Building.Id);
         }
 
         public RoomTabViewModel(IMTNavigationService navigationService, IHudService hudService, ICacheProvider cacheProvider)

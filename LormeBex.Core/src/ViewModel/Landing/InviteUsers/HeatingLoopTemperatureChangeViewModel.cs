@@ -228,7 +228,6 @@ public string LoopName
                 _loop.CurrentSetTemperature = result.Value.CurrentSetTemperature?.RequestedOrActualValue;
                 _loop.ReducedNightTemperature = result.Value.ReducedNightTemperature?.RequestedOrActualValue;
                 _loop.ReducedHolidayTemperature = result.Value.ReducedHolidayTemperature?.RequestedOrActualValue;
-                var nightSetbackEnabled = result.Value.NightSetbackEnabled?.RequestedOrActualValue;
 
                 var manualMode = result.Value.ManualOperationMode?.RequestedOrActualValue;
 
@@ -252,8 +251,7 @@ public string LoopName
                 }
 
                 // The server may report night setback as "true" or "1". Anything else, or a
-                // missing data point, counts as disabled. The local variable nightSetbackEnabled
-                // is not read.
+                // missing data point, counts as disabled.
                 if (result.Value.NightSetbackEnabled != null && result.Value.NightSetbackEnabled.RequestedOrActualValue.Equals("true"))
                 {
                     _loop.NightSetbackEnabled = true;
@@ -472,9 +470,7 @@ public string LoopName
         /// </summary>
         public async Task<bool> ConfirmManualMode()
         {
-            var dialogConfirmation = await Hud.ShowMessage(Strings.ConfirmManualModeDialog_Message.ReplaceNewLines(), Strings.ConfirmManualModeDialog_Title, Strings.ConfirmManualModeDialog_Confirm.ReplaceNewLines(), Strings.Cancel);
-
-            return dialogConfirmation;
+            return await Hud.ShowMessage(Strings.ConfirmManualModeDialog_Message.ReplaceNewLines(), Strings.ConfirmManualModeDialog_Title, Strings.ConfirmManualModeDialog_Confirm.ReplaceNewLines(), Strings.Cancel);
         }
 
         public async void SetAutoMode()

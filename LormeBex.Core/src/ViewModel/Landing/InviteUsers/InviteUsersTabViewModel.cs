@@ -290,8 +290,7 @@ namespace LormeBex.Core.ViewModel.Landing.InviteUsers
             var currentUserId = await SecureStorage.GetAsync("user_id");
 
             //Grab assigned users.
-            var getAssignedUsers = LoadAssignedUsersForBuilding(Building);
-            var assignedUsers = await getAssignedUsers;
+            var assignedUsers = await LoadAssignedUsersForBuilding(Building);
             
             //Decorate assigned users with details.
             foreach(var user in assignedUsers)

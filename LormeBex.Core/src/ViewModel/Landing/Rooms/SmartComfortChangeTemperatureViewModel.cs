@@ -62,8 +62,6 @@ namespace LormeBex.Core.ViewModel.Landing.Rooms
                 {
                     RaisePropertyChanged(nameof(Room));
                 }
-
-                var _ = Room;
             }
         }
 
