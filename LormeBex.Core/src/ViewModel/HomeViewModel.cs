@@ -622,14 +622,12 @@ namespace LormeBex.Core.ViewModel
 
             if (loop.IsHolidayPlanActive)
             {
-                var temp = loop.OperatingMode;
-                loop.OperatingMode = temp;
+                loop.OperatingMode = loop.OperatingMode;
                 ShowHolidayPlanning(loop, buildings, building, true);
             }
             else
             {
-                var temp = loop.OperatingMode;
-                loop.OperatingMode = temp;
+                loop.OperatingMode = loop.OperatingMode;
 
                 // A building whose Description holds this building's id is linked to it through a
                 // holiday plan; an active plan there opens that plan instead of the mode dialog.
@@ -658,8 +656,7 @@ namespace LormeBex.Core.ViewModel
                 {
                     var calendarNavParams = CalendarViewModel.NavParams.CreateForOperatingModeOfLoop(mode, loop, () =>
                         {
-                            var temp = loop.OperatingMode;
-                            loop.OperatingMode = temp;
+                            loop.OperatingMode = loop.OperatingMode;
                             SaveCache();
                         },
                         (string startDate, string endDate) =>
@@ -678,8 +675,7 @@ namespace LormeBex.Core.ViewModel
                                         SelectedIndex = loopPosition,
                                         OnReset = () =>
                                         {
-                                            var temp = loop.OperatingMode;
-                                            loop.OperatingMode = temp;
+                                            loop.OperatingMode = loop.OperatingMode;
                                             SaveCache();
                                         },
                                         OnActivate = (List<int> indices) =>
@@ -714,8 +710,7 @@ namespace LormeBex.Core.ViewModel
                             Loops = loops,
                             OnReset = () =>
                             {
-                                var temp = loop.OperatingMode;
-                                loop.OperatingMode = temp;
+                                loop.OperatingMode = loop.OperatingMode;
                                 SaveCache();
 
                             },
@@ -726,8 +721,7 @@ namespace LormeBex.Core.ViewModel
 
                                 if (!selectedloops.Contains(loop))
                                 {
-                                    var temp = loop.OperatingMode;
-                                    loop.OperatingMode = temp;
+                                    loop.OperatingMode = loop.OperatingMode;
                                 }
 
                                 // Without a contract the mode is sent with no start or end date.
