@@ -96,11 +96,6 @@ namespace LormeBex.Core.ViewModel
             // A 300 ms delay so loading indicators behave as they would with a real request.
             await Task.Delay(300);
 
-            var rand = new Random();
-            foreach(var building in HomeData.OfType<BuildingDataItem>())
-            {
-            }
-
             Resolver.Resolve<ICacheProvider>().SetHomeData(HomeData);
 
             return HomeData;   
