@@ -65,7 +65,7 @@ namespace LormeBex.Core.ViewModel
         public BaseBuildingBarFacade(IBuildingRepository buildingRepository, IUserRepository userRepository, IDeviceRepository deviceRepository, ICacheProvider cacheProvider, IHudService hudService)
         {
             _buildingRepository = buildingRepository;
-            _cacheProvider = cacheProvider;;
+            _cacheProvider = cacheProvider;
             _hudService = hudService;
         }
     }
