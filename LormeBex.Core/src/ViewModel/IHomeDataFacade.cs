@@ -19,5 +19,5 @@ public interface IHomeDataFacade
     /// Sets the holiday dates on a building together with its paired building.
     /// </summary>
     Task<Result> SetHolidayPlanDates(BuildingDataItem building, BuildingDataItem pairedBuilding, string startDate, string endDate);
-    Task SendOperatingModeAction(int buildingId, BuildingDataItem.HeatingLoopItem building, OperatingMode operatingMode, string startDate, string endDate);
+    Task SendOperatingModeAction(int buildingId, BuildingDataItem.HeatingLoopItem loop, OperatingMode operatingMode, string startDate, string endDate);
 }
