@@ -410,8 +410,7 @@ namespace LormeBex.Core.Repository
 
         public async Task<Result<List<SensorInstance>>> GetAssignedDevicesForBuilding(int buildingId)
         {
-            var sensorInstanceList=await ApiService.GetAssignedDevicesForBuilding(buildingId);
-            return sensorInstanceList;
+            return await ApiService.GetAssignedDevicesForBuilding(buildingId);
         }
 
         public async Task<Result<List<SensorInstance>>> GetAssignedRoomDevicesForBuilding(int buildingId)

@@ -162,8 +162,6 @@ namespace LormeBex.Core.Repository
             }
             else if (mode == OperatingMode.NORMAL)
             {
-                long nowTimestamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-
                 // Reset operating mode basically deletes the away mode and sets it to normal.
                 results.Add(await ApiService
                     .InvokeActionWithValue(startDateAction.Id, deviceId, 0.ToString())

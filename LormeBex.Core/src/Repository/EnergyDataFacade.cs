@@ -357,8 +357,7 @@ namespace LormeBex.Core.Repository
             try
             {
                 var val = Convert.ToDouble(temp.Value, CultureInfo.InvariantCulture);
-                var tempString = val.ToString("0.0", CultureInfo.InvariantCulture);
-                return tempString;
+                return val.ToString("0.0", CultureInfo.InvariantCulture);
             }
             catch 
             {

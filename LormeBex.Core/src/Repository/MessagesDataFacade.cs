@@ -46,7 +46,7 @@ namespace LormeBex.Core.Repository
                 // specific status become messages.
                 var filteredLogs = logsResult.Value.FindAll(log => log.RecordType.GetMessageStatusByLogType() != MessageStatus.All);
 
-                var messages = filteredLogs.Select(item => new SystemMessage
+                return filteredLogs.Select(item => new SystemMessage
                 {
                     Texts = item.Texts,
                     UserName = item.UserName,
@@ -58,8 +58,6 @@ namespace LormeBex.Core.Repository
                     Status = item.RecordType.GetMessageStatusByLogType(),
                     BuildingId = item.BuildingId,
                 });
-
-                return messages;
             });
 
             // Task.WhenAll keeps the order of the buildings, so messages come grouped per building

@@ -327,8 +327,7 @@ namespace LormeBex.Core.Service
         {
             // Rewrites the file from the current cached list, loading it from disk first if it is
             // not in memory.
-            var pinned = GetBuildings().ToList();
-            SetBuildings(pinned);
+            SetBuildings(GetBuildings().ToList());
         }
 
         public async Task<Result<SitesAndBuildings>> GetBuildingByIdAsync(int id)

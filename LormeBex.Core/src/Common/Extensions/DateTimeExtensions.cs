@@ -61,8 +61,7 @@ namespace LormeBex.Core.Common.Extensions
         /// </summary>
         public static int DaysSince(this DateTime self, DateTime endDate)
         {
-            var dt = endDate - self;
-            return dt.Days;
+            return (endDate - self).Days;
         }
 
         /// <summary>

@@ -412,7 +412,7 @@ namespace LormeBex.Core.Service.Api
                 value = mode == OperatingMode.NORMAL ? "1" : "0"; 
             }
 
-            List<VariableRequest> variables = new List<VariableRequest>()
+            return new List<VariableRequest>()
             {
                 new VariableRequest()
             {
@@ -420,7 +420,6 @@ namespace LormeBex.Core.Service.Api
                 VarName = variableName
             }
             };
-            return variables;
         }
 
         public async Task<Result<List<ScheduledActionResponse>>> GetScheduledActions()

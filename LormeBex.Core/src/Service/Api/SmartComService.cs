@@ -108,14 +108,12 @@ namespace LormeBex.Core.Service.Api
         /// </summary>
         public async Task<Result> UploadConfiguration(string json)
         {
-            var res = await ApiResponseCall(() => _smartGuardApi.UploadConfiguration(json)).ConfigureAwait(false);
-            return res;
+            return await ApiResponseCall(() => _smartGuardApi.UploadConfiguration(json)).ConfigureAwait(false);
         }
 
         public async Task<Result> SetSerialNumber(int serialNumber)
         {
-            var res = await ApiResponseCall(() => _smartComApi.SetSerialNumber(new IoBoardChangeValueRequest { Value = serialNumber })).ConfigureAwait(false);
-            return res;
+            return await ApiResponseCall(() => _smartComApi.SetSerialNumber(new IoBoardChangeValueRequest { Value = serialNumber })).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -124,8 +122,7 @@ namespace LormeBex.Core.Service.Api
         /// </summary>
         public async Task<Result> UploadFirmware(Stream file)
         {
-            var res = await ApiResponseCall(() => _smartComApi.UploadFirmwareFile(file)).ConfigureAwait(false);
-            return res;
+            return await ApiResponseCall(() => _smartComApi.UploadFirmwareFile(file)).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -134,20 +131,17 @@ namespace LormeBex.Core.Service.Api
         /// </summary>
         public async Task<Result> SetDatapoint(int id, object value)
         {
-            var res = await ApiResponseCall(() => _smartGuardApi.ChangeDatapointValue(id, new IoBoardChangeValueRequest { Value = value })).ConfigureAwait(false);
-            return res;
+            return await ApiResponseCall(() => _smartGuardApi.ChangeDatapointValue(id, new IoBoardChangeValueRequest { Value = value })).ConfigureAwait(false);
         }
 
         public async Task<Result<IoBoardSmartGuardResponse>> GetIoBoardSmartGuard()
         {
-            var res = await ApiResponseCall(() => _smartGuardApi.GetIoBoardSmartGuardJson()).ConfigureAwait(false);
-            return res;
+            return await ApiResponseCall(() => _smartGuardApi.GetIoBoardSmartGuardJson()).ConfigureAwait(false);
         }
 
         public async Task<Result<IoBoardDatapointResponse>> GetSmartGuardIODatapoints(int subystemTypeId, int subsystemId)
         {
-            var res = await ApiResponseCall(() => _smartGuardApi.GetSmartGuardIODatapoints(subystemTypeId, subsystemId)).ConfigureAwait(false);
-            return res;
+            return await ApiResponseCall(() => _smartGuardApi.GetSmartGuardIODatapoints(subystemTypeId, subsystemId)).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -156,26 +150,22 @@ namespace LormeBex.Core.Service.Api
         /// </summary>
         public async Task<Result<IoBoardChangeValueRequest>> GetSmartGuardIODatapoint(int subystemTypeId, int subsystemId, int dataPointId)
         {
-            var res = await ApiResponseCall(() => _smartGuardApi.GetSmartGuardIODatapoint(subystemTypeId, subsystemId, dataPointId)).ConfigureAwait(false);
-            return res;
+            return await ApiResponseCall(() => _smartGuardApi.GetSmartGuardIODatapoint(subystemTypeId, subsystemId, dataPointId)).ConfigureAwait(false);
         }
 
         public async Task<Result> SetSmartGuardIODatapoint(int subystemTypeId, int subsystemId, int dataPointId, object value)
         {
-            var res = await ApiResponseCall(() => _smartGuardApi.ChangeSmartGuardIODatapointValue(subystemTypeId, subsystemId,  dataPointId, new IoBoardChangeValueRequest { Value = value })).ConfigureAwait(false);
-            return res;
+            return await ApiResponseCall(() => _smartGuardApi.ChangeSmartGuardIODatapointValue(subystemTypeId, subsystemId,  dataPointId, new IoBoardChangeValueRequest { Value = value })).ConfigureAwait(false);
         }
 
         public async Task<Result<SmartComVersion>> GetVersion()
         {
-            var res = await ApiResponseCall(() => _smartComApi.GetVersion()).ConfigureAwait(false);
-            return res;
+            return await ApiResponseCall(() => _smartComApi.GetVersion()).ConfigureAwait(false);
         }
 
         public async Task<Result<IoBoardChangeValueRequest>> GetSmartGuardDatapoint(int datapointId)
         {
-            var res = await ApiResponseCall(() => _smartGuardApi.GetSmartGuardDatapoint(datapointId)).ConfigureAwait(false);
-            return res;
+            return await ApiResponseCall(() => _smartGuardApi.GetSmartGuardDatapoint(datapointId)).ConfigureAwait(false);
         }
         #endregion
     }
