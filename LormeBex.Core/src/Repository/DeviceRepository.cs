@@ -295,7 +295,7 @@ namespace LormeBex.Core.Repository
                 return Result.Ok(int.MinValue);
             }
 
-            return (Result<int>)Result.Fail("No action with name SetOperatingMode");
+            return Result.Fail("No action with name SetOperatingMode");
         }
 
         public Task<Result<List<ScheduledActionResponse>>> GetScheduledActions()

@@ -136,7 +136,7 @@ namespace LormeBex.Core.Service
                 var ids = GetRoomOrder(buildingId);
                 return ids.IsNullOrEmpty()
                     ? res.ToList()
-                    : res.OrderBy(x => ids.IndexOf(x.RoomId)).ToList().ToList();
+                    : res.OrderBy(x => ids.IndexOf(x.RoomId)).ToList();
             }
 
             try

@@ -322,8 +322,8 @@ namespace LormeBex.Core.Service.Api.Response
                 {
                     DateTime? executionDateTime = StartDateScheduledAction?.ExecutionDateTime;
                     // A missing date becomes 0, which GetOperatingModeFromDates reads as unset.
-                    ulong start = (ulong)(StartDate.HasValue ? StartDate.Value.ToUnixSeconds() : (long)0);
-                    ulong end = (ulong)(EndDate.HasValue ? EndDate.Value.ToUnixSeconds() : (long)0);
+                    ulong start = StartDate.HasValue ? StartDate.Value.ToUnixSeconds() : 0;
+                    ulong end = EndDate.HasValue ? EndDate.Value.ToUnixSeconds() : 0;
 
                     return GetOperatingModeFromDates(executionDateTime, start, end);
                 }
