@@ -83,7 +83,7 @@ namespace LormeBex.Core.Common.Extensions
         /// </summary>
         public static DateTime ParseUnixTimestamp(this Int64 timestamp)
         {
-            DateTime dateTime = new DateTime(1970, 1, 1);
+            DateTime dateTime = UnixEpoch;
             dateTime = dateTime.AddSeconds(timestamp);
             return dateTime.ToLocalTime();
         }
