@@ -83,7 +83,7 @@ namespace LormeBex.Core.Repository
             return Task.FromResult(Result.Ok());
         }
 
-        public Task<Result> ChangeBuildingDescriptionAsync(long buildingId, string friendlyName)
+        public Task<Result> ChangeBuildingDescriptionAsync(long buildingId, string description)
         {
             var building = buildings.Find(a => a.Id == buildingId);
             if (building == null)
@@ -91,7 +91,7 @@ namespace LormeBex.Core.Repository
                 return Task.FromResult(Result.Fail($"Building with id = {buildingId} not found"));
             }
 
-            building.Description = friendlyName;
+            building.Description = description;
             return Task.FromResult(Result.Ok());
         }
 

@@ -36,7 +36,7 @@ namespace LormeBex.Core.Repository
         /// Device.OperatingMode reads: both dates give that window, NORMAL clears it, and any
         /// other mode without dates starts now with no end.
         /// </summary>
-        public async Task<Result> SetOperationMode(OperatingMode mode, Device deviceId, string startDate = null, string endDate = null)
+        public async Task<Result> SetOperationMode(OperatingMode mode, Device device, string startDate = null, string endDate = null)
         {
             string start = "0";
             string end = "0";
@@ -52,13 +52,13 @@ namespace LormeBex.Core.Repository
                 end = int.MaxValue.ToString();
             }
 
-            var result = await SetDatapointValueAsync(deviceId.UniqueId, deviceId.IsHeatingLoop ? "5226" : "2401", start);
+            var result = await SetDatapointValueAsync(device.UniqueId, device.IsHeatingLoop ? "5226" : "2401", start);
             if (result.IsFailed)
             {
                 return result;
             }
 
-            return await SetDatapointValueAsync(deviceId.UniqueId, deviceId.IsHeatingLoop ? "5227" : "2402", end);
+            return await SetDatapointValueAsync(device.UniqueId, device.IsHeatingLoop ? "5227" : "2402", end);
         }
 
         public async Task<Result> SetOperationMode(OperatingMode mode, List<Device> devices, string startDate = null, string endDate = null)

@@ -29,7 +29,7 @@ namespace LormeBex.Core.Repository
         Task<Result<Dictionary<string, List<BuildingSite>>>> GetRooms(long buildingId);
         Task<Result> InviteUserAsync(long buildingId, string email);
         Task<Result> RenameBuildingAsync(long buildingId, string friendlyName);
-        Task<Result> ChangeBuildingDescriptionAsync(long buildingId, string friendlyName);
+        Task<Result> ChangeBuildingDescriptionAsync(long buildingId, string description);
         Task<Result> UnassignUserAsync(long buildingId, string userId);
         Task<Result<string>> UnassignMeFromBuildingAsync(long buildingId);
         /// <summary>

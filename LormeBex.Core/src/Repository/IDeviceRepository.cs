@@ -12,7 +12,7 @@ namespace LormeBex.Core.Repository
         /// scheduledTime and actionId are optional; an omitted actionId arrives as int.MinValue.
         /// </summary>
         Task<Result<int>> SetLegacyOperationMode(OperatingMode mode, string deviceId, int sensorTypeId, string scheduledTime = null, int actionId = int.MinValue);
-        Task<Result> SetOperationMode(OperatingMode mode, Device deviceId, string startDate = null, string endDate = null);
+        Task<Result> SetOperationMode(OperatingMode mode, Device device, string startDate = null, string endDate = null);
         /// <summary>
         /// Applies one mode to several devices; dates are strings, null when omitted.
         /// </summary>

@@ -290,11 +290,11 @@ namespace LormeBex.Core.Service
             File.WriteAllText($"{AppDirectory}energy_{energyChart.BuildingId}_{energyChart.Interval}.json", json);
         }
 
-        public EnergyChart GetEnergy(int id, ChartInterval param)
+        public EnergyChart GetEnergy(int id, ChartInterval interval)
         {
             try
             {
-                return JsonSerializer.Deserialize<EnergyChart>(File.ReadAllText($"{AppDirectory}energy_{id}_{param}.json"));
+                return JsonSerializer.Deserialize<EnergyChart>(File.ReadAllText($"{AppDirectory}energy_{id}_{interval}.json"));
             }
             catch
             {

@@ -52,7 +52,7 @@ namespace LormeBex.Core.Service
         void SetMessages(List<SystemMessage> list);
 
         void SetEnergy(EnergyChart energyChart);
-        EnergyChart GetEnergy(int id, ChartInterval param);
+        EnergyChart GetEnergy(int id, ChartInterval interval);
 
         void SetHeatingLoopInfo(int buildingId, List<HeatingLoopInfo> heatingLoopInfos);
         List<HeatingLoopInfo> GetHeatingLoops(int buildingId);

@@ -54,7 +54,7 @@ public interface IApiService
     Task<Result<List<ParameterGroup>>> GetParametersAsync(string uniqueId);
     Task<Result<List<ActionResponse>>> GetSensorActionsAsync(string sensorId);
     Task<Result> InvokeActionAsync(string actionId, string deviceId, int sensorTypeId, OperatingMode mode);
-    Task<Result<List<SchedulingActionResponse>>> InvokeScheduledActionAsync(string actionId, string deviceId, int sensorTypeId, OperatingMode value, string scheduledTime);
+    Task<Result<List<SchedulingActionResponse>>> InvokeScheduledActionAsync(string actionId, string deviceId, int sensorTypeId, OperatingMode mode, string scheduledTime);
     Task<Result> DeleteScheduledPlanAsync(int id);
     Task<Result<List<ScheduledActionResponse>>> GetScheduledActions();
     /// <summary>
