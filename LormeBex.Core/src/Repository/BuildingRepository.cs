@@ -152,13 +152,13 @@ namespace LormeBex.Core.Repository
                     Result<SensorInstance> result = sensorInstanceResponses[i];
                     if (result.IsSuccess)
                     {
-                        SensorInstance dp = result.Value;
+                        SensorInstance sensorInstance = result.Value;
                         
                         // Offline connectivity counts as an error and an error exception status
                         // counts as a warning. Each flag is only ever set to true here, so a flag
                         // the API already set stays set.
-                        bool hasError = dp.ConnectivityStatus == ConnectionStatus.Offline;
-                        bool hasWarning = dp.ExceptionStatus == ErrorStatus.Error;
+                        bool hasError = sensorInstance.ConnectivityStatus == ConnectionStatus.Offline;
+                        bool hasWarning = sensorInstance.ExceptionStatus == ErrorStatus.Error;
 
                         if (hasError)
                         {

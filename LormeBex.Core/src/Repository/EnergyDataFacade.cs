@@ -197,8 +197,8 @@ namespace LormeBex.Core.Repository
                 });
             }
 
-            var heatingLoop = datapoints.Find(item => item.Id == $"{sensor.UniqueId}-{parameterId}");
-            if (heatingLoop == null)
+            var datapoint = datapoints.Find(item => item.Id == $"{sensor.UniqueId}-{parameterId}");
+            if (datapoint == null)
             {
                 return JsonSerializer.Serialize(new List<dynamic>
                 {
@@ -208,7 +208,7 @@ namespace LormeBex.Core.Repository
 
             var result = new List<dynamic>();
 
-            if (heatingLoop.Values.IsNullOrEmpty())
+            if (datapoint.Values.IsNullOrEmpty())
             {
                 return JsonSerializer.Serialize(new List<dynamic>
                 {
@@ -216,7 +216,7 @@ namespace LormeBex.Core.Repository
                 });
             }
 
-            foreach (var group in heatingLoop.Values)
+            foreach (var group in datapoint.Values)
             {
                 // Entries with an empty timestamp key are skipped, so the result can be an empty
                 // array even when values exist.

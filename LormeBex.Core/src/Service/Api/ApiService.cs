@@ -142,8 +142,8 @@ namespace LormeBex.Core.Service.Api
         /// </summary>
         async Task<Result<T>> ApiResponseCall<T>(Func<Task<T>> requestTask)
         {
-            var networkInterface = CheckInternetConnection();
-            if (networkInterface.IsSuccess)
+            var connectionCheck = CheckInternetConnection();
+            if (connectionCheck.IsSuccess)
             {
                 var response = await _asyncRetryPolicy
                 .ExecuteAndCaptureAsync(requestTask)
@@ -155,14 +155,14 @@ namespace LormeBex.Core.Service.Api
             }
             // The non-generic failed Result converts implicitly to Result<T> and keeps the
             // ConnectionError.
-            return networkInterface;
+            return connectionCheck;
         }
 
         async Task<Result<T>> ApiResponseCall<T>(Func<Task<T>> requestTask,
             int retryCount = 3)
         {
-            var networkInterface = CheckInternetConnection();
-            if (networkInterface.IsSuccess)
+            var connectionCheck = CheckInternetConnection();
+            if (connectionCheck.IsSuccess)
             {
                 var response = await _asyncRetryPolicy
                 .ExecuteAndCaptureAsync(requestTask)
@@ -170,7 +170,7 @@ namespace LormeBex.Core.Service.Api
 
                 return response.Outcome == OutcomeType.Successful ? Result.Ok(response.Result) : Result.Fail(new ApiError(response.FinalException));
             }
-            return networkInterface;
+            return connectionCheck;
         }
 
         /// <summary>
@@ -178,15 +178,15 @@ namespace LormeBex.Core.Service.Api
         /// </summary>
         async Task<Result> ApiResponseCall(Func<Task> requestTask)
         {
-            var networkInterface = CheckInternetConnection();
-            if (networkInterface.IsSuccess)
+            var connectionCheck = CheckInternetConnection();
+            if (connectionCheck.IsSuccess)
             {
                 var response = await _asyncRetryPolicy
                 .ExecuteAndCaptureAsync(requestTask)
                 .ConfigureAwait(false);
                 return response.Outcome == OutcomeType.Successful ? Result.Ok() : Result.Fail(new ApiError(response.FinalException));
             }
-            return networkInterface;
+            return connectionCheck;
         }
 
         public async Task<Result<Model.UserContext>> SignInAsync()

@@ -63,15 +63,15 @@ namespace LormeBex.Core.Service.Api.Response
 
             foreach (var timeProgramChunk in timePrograms)
             {
-                LatestDataPoint halfNightTime = this.Find(a => a.DataPointId == timeProgramChunk.Value.Item1);
-                LatestDataPoint halfProductionTime = this.Find(a => a.DataPointId == timeProgramChunk.Value.Item2);
+                LatestDataPoint firstHalf = this.Find(a => a.DataPointId == timeProgramChunk.Value.Item1);
+                LatestDataPoint lastHalf = this.Find(a => a.DataPointId == timeProgramChunk.Value.Item2);
 
                 // Add throws if the constants map contained a duplicate day; a Dictionary key
                 // cannot repeat, so this holds.
                 mappedTimePrograms.Add(timeProgramChunk.Key, new TimeProgramDayValue()
                 {
-                    FirstHalfOfDay = halfNightTime,
-                    LastHalfOfDay = halfProductionTime
+                    FirstHalfOfDay = firstHalf,
+                    LastHalfOfDay = lastHalf
                 });
             }
 
