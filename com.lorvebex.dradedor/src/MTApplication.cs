@@ -142,7 +142,7 @@ namespace com.lorvebex.dradedor {
             container.RegisterSingle<IParentWindowLocatorService, ParentWindowLocatorService>();
             container.RegisterSingle<B2CAuthenticationService, B2CAuthService>();
             container.RegisterSingle<IHudService, HudService>();
-            container.RegisterSingle<INotificationsService, NotifcationsService>();
+            container.RegisterSingle<INotificationsService, NotificationsService>();
             container.RegisterSingle<IWifiService, WifiService>();
         }
     }

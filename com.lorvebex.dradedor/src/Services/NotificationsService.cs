@@ -16,7 +16,7 @@ namespace com.lorvebex.dradedor.Services
     /// Notification permission checks, settings launch and push token retrieval against the current
     /// activity.
     /// </summary>
-    public class NotifcationsService : INotificationsService
+    public class NotificationsService : INotificationsService
     {
         public static readonly int NOTIFICATION_SETTINGS_RQ = 100;
 
