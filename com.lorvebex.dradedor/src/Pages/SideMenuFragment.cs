@@ -71,7 +71,7 @@ namespace com.lorvebex.dradedor.Pages
       ViewModel.MenuItemCommand.Execute(position);
     }
 
-    void BindViewHolder(ViewHolder viewHolder, SideMenuItemBase item, int viewType)
+    void BindViewHolder(ViewHolder viewHolder, SideMenuItemBase item, int position)
     {
       viewHolder.Bind(item);
     }

@@ -131,7 +131,7 @@ namespace com.lorvebex.dradedor.Pages.Home
             viewPager.SetCurrentItem(viewModel.SelectedHeatingLoopIndex, false);
         }
 
-        private void OnHeatingLoopScrolled(int obj)
+        private void OnHeatingLoopScrolled(int position)
         {
         }
 
@@ -147,7 +147,7 @@ namespace com.lorvebex.dradedor.Pages.Home
             }
         }
 
-        private HeatingLoopViewHolder CreateHeatingLoopViewHolder(ViewGroup parent, int arg2)
+        private HeatingLoopViewHolder CreateHeatingLoopViewHolder(ViewGroup parent, int viewType)
         {
             // Circuit pages share this row's background view and route their clicks back through
             // this holder, which resolves the row position.
@@ -172,7 +172,7 @@ namespace com.lorvebex.dradedor.Pages.Home
             }
         }
 
-        private void BindHeatingLoopViewHolder(HeatingLoopViewHolder viewHolder, BuildingDataItem.HeatingLoopItem viewModel, int arg3)
+        private void BindHeatingLoopViewHolder(HeatingLoopViewHolder viewHolder, BuildingDataItem.HeatingLoopItem viewModel, int position)
         {
             viewHolder.Bind(viewModel);
         }

@@ -267,7 +267,7 @@ namespace com.lorvebex.dradedor.Pages.Home
             ViewModel.OnHolidayPlanningClick(position);
         }
 
-        private void BindViewHolder(RecyclerView.ViewHolder viewHolder, object item, int viewType)
+        private void BindViewHolder(RecyclerView.ViewHolder viewHolder, object item, int position)
         {
             switch (viewHolder)
             {

@@ -140,7 +140,7 @@ public class LanguageSettingsFragment : BaseDialogFragment<LanguageSettingsViewM
             }));
     }
 
-    private void BindViewHolder(LanguageItemViewHolder viewHolder, CultureInfo item, int viewType)
+    private void BindViewHolder(LanguageItemViewHolder viewHolder, CultureInfo item, int position)
     {
         // Until the user taps a row the adapter has no selection, so the check mark comes from the
         // view model's current language.

@@ -314,7 +314,7 @@ namespace com.lorvebex.dradedor.Pages.Messages
             tabViewModel?.ContactCommand.Execute(obj);
         }
 
-        private void BindViewHolder(RecyclerView.ViewHolder viewHolder, BaseMessage item, int viewType)
+        private void BindViewHolder(RecyclerView.ViewHolder viewHolder, BaseMessage item, int position)
         {
             if (viewHolder is MessagesViewHolder messageViewHolder)
             {

@@ -143,12 +143,12 @@ namespace com.lorvebex.dradedor.Pages.Rooms
         /// <summary>
         /// The index passed is the adapter position of the tapped card.
         /// </summary>
-        private void OnClick(int roomIndex, View arg2)
+        private void OnClick(int roomIndex, View view)
         {
             TabViewModel.NavigateToRoomDetails(roomIndex);
         }
 
-        private void BindViewHolder(RoomViewHolder viewHolder, Room item, int viewType)
+        private void BindViewHolder(RoomViewHolder viewHolder, Room item, int position)
         {
             viewHolder.Bind(item);
         }

@@ -216,7 +216,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.Energy
             base.OnDestroyView();
         }
 
-        void OnHeatingLoopScrolled(int obj)
+        void OnHeatingLoopScrolled(int position)
         {
         }
 
@@ -265,7 +265,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.Energy
             }
         }
 
-        RecyclerView.ViewHolder CreateHeatingLoopViewHolder(ViewGroup parent, int index)
+        RecyclerView.ViewHolder CreateHeatingLoopViewHolder(ViewGroup parent, int viewType)
         {
             var view = parent.Inflate(Resource.Layout.view_item_heating_loop);
             return new HeatingLoopViewHolder(view);

@@ -33,7 +33,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.TimeProgram
             }));
         }
 
-        TimeProgramItemViewHolder CreateViewHolderDelegate(Android.Views.ViewGroup parent, int position)
+        TimeProgramItemViewHolder CreateViewHolderDelegate(Android.Views.ViewGroup parent, int viewType)
         {
             return new TimeProgramItemViewHolder(parent.Inflate(Resource.Layout.item_timeheader), OnTimeProgramClick);
         }
