@@ -271,14 +271,14 @@ namespace com.lorvebex.dradedor.Pages.Home
         {
             switch (viewHolder)
             {
-                case BuildingViewHolder bhViewModel:
-                    bhViewModel.Bind((BuildingDataItem) item);
+                case BuildingViewHolder buildingViewHolder:
+                    buildingViewHolder.Bind((BuildingDataItem) item);
                     break;
-                case ErrorViewHolder ehViewModel:
-                    ehViewModel.Bind((ErrorMessageDataItem) item);
+                case ErrorViewHolder errorViewHolder:
+                    errorViewHolder.Bind((ErrorMessageDataItem) item);
                     break;
-                case HintViewHolder hintViewModel:
-                    hintViewModel.Bind((HintMessageDataItem) item);
+                case HintViewHolder hintViewHolder:
+                    hintViewHolder.Bind((HintMessageDataItem) item);
                     break;
             }
         }

@@ -144,7 +144,7 @@ namespace com.lorvebex.dradedor.Pages.Rooms
             dialog.SetView(dialogView);
             dialog.Window.SetBackgroundDrawable(new ColorDrawable(Color.Transparent));
 
-            var iconId = GetImageView(tabViewModel.Room.RoomType);
+            var iconId = GetPickerImageId(tabViewModel.Room.RoomType);
             // The child whose id matches the current room type is marked selected; a type with no
             // icon maps to 0, which matches no child.
             for (int i = 0; i < container.ChildCount; i++)
@@ -167,7 +167,7 @@ namespace com.lorvebex.dradedor.Pages.Rooms
                 if (obj is ImageView image)
                 {
                     dialog.Hide();
-                    tabViewModel.SetRoomType(GetRoomIcon(image.Id));
+                    tabViewModel.SetRoomType(GetRoomType(image.Id));
                     image.Click -= OnTypeClicked;
                     // A forced full collection, run twice around the finalizer wait, so objects
                     // released by the first pass and their finalizers are reclaimed too.
@@ -180,9 +180,9 @@ namespace com.lorvebex.dradedor.Pages.Rooms
 
         /// <summary>
         /// Maps a room type to its picker image id and returns 0 for any other type; it must stay
-        /// the inverse of GetRoomIcon.
+        /// the inverse of GetRoomType.
         /// </summary>
-        private int GetImageView(Room.RoomTypes roomType) => roomType switch
+        private int GetPickerImageId(Room.RoomTypes roomType) => roomType switch
         {
             Room.RoomTypes.LivingRoom => Resource.Id.type1,
             Room.RoomTypes.WineCellar => Resource.Id.type2,
@@ -199,7 +199,7 @@ namespace com.lorvebex.dradedor.Pages.Rooms
         /// <summary>
         /// Maps a picker image id back to a room type; any id outside type1 to type9 gives Unknown.
         /// </summary>
-        private Room.RoomTypes GetRoomIcon(int id)
+        private Room.RoomTypes GetRoomType(int id)
         {
             if (id == Resource.Id.type1)
             {

@@ -58,7 +58,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.Energy
         /// True for a building with a contract or a legacy device; callers pass this as the
         /// contract flag, so both cases unlock the cards and switches.
         /// </summary>
-        bool UsesLegacySmartGuard => tabViewModel.Building.HasContract ||
+        bool HasContractOrLegacySmartGuard => tabViewModel.Building.HasContract ||
                                      tabViewModel.Building.IsLegacySmartGuardDevice;
 
         public EnergyTabFragment(EnergyTabViewModel tabViewModel) : base(Resource.Layout.fragment_energy)
@@ -119,13 +119,13 @@ namespace com.lorvebex.dradedor.Pages.Landing.Energy
                     SaveBinding(this.SetBinding(() => tabViewModel.Building)
                         .WhenSourceChanges(() =>
                         {
-                            if (UsesLegacySmartGuard)
+                            if (HasContractOrLegacySmartGuard)
                             {
                                 energyCard?.SetIsVisible(false);
                                 boilerCard?.SetIsVisible(false);
                             }
                             
-                            ConfigureViewsBasedOnContract(UsesLegacySmartGuard, tabViewModel.Building.IsOwner);
+                            ConfigureViewsBasedOnContract(HasContractOrLegacySmartGuard, tabViewModel.Building.IsOwner);
                         }));
 
                     SaveBinding(this.SetBinding(() => tabViewModel.IsLoadingChart)
@@ -324,7 +324,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.Energy
                     {
                         chartProgressIndicator?.Hide();
                         if (scrollableHost != null)
-                            scrollableHost.Clickable = UsesLegacySmartGuard;
+                            scrollableHost.Clickable = HasContractOrLegacySmartGuard;
                     }));
             }
         }

@@ -26,9 +26,9 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
         [InjectView(Resource.Id.toolbar)]
         private MaterialToolbar toolbar;
         [InjectView(Resource.Id.holiday_temperature_title)]
-        private TextView nightTemperatureTitle;
+        private TextView holidayTemperatureTitle;
         [InjectView(Resource.Id.holiday_temperature_text)]
-        private TextView nightTemperatureText;
+        private TextView holidayTemperatureText;
         [InjectView(Resource.Id.holiday_setback_text)]
         private TextView nightSetbackText;
         [InjectView(Resource.Id.smartGridLabel)]
@@ -203,7 +203,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
             toolbar.Title = Strings.HolidayAndReducedTemperature;
             toolbar.SetNavigationOnClickListener(this);
             toolbar.SetOnMenuItemClickListener(this);
-            nightTemperatureTitle.Text = Strings.HeatingLoop_AwayTemperature;
+            holidayTemperatureTitle.Text = Strings.HeatingLoop_AwayTemperature;
             nightSetbackText.Text = Strings.HeatingLoop_NightSetbackTemperature;
             smartGridLabel.Text = "Smart Grid";
             operatingModeLabel.Text = Strings.HeatingLoop_OperatingMode;
@@ -226,7 +226,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
             base.BindViewModel();
             SaveBinding(this.SetBinding(() => ViewModel.LoopName, () => toolbar.Title));
             SaveBinding(this.SetBinding(() => ViewModel.HolidayTemperatureText)
-                            .WhenSourceChanges(() => nightTemperatureText.Text = ViewModel.HolidayTemperatureText));
+                            .WhenSourceChanges(() => holidayTemperatureText.Text = ViewModel.HolidayTemperatureText));
             // These smart-grid texts and visibilities are read once, when binding. Later changes
             // to these view model values do not update them.
             smartGridValue.Text = ViewModel.SmartGridModeText;

@@ -188,8 +188,8 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
             // that building.
             for (int i = 0; i < tabLayout.TabCount; i++)
             {
-                var titleView = tabLayout.GetTabAt(i).CustomView.FindViewById(Resource.Id.manageBuildingTabBtn);
-                titleView.SetIsVisible(i == tabPosition && ViewModel.CanRename(tabPosition)); 
+                var renameButton = tabLayout.GetTabAt(i).CustomView.FindViewById(Resource.Id.manageBuildingTabBtn);
+                renameButton.SetIsVisible(i == tabPosition && ViewModel.CanRename(tabPosition)); 
             }
            
         }

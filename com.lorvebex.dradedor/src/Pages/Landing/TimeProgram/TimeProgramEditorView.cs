@@ -135,13 +135,13 @@ namespace com.lorvebex.dradedor.Pages.Landing.TimeProgram
         {
             // Buttons and labels use this 44 dp width, not SlotWidth, and the labels are offset by
             // half of it.
-            var pixActivityHeight = 44f.ToPx();
+            var pixButtonWidth = 44f.ToPx();
             
             var loopContainer = new LinearLayout(Context)
             {
                 Orientation = Orientation.Vertical
             };
-            var container = new FrameLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
+            var containerLayoutParams = new FrameLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
 
 
             var labelsLinearLayout = new LinearLayout(Context)
@@ -151,7 +151,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.TimeProgram
             
             var labelsLinearLayoutParams = new FrameLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent)
             {
-                MarginStart = (int)(pixActivityHeight / 2f)
+                MarginStart = (int)(pixButtonWidth / 2f)
             };
             
             buttonLinearLayout = new LinearLayout(Context)
@@ -162,7 +162,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.TimeProgram
             var linearLayoutParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
             linearLayoutParams.SetMargins(0, (int)LabelToSlotSpacing.ToPx(), 0, 0);
 
-            AddView(loopContainer, container);
+            AddView(loopContainer, containerLayoutParams);
             loopContainer.AddView(labelsLinearLayout, labelsLinearLayoutParams);
             loopContainer.AddView(buttonLinearLayout, linearLayoutParams);
 
@@ -171,7 +171,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.TimeProgram
                 var textView = (TextView)View.Inflate(Context, Resource.Layout.label_time_program_slot_item, null);
                 textView.Text = (i + 1).ToString();
                 textView.Gravity = GravityFlags.Center;
-                var labelsLayoutParams = new LinearLayout.LayoutParams((int)pixActivityHeight, ViewGroup.LayoutParams.WrapContent)
+                var labelsLayoutParams = new LinearLayout.LayoutParams((int)pixButtonWidth, ViewGroup.LayoutParams.WrapContent)
                 {
                     MarginEnd = (int)SlotSpacing.ToPx()
                 };
@@ -179,7 +179,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.TimeProgram
                 labelsLinearLayout.AddView(textView, labelsLayoutParams);
                 
                 var button = (Button)View.Inflate(Context, Resource.Layout.button_slot_item, null);
-                var buttonLayoutParams = new LinearLayout.LayoutParams((int)pixActivityHeight, (int)SlotHeight.ToPx())
+                var buttonLayoutParams = new LinearLayout.LayoutParams((int)pixButtonWidth, (int)SlotHeight.ToPx())
                 {
                     MarginEnd = (int)SlotSpacing.ToPx()
                 };

@@ -70,15 +70,15 @@ namespace com.lorvebex.dradedor.Pages.Landing.TimeProgram
         {
             // The adapter position is the row index; -1 means the row is no longer bound, and the
             // click is ignored.
-            var weekDayIndex = AbsoluteAdapterPosition;
-            if (weekDayIndex == -1 || !(sender is TimeProgramDayView dayView))
+            var loopIndex = AbsoluteAdapterPosition;
+            if (loopIndex == -1 || !(sender is TimeProgramDayView dayView))
                 return;
             
             dayView.ZoomInZoomOut();
             
-            var slotIndex = _timeProgramViews.IndexOf(dayView);
+            var dayIndex = _timeProgramViews.IndexOf(dayView);
             // Reports the row index together with the index of the day view that was clicked.
-            onClick?.Execute((weekDayIndex, slotIndex));
+            onClick?.Execute((loopIndex, dayIndex));
         }
 
         public override void Bind(List<TimeProgramSlotViewModel> viewModel)

@@ -39,12 +39,12 @@ namespace com.lorvebex.dradedor.Pages.Landing.TimeProgram
         }
 
         /// <summary>
-        /// The tuple from the view holder is ordered slot id first, then building id.
+        /// The tuple from the view holder is ordered heating loop index first, then day index.
         /// </summary>
         void OnTimeProgramClick((int, int) tuple)
         {
-            var (slotId, buildingId) = tuple;
-            _tabViewModel.OnTimeProgramTapped(slotId, buildingId);
+            var (loopIndex, dayIndex) = tuple;
+            _tabViewModel.OnTimeProgramTapped(loopIndex, dayIndex);
         }
 
         /// <summary>
