@@ -333,7 +333,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.Energy
         {
             // Localized strings are spliced into the script unescaped, so a quote inside a
             // translation ends the literal early.
-            var s = @"
+            var script = @"
 createChart({
     title: """ + Strings.EnergyChartTitle + @""",
     year: '" + Strings.EnergyChartYear + @"',
@@ -347,7 +347,7 @@ createChart({
 
             // The chart data binding is set up only after createChart has run, so plotData never
             // reaches an uninitialised chart.
-            webView?.EvaluateJavascript(s, new JsCallback((_) =>
+            webView?.EvaluateJavascript(script, new JsCallback((_) =>
             {
                 SaveBinding(this.SetBinding(() => tabViewModel.Chart)
                     .WhenSourceChanges(() =>
@@ -357,9 +357,9 @@ createChart({
 
                         // Each data field is inserted as raw script text, while Interval is quoted
                         // as a string.
-                        var s1 =
+                        var plotScript =
                             $"plotData({tabViewModel.Chart.ReturnTempData}, {tabViewModel.Chart.OutsideTempData}, {tabViewModel.Chart.WarmWaterData}, '{tabViewModel.Chart.Interval}')";
-                        webView?.EvaluateJavascript(s1, new JsCallback(ShowWebview));
+                        webView?.EvaluateJavascript(plotScript, new JsCallback(ShowWebview));
                     }));
             }));
         }
@@ -392,7 +392,7 @@ createChart({
             scrollableHost.Clickable = hasContract;
         }
 
-        void ShowWebview(object d)
+        void ShowWebview(object value)
         {
         }
 
@@ -435,7 +435,7 @@ createChart({
             
             upgradeButton.Text = Strings.EnergyUpgradeToSmartEnergyButton;
 
-            var s = @"
+            var script = @"
                 localizeChart({
                     title: '" + Strings.EnergyChartTitle + @"',
                     year: '" + Strings.EnergyChartYear + @"',
@@ -445,7 +445,7 @@ createChart({
                     culture: '" + CultureInfo.CurrentCulture.TwoLetterISOLanguageName + @"',
                 })";
 
-            webView?.EvaluateJavascript(s, null);
+            webView?.EvaluateJavascript(script, null);
         }
 
 

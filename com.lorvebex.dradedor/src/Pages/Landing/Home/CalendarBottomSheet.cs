@@ -502,8 +502,8 @@ namespace com.lorvebex.dradedor.Pages.Landing.Home
                         int child = container.WeekdaysLayout.IndexOfChild(textView);
                         // Weekday names use the language of the app's string culture, which can
                         // differ from the device locale.
-                        var c = new Locale(Strings.Culture.TwoLetterISOLanguageName);
-                        textView.Text = DaysOfWeek[child].GetDisplayName(TextStyle.ShortStandalone, c);
+                        var locale = new Locale(Strings.Culture.TwoLetterISOLanguageName);
+                        textView.Text = DaysOfWeek[child].GetDisplayName(TextStyle.ShortStandalone, locale);
                     }
                 }
 
