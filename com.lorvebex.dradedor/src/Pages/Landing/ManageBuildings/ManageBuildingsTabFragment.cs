@@ -366,8 +366,8 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
         
         public ManageBuildingsFooterViewHolder(View itemView) : base(itemView)
         {
-            ((TextView)button_invite).Text = Strings.InviteUser;
-            ((View)button_invite).SetOnClickListener(this);
+            button_invite.Text = Strings.InviteUser;
+            button_invite.SetOnClickListener(this);
         }
         
         public override void Bind(object item)
@@ -398,8 +398,8 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
         
         public ManageBuildingsItemViewHolder(View itemView) : base(itemView)
         {
-            ((TextView)button_unassign).Text = Strings.UnassignUser;
-            ((View)button_unassign).SetOnClickListener(this);
+            button_unassign.Text = Strings.UnassignUser;
+            button_unassign.SetOnClickListener(this);
         }
         
         public override void Bind(AssignedUser item)

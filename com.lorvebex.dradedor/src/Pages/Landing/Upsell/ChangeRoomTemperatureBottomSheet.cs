@@ -77,7 +77,7 @@ public class ChangeRoomTemperatureBottomSheet : BaseBottomSheet<ChangeRoomTemper
     {
         // Get combined temperature mode (all loops)
         ChangeRoomTemperatureViewModel.RoomTemperatureChangeMode mode =
-            ViewModel.GetTemperatureModeFromValues(sliders.Select(d => ((float)d.Value)));
+            ViewModel.GetTemperatureModeFromValues(sliders.Select(d => d.Value));
 
         // Invisible rather than gone, so the sheet keeps its height when the hint appears or
         // disappears.
