@@ -151,7 +151,7 @@ namespace com.lorvebex.dradedor.Pages.Home
         {
             // Circuit pages share this row's background view and route their clicks back through
             // this holder, which resolves the row position.
-            var holder = new HeatingLoopViewHolder(this.backgroundView, parent.Inflate(Resource.Layout.item_home_heating_loop))
+            return new HeatingLoopViewHolder(this.backgroundView, parent.Inflate(Resource.Layout.item_home_heating_loop))
             {
                 OnAbwesendClick = AbwesendClick,
                 OnAnwesendClick = AnwesendClick,
@@ -159,8 +159,6 @@ namespace com.lorvebex.dradedor.Pages.Home
                 OnBackgroundClick = OnBackgroundClick,
                 OnInfoClick = OnInfoClick
             };
-
-            return holder;
         }
 
         private void OnInfoClick()

@@ -28,7 +28,6 @@ namespace com.lorvebex.dradedor.Pages.Messages
         /// </summary>
         public void Localize()
         {
-            var position = viewPager2.CurrentItem;
             var pager = viewPager2.Adapter as TabPagerAdapter;
             foreach (var pair in pager.Fragments)
             {

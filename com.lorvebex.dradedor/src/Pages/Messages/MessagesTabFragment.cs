@@ -333,9 +333,7 @@ namespace com.lorvebex.dradedor.Pages.Messages
         /// </summary>
         private int GetItemViewType(int position)
         {
-            var itemType = ViewType.Message;
-
-            return ((int)itemType);
+            return (int)ViewType.Message;
         }
 
         /// <summary>

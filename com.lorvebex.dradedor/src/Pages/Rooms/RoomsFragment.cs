@@ -32,12 +32,10 @@ namespace com.lorvebex.dradedor.Pages.Rooms
         }
         
         /// <summary>
-        /// Passes localization down to each tab page that supports it; the current item index is
-        /// read but not used.
+        /// Passes localization down to each tab page that supports it.
         /// </summary>
         public void Localize()
         {
-            var currentIndex = viewPager2.CurrentItem;
             var adapter = (viewPager2.Adapter as TabPagerAdapter);
 
             // Only fragments the pager adapter has already created are reached; pages made later

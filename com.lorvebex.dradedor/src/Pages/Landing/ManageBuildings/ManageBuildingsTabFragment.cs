@@ -107,8 +107,6 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
             SaveBinding(this.SetBinding(() => tabViewModel.AssignedUsers)
                 .WhenSourceChanges(() =>
                 {
-                    var users =
-                        tabViewModel.AssignedUsers;
             }));
             
             SaveBinding(this.SetBinding(() => tabViewModel.CanInviteUser)
@@ -233,9 +231,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
             
             public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
             {
-                var viewHolder = new ManageHeatingLoopItemViewHolder(parent.Inflate(R.Layout.item_manage_buildings_hl, false)){ClickCallback = _onClick};
-
-                return viewHolder;
+                return new ManageHeatingLoopItemViewHolder(parent.Inflate(R.Layout.item_manage_buildings_hl, false)){ClickCallback = _onClick};
             }
 
             public override void OnBindViewHolder(RecyclerView.ViewHolder viewHolder, int position)
@@ -279,13 +275,11 @@ namespace com.lorvebex.dradedor.Pages.Landing.ManageBuildings
                         return new BaseViewHolder(new View(parent.Context));
                     case ViewType.Footer:
                     {
-                        var viewHolder = new ManageBuildingsFooterViewHolder(parent.Inflate(R.Layout.item_manage_buildings_action, false));
-                        return viewHolder;
+                        return new ManageBuildingsFooterViewHolder(parent.Inflate(R.Layout.item_manage_buildings_action, false));
                     }
                     case ViewType.Item:
                     {
-                        var viewHolder = new ManageBuildingsItemViewHolder(parent.Inflate(R.Layout.item_manage_buildings_user, false));
-                        return viewHolder;
+                        return new ManageBuildingsItemViewHolder(parent.Inflate(R.Layout.item_manage_buildings_user, false));
                     }
                     default:
                         return null;
