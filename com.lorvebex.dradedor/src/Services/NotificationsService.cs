@@ -41,7 +41,7 @@ namespace com.lorvebex.dradedor.Services
         {
             // From API 26 channels exist, and a channel the user muted counts as notifications
             // being off.
-            if ((int) Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 NotificationManager notificationManager = (NotificationManager)Platform.CurrentActivity.GetSystemService("notification");
                 if (!notificationManager.AreNotificationsEnabled())

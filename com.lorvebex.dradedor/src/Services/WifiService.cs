@@ -28,7 +28,7 @@ namespace com.lorvebex.dradedor.Services
 
       // From API 29 the network is requested through a specifier. The task finishes later, when
       // WifiConnectivityCallback completes it.
-      if ((int)Build.VERSION.SdkInt >= 29)
+      if (Build.VERSION.SdkInt >= BuildVersionCodes.Q)
       {
         // Only a WPA2 passphrase is set, so this request describes WPA2-secured networks.
         var wifiNetworkSpecifier = new WifiNetworkSpecifier.Builder().SetSsid(ssid).SetWpa2Passphrase(password).Build();
@@ -77,7 +77,7 @@ namespace com.lorvebex.dradedor.Services
       // Any exception from either path is swallowed, so the caller gets no failure signal.
       try
       {
-        if ((int)Build.VERSION.SdkInt >= 29)
+        if (Build.VERSION.SdkInt >= BuildVersionCodes.Q)
         {
           var connectivityManager = (ConnectivityManager)Application.Context.GetSystemService(Context.ConnectivityService);
 

@@ -125,7 +125,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.TimeProgram
             scrollX -= PaddingStart;
             // One step is 46 dp, the button width of 44 dp plus a 2 dp margin. On a 3 px/dp screen
             // that is 138 px, so scrollX 300 gives first index 2.
-            var scrollRange = 46f.ToPx();
+            var scrollRange = SlotWidth.ToPx();
             var firstVisibleIndex = (int) Math.Floor(scrollX / scrollRange);
             var lastVisibleIndex = (int) Math.Floor((scrollX + Width) / scrollRange);
             _timeProgramView.UpdatePositionRectOverlay(firstVisibleIndex, lastVisibleIndex);

@@ -120,8 +120,8 @@ namespace com.lorvebex.dradedor.Pages.Landing.TimeProgram
 		    rightTextPaint.Flags = PaintFlags.AntiAlias;
 		    // Radii come in x/y pairs for top-left, top-right, bottom-right and bottom-left, so
 		    // only the outer corners of the first and last slot are rounded.
-		    _leftCorners = new[] { 4f.ToPx(),4f.ToPx(),0f,0f,0f,0f,4f.ToPx(),4f.ToPx()}; 
-		    _rightCorners = new[] { 0f, 0f, 4f.ToPx(), 4f.ToPx(), 4f.ToPx(), 4f.ToPx(), 0f, 0f };
+		    _leftCorners = new[] { cornerRadius.ToPx(),cornerRadius.ToPx(),0f,0f,0f,0f,cornerRadius.ToPx(),cornerRadius.ToPx()}; 
+		    _rightCorners = new[] { 0f, 0f, cornerRadius.ToPx(), cornerRadius.ToPx(), cornerRadius.ToPx(), cornerRadius.ToPx(), 0f, 0f };
 	    }
 
 	    private static string GetTimeStringAtIndex(int index)
@@ -181,7 +181,7 @@ namespace com.lorvebex.dradedor.Pages.Landing.TimeProgram
 			    if (i == first)
 			    {
 				    var startX0 = (slotWidth * i) + horizontalMargins.ToPx();
-				    canvas.DrawRect(startX0, 0f, startX0 + (2f).ToPx(), slotHeight * 1.5f,markerPaint);
+				    canvas.DrawRect(startX0, 0f, startX0 + markerWidth.ToPx(), slotHeight * 1.5f,markerPaint);
 				    var text0 = GetTimeStringAtIndex(i);
 				    var textX0 = startX0 + 4f.ToPx();
 				    var textY0 = textSize.ToPx();
@@ -193,12 +193,12 @@ namespace com.lorvebex.dradedor.Pages.Landing.TimeProgram
 				    // The end marker sits 2 dp inside the right edge of the last active slot, and
 				    // its label shows the following hour, for example "18:00" when slot 17 is
 				    // last.
-				    var startX1 = (slotWidth * i) + slotWidth - 2f.ToPx() + horizontalMargins.ToPx();
+				    var startX1 = (slotWidth * i) + slotWidth - markerWidth.ToPx() + horizontalMargins.ToPx();
 				    var text1 = GetTimeStringAtIndex(i + 1);
 				    var textX1 = startX1 - 3f.ToPx();
 				    var textY1 = 16f.ToPx() + slotHeight * 2;
 				    canvas.DrawText(text1, textX1, textY1, rightTextPaint);
-				    canvas.DrawRect(startX1, slotHeight * 1.5f, startX1 + (2f).ToPx(), slotHeight * 3f,markerPaint);
+				    canvas.DrawRect(startX1, slotHeight * 1.5f, startX1 + markerWidth.ToPx(), slotHeight * 3f,markerPaint);
 			    }
 		    }
 
