@@ -48,10 +48,10 @@ namespace com.lorvebex.dradedor.Common
 			int direction = -Math.Sign(delta);
 			switch (orientation)
 			{
-				case 0:
+				case ViewPager2.OrientationHorizontal:
 					// A WebView counts as always horizontally scrollable.
 					return Child is WebView ? true : Child?.CanScrollHorizontally(direction) ?? false;
-				case 1:
+				case ViewPager2.OrientationVertical:
 					return Child?.CanScrollVertically(direction) ?? false;
 				default:
 					throw new ArgumentException();
