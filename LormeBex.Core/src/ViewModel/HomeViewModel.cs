@@ -24,7 +24,6 @@ using LormeBex.Core.ViewModel.Landing.InviteUsers;
 using LormeBex.Core.ViewModel.Messages;
 using Xamarin.Essentials;
 using CalendarViewModel = LormeBex.Core.ViewModel.Landing.Home.CalendarViewModel;
-using ViewModelLocator = LormeBex.Core.Service.IMTNavigationKeys;
 
 namespace LormeBex.Core.ViewModel
 {
@@ -155,7 +154,7 @@ namespace LormeBex.Core.ViewModel
         void OnAddBuildingCommand()
         {
             Logger.Verbose("AddBuildingCommand called");
-            Nav.NavigateTo(nameof(ViewModelLocator.ScanQrCode), new Landing.ScanQrCodeViewModel.NavParams()
+            Nav.NavigateTo(nameof(IMTNavigationKeys.ScanQrCode), new Landing.ScanQrCodeViewModel.NavParams()
             {
                 OnScanResult = OnQrCodeScanResult,
                 HeaderText = Strings.ScanQrCodeHeaderText,
@@ -441,7 +440,7 @@ namespace LormeBex.Core.ViewModel
                     {
                         // Only the first building with a loop outside Auto mode is used as the
                         // target.
-                        Nav.NavigateTo(nameof(ViewModelLocator.InviteUsersPageKey), new InviteUsersViewModel.NavParams() { BuildingId = buildingInLoopMode.Id });
+                        Nav.NavigateTo(nameof(IMTNavigationKeys.InviteUsersPageKey), new InviteUsersViewModel.NavParams() { BuildingId = buildingInLoopMode.Id });
                     }
                 }
             }
@@ -488,7 +487,7 @@ namespace LormeBex.Core.ViewModel
         {
             if (obj is BuildingDataItem bd)
             {
-                Nav.NavigateTo(nameof(ViewModelLocator.EnergyPageKey), new EnergyViewModel.NavParams()
+                Nav.NavigateTo(nameof(IMTNavigationKeys.EnergyPageKey), new EnergyViewModel.NavParams()
                 {
                     BuildingId = bd.Id
                 });
@@ -496,7 +495,7 @@ namespace LormeBex.Core.ViewModel
             else if (obj is ErrorMessageDataItem ed)
             {
                 // The message date is used as its identifier when opening the messages page.
-                Nav.NavigateTo(nameof(ViewModelLocator.MessagesPageKey), new MessagesViewModel.NavParams()
+                Nav.NavigateTo(nameof(IMTNavigationKeys.MessagesPageKey), new MessagesViewModel.NavParams()
                 {
                     BuildingId = ed.BuildingId,
                     MessageId = ed.Date
@@ -553,7 +552,7 @@ namespace LormeBex.Core.ViewModel
 
         void OnContactCommand()
         {
-            Nav.NavigateTo(nameof(ViewModelLocator.ContactPageKey));
+            Nav.NavigateTo(nameof(IMTNavigationKeys.ContactPageKey));
         }
 
 
@@ -666,7 +665,7 @@ namespace LormeBex.Core.ViewModel
                                 // With several loops the user picks which loops get the calendar
                                 // range; the clicked loop is preselected.
                                 var loopPosition = building.HeatingLoops.FindIndex(a => a.UniqueId == loop.UniqueId);
-                                Nav.NavigateTo(nameof(ViewModelLocator.MultiHeatingLoopsModeModalPageKey),
+                                Nav.NavigateTo(nameof(IMTNavigationKeys.MultiHeatingLoopsModeModalPageKey),
                                     new MultiHeatingLoopsViewModel.NavParams()
                                     {
                                         Title = Strings.HeatingLoops,
@@ -692,7 +691,7 @@ namespace LormeBex.Core.ViewModel
                             OnCalendarActivate(building, new List<BuildingDataItem.HeatingLoopItem> { loop }, startDate, endDate, mode);
                         });
 
-                    Nav.NavigateTo(nameof(ViewModelLocator.CalendarOperatingModeModalPageKey),
+                    Nav.NavigateTo(nameof(IMTNavigationKeys.CalendarOperatingModeModalPageKey),
                         calendarNavParams);
                 }
                 else
@@ -701,7 +700,7 @@ namespace LormeBex.Core.ViewModel
                     // indices from OnActivate refer to this filtered list.
                     var loops = building.HeatingLoops.Where(a => mode != a.OperatingMode).ToList();
 
-                    Nav.NavigateTo(nameof(ViewModelLocator.NoCalendarOperatingModeModalPageKey),
+                    Nav.NavigateTo(nameof(IMTNavigationKeys.NoCalendarOperatingModeModalPageKey),
                         new NoCalendarViewModel.NavParams()
                         {
                             Mode = mode,
@@ -769,13 +768,13 @@ namespace LormeBex.Core.ViewModel
                         var navParams = CalendarViewModel.NavParams.CreateForNewHolidayPlanning(
                             OnHolidayPlanCalendarActivate(buildings, clickedBuilding, selectedBuilding));
 
-                        Nav.NavigateTo(nameof(ViewModelLocator.CalendarOperatingModeModalPageKey), navParams);
+                        Nav.NavigateTo(nameof(IMTNavigationKeys.CalendarOperatingModeModalPageKey), navParams);
                     },
                     Options = options,
                     HeaderText = headerText,
                 };
 
-                Nav.NavigateTo(nameof(ViewModelLocator.HolidayPlanningBuildingSelector), navParams);
+                Nav.NavigateTo(nameof(IMTNavigationKeys.HolidayPlanningBuildingSelector), navParams);
             }
         }
 
@@ -807,11 +806,11 @@ namespace LormeBex.Core.ViewModel
                     var calendarNavParams = CalendarViewModel.NavParams.CreateForEditHolidayPlanning(loop.StartDate.Value,
                         loop.EndDate.Value, OnHolidayPlanCalendarActivate(buildings, clickedBuilding, selectedBuilding));
 
-                    Nav.NavigateTo(nameof(ViewModelLocator.CalendarOperatingModeModalPageKey), calendarNavParams);
+                    Nav.NavigateTo(nameof(IMTNavigationKeys.CalendarOperatingModeModalPageKey), calendarNavParams);
                 }
             };
 
-            Nav.NavigateTo(nameof(ViewModelLocator.EditHolidayPlan), navParams);
+            Nav.NavigateTo(nameof(IMTNavigationKeys.EditHolidayPlan), navParams);
         }
 
         private Action OnDeletePlan(IEnumerable<BuildingDataItem> buildings, BuildingDataItem clickedBuilding)
