@@ -224,7 +224,6 @@ namespace LormeBex.Core.Service.Api
         /// </summary>
         public async Task<Result<List<Datapoint>>> GetParametersDataAsync(ParametersRequest parameters)
         {
-            var json = JsonSerializer.Serialize(parameters);
             var response = await ApiResponseCall(() => _buildingsApi.GetDatapoints(parameters))
                 .ConfigureAwait(false);
             Result<List<Datapoint>> result = null;
@@ -607,7 +606,6 @@ namespace LormeBex.Core.Service.Api
                 Operation = TokenRequestType.ATTACH
             };
 
-            JsonSerializer.Serialize(body);
             try
             {
                 await _userApi.CreatePushToken(body)
@@ -633,7 +631,6 @@ namespace LormeBex.Core.Service.Api
                 Operation = TokenRequestType.ATTACH
             };
 
-            JsonSerializer.Serialize(body);
             try
             {
                 await _userApi.CreatePushToken(body)
